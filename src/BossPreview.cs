@@ -1,0 +1,81 @@
+using DG.Tweening;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Boss warning banner. It pauses the game, loops scrolling strips and a pulsing icon for about 2
+/// seconds, then resumes and invokes the callback.
+/// </summary>
+public class BossPreview : MonoBehaviour
+{
+    public RectTransform bottom;
+    public RectTransform bg;
+    public RectTransform top;
+    public CanvasGroup boss;
+    Tweener t;
+    Tweener t1;
+    Tweener t2;
+    Coroutine c;
+
+    void OnDisable()
+    {
+        // Kill runs on a null tweener if OnDisable fires before Show was ever called.
+        t.Kill();
+        t1.Kill();
+        t2.Kill();
+    }
+
+    public void Show(System.Action call)
+    {
+        AudioManager.Instance.PlaySound(AudioManager.Type.boss_alert);
+        LocalModel.Instance.PauseGame();
+        // SetUpdate(true) makes the tweens use unscaled time so they still animate while the game
+        // is paused.
+        t = bottom.DOLocalMoveX(-322f, 0.8f).SetUpdate(true).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetUpdate(true);
+        t1 = top.DOLocalMoveX(322f, 0.8f).SetUpdate(true).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetUpdate(true);
+        t2 = bg.DOLocalMoveX(177f, 0.8f).SetUpdate(true).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetUpdate(true);
+        c = StartCoroutine(Play());
+        StartCoroutine(Countdown(call));
+    }
+
+    IEnumerator Play()
+    {
+        float timer = 0;
+        while (true)
+        {
+            if (timer == 0)
+            {
+                boss.DOFade(1, 0.4f).SetUpdate(true).SetEase(Ease.Linear).OnComplete(() =>
+                {
+                    boss.DOFade(0, 0.4f).SetUpdate(true).SetEase(Ease.Linear);
+                });
+                boss.transform.DOScale(1.3f, 0.4f).SetUpdate(true).SetEase(Ease.Linear);
+            }
+            // The timer advances a fixed 0.02 per frame, not real time, so one pulse cycle is 50
+            // frames, whatever the frame rate.
+            timer += 0.02f;
+            yield return null;
+            if (timer >= 1)
+            {
+                timer = 0;
+            }
+        }
+    }
+
+    IEnumerator Countdown(System.Action call)
+    {
+        float timer = 0;
+        // About 100 frames (2 / 0.02), so the banner's length depends on frame rate.
+        while (timer <= 2)
+        {
+            timer += 0.02f;
+            yield return null;
+        }
+        StopCoroutine(c);
+        // Hiding the object triggers OnDisable, which kills the looping tweens.
+        gameObject.SetActive(false);
+        LocalModel.Instance.RecoveryGame();
+        call();
+    }
+}

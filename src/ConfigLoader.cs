@@ -1,0 +1,64 @@
+using UnityEngine;
+using System.Collections;
+using gamedef;
+using System.IO;
+using ProtoBuf;
+using System;
+
+/// <summary>
+/// Holds the single deserialized ClientConfig and raises ConfigLoadFinish once loading ends.
+/// </summary>
+public class ConfigLoader
+{
+    public static event System.Action ConfigLoadFinish;
+
+    private static ClientConfig config;
+
+    public static ClientConfig Config
+    {
+        get
+        {
+            // Logs but still returns null, so callers that read it too early fail at their own
+            // dereference.
+            if(config == null)
+            {
+                Debug.LogError("配置文件没有加载正确");
+            }
+            return config;
+        }
+    }
+
+    /// <summary>
+    /// Must run as a coroutine; Config stays null until this has yielded and finished.
+    /// </summary>
+    public static IEnumerator LoadConfig(string filename)
+    {
+        string final = Path.Combine(GetAppDataPath(), filename);
+        WWW w = new WWW(final);
+        yield return w;
+        // The error is only logged, and deserialization still goes ahead on whatever bytes
+        // arrived.
+        if(w.error != null)
+        {
+            Debug.LogError("加载失败" + w.url + "\n错误信息:"+ w.error);
+        }
+        MemoryStream stream = new MemoryStream(w.bytes);
+        config = Serializer.Deserialize<ClientConfig>(stream);
+
+        if(ConfigLoadFinish != null)
+        {
+            ConfigLoadFinish();
+        }
+
+    }
+
+    static string GetAppDataPath()
+    {
+        // The file is read from StreamingAssets, which WWW can read even where it sits inside a
+        // packed archive.
+        string path = Application.streamingAssetsPath;
+        string res = string.Empty;
+        res = path;
+        return res;
+    }
+}

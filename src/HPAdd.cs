@@ -1,0 +1,60 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using gamedef;
+/// <summary>
+/// Support skill. While the player is below MaxHP, it adds value[0] HP every value[1] seconds.
+/// </summary>
+public class HPAdd : BaseSkill {
+    GameObject effect;
+    GameObject effect1;
+    void Awake()
+    {
+        InitData();
+        effect = transform.FindChild("Effect").gameObject;
+        effect1 = BaseSingleton<PlayerController>.Instance.recoveryHPEff;
+
+
+    }
+    void Start () {
+        base.Start();
+        StartCoroutine(AddHP());
+	}
+    void InitData()
+    {
+        uint linkId = MechaConfigHelper.Instance.Get(LocalModel.Instance.EquipSupportMechaID).LinkSupportSkillID;
+        SkillDefine sd = SkillConfigHelper.Instance.Get(linkId);
+        // Values uses the format "amount/interval". For example, "5/2" gives 5 HP every 2 s. Both
+        // parts must parse as floats.
+        string[] strarr = sd.Values.Split('/');
+        data.value =new float[] { float.Parse( strarr[0]),float.Parse(strarr[1]) };
+    }
+
+    IEnumerator AddHP()
+    {
+        while (true)
+        {
+            // Exact equality is used, so HP that rises past MaxHP keeps healing.
+            if (BaseSingleton<PlayerController>.Instance.data.HP == BaseSingleton<PlayerController>.Instance.data.MaxHP)
+            {
+                effect1.SetActive(false);
+                // At full HP the check runs once per physics step, and the effect stays hidden.
+                yield return new WaitForFixedUpdate();
+            }
+            else
+            {
+                effect1.SetActive(true);
+                BaseSingleton<PlayerController>.Instance.data.HP += data.value[0];
+                yield return new WaitForSeconds(data.value[1]);
+            }
+        }
+    }
+    public override void CloseSkill(bool isClose)
+    {
+       
+        jp = isClose;
+        effect.SetActive(!isClose);
+    }
+  
+}

@@ -1,0 +1,47 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// 远程角色移动效果
+/// </summary>
+public class MoveEffect : MonoBehaviour
+{
+    Animator anim;
+    Vector3 orinal;
+
+    PlayerController player;
+    void Start()
+    {
+        // Rest position each lunge snaps back to.
+        orinal = transform.localPosition;
+
+        // Expects the PlayerController three levels up; if it is missing anim stays null and
+        // Update does nothing.
+        player = transform.parent.parent.parent.GetComponent<PlayerController>();
+        if (player != null)
+        {
+            anim = player.anim;
+        }
+    }
+    void Update()
+    {
+        if (anim != null)
+        {
+            AnimatorStateInfo info = anim.GetCurrentAnimatorStateInfo(2);
+            // Layer 2 is read; this holds on every frame after the halfway point of the attack
+            // state, so a new tween starts each such frame.
+            if (info.IsName("Attack.Attack") && info.normalizedTime >= 0.5f)
+            {
+                player.attackEffect.gameObject.SetActive(true);
+                player.attackEffect.Play();
+
+                Debug.Log("~~~~~~");
+                transform.DOLocalMoveZ(10, 0.2f).SetEase(Ease.Linear).OnComplete(() =>
+                {
+                    player.attackEffect.gameObject.SetActive(false);
+                    transform.localPosition = orinal;
+                });
+            }
+        }
+    }
+}

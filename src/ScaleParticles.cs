@@ -1,0 +1,52 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Stores each child system's start size, and its renderer's length and velocity scale, so they can
+/// be rescaled from the originals.
+/// </summary>
+public class ScaleParticles : MonoBehaviour {
+ 
+    public float ScaleSize = 1f;
+    List<float> initialSizes = new List<float>();
+ 
+ 
+	void Awake ()
+    {
+        var parSys = gameObject.GetComponentsInChildren<ParticleSystem>();
+        foreach (var ps in parSys)
+        {
+            initialSizes.Add(ps.startSize);
+            var parRenderer = ps.GetComponent<ParticleSystemRenderer>();
+            if (parRenderer)
+            {
+                initialSizes.Add(parRenderer.lengthScale);
+                initialSizes.Add(parRenderer.velocityScale);
+            }
+        }
+    }
+ 
+ 
+    /// <summary>
+    /// Reads initialSizes in the same child order and with the same renderer check as Awake; if the
+    /// children change in between, the indices drift.
+    /// </summary>
+    void Start()
+    { 
+            gameObject.transform.localScale = new Vector3(ScaleSize, ScaleSize, ScaleSize);
+            var i = 0;
+            var parSys = gameObject.GetComponentsInChildren<ParticleSystem>();
+            foreach (var ps in parSys)
+            {
+                // The multiplier is the scale vector's magnitude, so ScaleSize 1 gives about
+                // 1.732, not 1.
+                ps.startSize = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+                var parRenderer = ps.GetComponent<ParticleSystemRenderer>();
+                if (parRenderer)
+                { 
+                    parRenderer.lengthScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+                    parRenderer.velocityScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+                }
+            }
+    }
+}
