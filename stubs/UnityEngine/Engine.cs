@@ -1,0 +1,371 @@
+// Stand-in for the Unity engine: the frame loop that the host program drives (Engine.Run / Engine.Frame),
+// coroutines, Time and Input.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    /// <summary>The host's handle on the engine: runs frames, feeds input, resets between tests.</summary>
+    public static class Engine
+    {
+        internal static readonly List<GameObject> objects = new List<GameObject>();
+        static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
+        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        internal static string pendingScene;
+        internal static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
+        public static float frameTime = 1f / 30f;
+        /// <summary>Exceptions thrown by game code that the engine caught and logged, as Unity does.</summary>
+        public static readonly List<Exception> exceptions = new List<Exception>();
+
+        internal static IEnumerable<GameObject> Live()
+        {
+            return objects.Where(g => !g.destroyed && !g.transform.root.gameObject.isAsset).ToList();
+        }
+
+        public static void Run(float seconds)
+        {
+            for (float t = 0; t < seconds - 1e-4f; t += frameTime) Frame(frameTime);
+        }
+
+        public static void Frame(float dt)
+        {
+            Time.Advance(dt);
+            while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
+            {
+                Time.fixedTime += Time.fixedDeltaTime;
+                Time.inFixedStep = true;
+                ForEach(b => b.started, "FixedUpdate");
+                Physics.Step();
+                Resume(c => c.wait is WaitForFixedUpdate);
+                Time.inFixedStep = false;
+            }
+            Input.BeginFrame();
+            foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
+            {
+                if (!b.isActiveAndEnabled || b.destroyed) continue;
+                b.started = true;
+                if (Call(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
+            }
+            ForEach(b => b.started, "Update");
+            foreach (MonoBehaviour b in Behaviours())
+                foreach (Invocation i in b.invokes.ToArray())
+                    if (i.due <= Time.time && !b.destroyed && b.invokes.Contains(i))
+                    {
+                        if (i.repeat > 0) i.due += i.repeat; else b.invokes.Remove(i);
+                        Call(b, i.method);
+                    }
+            Resume(c => !(c.wait is WaitForFixedUpdate || c.wait is WaitForEndOfFrame) && c.Ready());
+            ForEach(b => b.started, "LateUpdate");
+            GUI.BeginFrame();
+            ForEach(b => true, "OnGUI");
+            GUI.EndFrame();
+            Resume(c => c.wait is WaitForEndOfFrame);
+            EndFrame();
+            Input.EndFrame();
+        }
+
+        static List<MonoBehaviour> Behaviours()
+        {
+            return Live().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+        }
+
+        static void ForEach(Func<MonoBehaviour, bool> when, string method)
+        {
+            foreach (MonoBehaviour b in Behaviours())
+                if (!b.destroyed && b.isActiveAndEnabled && when(b)) Call(b, method);
+        }
+
+        static void Resume(Func<Coroutine, bool> ready)
+        {
+            foreach (MonoBehaviour b in Behaviours())
+                foreach (Coroutine c in b.routines.ToArray())
+                    if (!c.done && !b.destroyed && b.gameObject.activeInHierarchy && ready(c)) c.Step();
+            foreach (MonoBehaviour b in Behaviours()) b.routines.RemoveAll(c => c.done);
+        }
+
+        static void EndFrame()
+        {
+            foreach (var pair in doomed.ToArray())
+                if (pair.Value <= Time.time)
+                {
+                    doomed.Remove(pair);
+                    pair.Key.DestroyNow();
+                }
+            foreach (AsyncOperation op in pendingOps.ToArray())
+                if (op.allowSceneActivation) { pendingOps.Remove(op); pendingScene = op.scene; op.Finish(); }
+            if (pendingScene != null)
+            {
+                string scene = pendingScene;
+                pendingScene = null;
+                foreach (GameObject g in Live().Where(g => g.transform.parent == null && !g.dontDestroy)) g.DestroyNow();
+                SceneManager.Activate(scene);
+            }
+        }
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            doomed.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+        }
+
+        /// <summary>Destroys every object and clears the clock, input and pending work: a fresh start for a test.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject g in objects.ToArray()) g.DestroyNow();
+            objects.Clear();
+            doomed.Clear();
+            pendingOps.Clear();
+            pendingScene = null;
+            exceptions.Clear();
+            Time.Reset();
+            Input.Reset();
+            Resources.Reset();
+            SceneManager.Activate("Launcher");
+        }
+
+        /// <summary>Calls a lifecycle or named method: the most-derived declaration, any access, as Unity does.</summary>
+        internal static object Call(object target, string method, object arg = null)
+        {
+            Type type = target.GetType();
+            string key = type.FullName + ":" + method;
+            if (!methods.TryGetValue(key, out MethodInfo m))
+            {
+                for (Type t = type; t != null && m == null; t = t.BaseType)
+                    m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(x => x.Name == method && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition)
+                        .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+                methods[key] = m;
+            }
+            if (m == null) return null;
+            try
+            {
+                return m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
+            }
+            catch (TargetInvocationException e)
+            {
+                Log(e.InnerException);
+                return null;
+            }
+        }
+
+        internal static void Log(Exception e)
+        {
+            exceptions.Add(e);
+            Debug.LogException(e);
+        }
+
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
+        {
+            var c = new Coroutine(owner, routine);
+            if (!owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                c.done = true;
+                return c;
+            }
+            owner.routines.Add(c);
+            c.Step();
+            return c;
+        }
+
+        internal sealed class Invocation
+        {
+            public readonly string method;
+            public float due;
+            public readonly float repeat;
+            public Invocation(string method, float due, float repeat) { this.method = method; this.due = due; this.repeat = repeat; }
+        }
+
+        // Input the host feeds for the next frame.
+        public static void PressKey(KeyCode key) { Input.queuedKeys.Add(key); }
+        public static void PressMouse(int button) { Input.queuedButtons.Add(button); }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        readonly MonoBehaviour owner;
+        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal readonly string method;
+        internal bool done;
+        internal object wait;
+        int waitFrame;
+        float waitTime, waitReal;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            this.owner = owner;
+            method = routine == null ? null : routine.GetType().Name.Split('<', '>').ElementAtOrDefault(1);
+            if (routine != null) stack.Push(routine); else done = true;
+        }
+
+        internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
+
+        internal bool Ready()
+        {
+            if (Time.frameCount <= waitFrame && !(wait is WaitForSeconds)) return false;
+            switch (wait)
+            {
+                case WaitForSeconds w: return Time.time >= waitTime + w.seconds;
+                case WaitForSecondsRealtime w: return Time.realtimeSinceStartup >= waitReal + w.seconds;
+                case Coroutine c: return c.done;
+                case AsyncOperation op: return op.isDone;
+                case WWW www: return www.isDone;
+                case CustomYieldInstruction y: return !y.keepWaiting;
+                default: return true;
+            }
+        }
+
+        internal void Step()
+        {
+            while (!done)
+            {
+                IEnumerator top = stack.Peek();
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { done = true; Engine.Log(e); return; }
+                if (!more)
+                {
+                    stack.Pop();
+                    if (stack.Count == 0) done = true;
+                    continue;
+                }
+                if (top.Current is IEnumerator inner) { stack.Push(inner); continue; }
+                wait = top.Current;
+                waitFrame = Time.frameCount;
+                waitTime = Time.time;
+                waitReal = Time.realtimeSinceStartup;
+                return;
+            }
+        }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSecondsRealtime(float time) { seconds = time; }
+    }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal string scene;
+        public bool isDone { get; private set; }
+        public float progress { get { return isDone ? 1f : 0.9f; } }
+        public bool allowSceneActivation { get; set; } = true;
+        internal void Finish() { isDone = true; }
+    }
+
+    public static class Time
+    {
+        static float scaled, unscaled, delta, unscaledDelta;
+        internal static bool inFixedStep;
+        internal static float fixedTime;
+        internal static float levelLoadTime;
+        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float deltaTime { get { return inFixedStep ? fixedDeltaTime * timeScale : delta; } }
+        public static float unscaledDeltaTime { get { return unscaledDelta; } }
+        public static float time { get { return scaled; } }
+        public static float unscaledTime { get { return unscaled; } }
+        public static float realtimeSinceStartup { get { return unscaled; } }
+        public static float timeSinceLevelLoad { get { return scaled - levelLoadTime; } }
+        public static int frameCount { get; private set; }
+
+        internal static void Advance(float dt)
+        {
+            frameCount++;
+            unscaledDelta = dt;
+            unscaled += dt;
+            delta = dt * timeScale;
+            scaled += delta;
+        }
+
+        internal static void Reset()
+        {
+            scaled = unscaled = delta = unscaledDelta = fixedTime = levelLoadTime = 0;
+            frameCount = 0;
+            timeScale = 1f;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        Mouse0 = 323, Mouse1, Mouse2
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        internal static readonly HashSet<KeyCode> queuedKeys = new HashSet<KeyCode>();
+        internal static readonly HashSet<int> queuedButtons = new HashSet<int>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static readonly HashSet<int> buttonsDown = new HashSet<int>();
+        static readonly HashSet<int> buttonsUp = new HashSet<int>();
+
+        public static Vector3 mousePosition { get; set; }
+        public static int touchCount { get { return 0; } }
+        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetMouseButtonDown(int button) { return buttonsDown.Contains(button); }
+        public static bool GetMouseButton(int button) { return buttonsDown.Contains(button); }
+        public static bool GetMouseButtonUp(int button) { return buttonsUp.Contains(button); }
+        public static float GetAxis(string axisName) { return 0f; }
+
+        internal static void BeginFrame()
+        {
+            down.UnionWith(queuedKeys);
+            queuedKeys.Clear();
+            buttonsDown.UnionWith(queuedButtons);
+            queuedButtons.Clear();
+        }
+
+        internal static void EndFrame()
+        {
+            down.Clear();
+            buttonsUp.Clear();
+            buttonsUp.UnionWith(buttonsDown);
+            buttonsDown.Clear();
+        }
+
+        internal static void Reset()
+        {
+            queuedKeys.Clear(); queuedButtons.Clear(); down.Clear(); buttonsDown.Clear(); buttonsUp.Clear();
+            mousePosition = Vector3.zero;
+        }
+    }
+}

@@ -1,0 +1,278 @@
+// Stand-in for the Unity engine: log, application paths, PlayerPrefs kept in a file, Resources, WWW, scenes,
+// assets and the script attributes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static class Debug
+    {
+        static void Write(object message, LogType type)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
+            Application.Raise(text, type);
+        }
+        public static void Log(object message) { Write(message, LogType.Log); }
+        public static void Log(object message, Object context) { Write(message, LogType.Log); }
+        public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Log); }
+        public static void LogWarning(object message) { Write(message, LogType.Warning); }
+        public static void LogError(object message) { Write(message, LogType.Error); }
+        public static void LogError(object message, Object context) { Write(message, LogType.Error); }
+        public static void LogErrorFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Error); }
+        public static void LogException(Exception exception) { Write(exception, LogType.Exception); }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+    }
+
+    public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        internal static void Raise(string text, LogType type) { logMessageReceived?.Invoke(text, "", type); }
+
+        /// <summary>Set by Quit: the host program ends its loop.</summary>
+        public static bool quitRequested { get; private set; }
+        public static void Quit() { quitRequested = true; }
+        public static bool isPlaying { get { return true; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static int targetFrameRate { get; set; }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+
+        /// <summary>The shipped StreamingAssets/ folder: the nearest one above the program.</summary>
+        public static string streamingAssetsPath
+        {
+            get
+            {
+                for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+                    if (Directory.Exists(Path.Combine(dir.FullName, "StreamingAssets"))) return Path.Combine(dir.FullName, "StreamingAssets");
+                return Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+            }
+        }
+        public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
+        public static string dataPath { get { return AppContext.BaseDirectory; } }
+    }
+
+    /// <summary>Kept in PlayerPrefs.json in the folder named by the PLAYERPREFS_DIR environment variable
+    /// (default: beside the program), so saved data survives a restart.</summary>
+    public static class PlayerPrefs
+    {
+        sealed class Store
+        {
+            public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
+            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
+            public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
+        }
+        static Store store;
+
+        internal static string Folder { get { return Environment.GetEnvironmentVariable("PLAYERPREFS_DIR") ?? AppContext.BaseDirectory; } }
+        static string FilePath { get { return Path.Combine(Folder, "PlayerPrefs.json"); } }
+        static Store Data
+        {
+            get
+            {
+                if (store == null)
+                    store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
+                return store;
+            }
+        }
+
+        /// <summary>Forgets what was read, so the next access reads the file again (a restart, for tests).</summary>
+        public static void Reload() { store = null; }
+
+        public static void Save()
+        {
+            Directory.CreateDirectory(Folder);
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
+        }
+
+        static void Set<T>(Dictionary<string, T> into, string key, T value)
+        {
+            Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key);
+            into[key] = value;
+            Save();
+        }
+        public static void SetInt(string key, int value) { Set(Data.ints, key, value); }
+        public static void SetFloat(string key, float value) { Set(Data.floats, key, value); }
+        public static void SetString(string key, string value) { Set(Data.strings, key, value); }
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static int GetInt(string key, int defaultValue) { return Data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
+        public static float GetFloat(string key) { return GetFloat(key, 0f); }
+        public static float GetFloat(string key, float defaultValue) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
+        public static string GetString(string key) { return GetString(key, ""); }
+        public static string GetString(string key, string defaultValue) { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
+        public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
+        public static void DeleteKey(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); Save(); }
+        public static void DeleteAll() { store = new Store(); Save(); }
+    }
+
+    /// <summary>The project's Resources folders are engine assets it does not hold: the host registers what it
+    /// has, and anything else loads as a blank placeholder named after the path.</summary>
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+
+        public static void Register(string path, Object asset)
+        {
+            if (asset is GameObject go)
+            {
+                go.transform.SetParentRaw(null);
+                go.isAsset = true;
+            }
+            assets[path] = asset;
+        }
+        internal static void Reset() { assets.Clear(); }
+
+        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path, Type type)
+        {
+            if (assets.TryGetValue(path, out Object found)) return found;
+            string leaf = path.Split('/').Last();
+            Object blank;
+            if (type == typeof(GameObject) || type == typeof(Object)) blank = new GameObject(leaf);
+            else if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;
+            else blank = (Object)Activator.CreateInstance(type);
+            blank.name = leaf;
+            Register(path, blank);
+            return blank;
+        }
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            return assets.Where(p => p.Key.StartsWith(path + "/")).Select(p => p.Value).OfType<T>().ToArray();
+        }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load<T>(path)); }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
+    }
+
+    public sealed class ResourceRequest : AsyncOperation
+    {
+        internal ResourceRequest(Object asset) { this.asset = asset; Finish(); }
+        public Object asset { get; }
+    }
+
+    /// <summary>Reads a local file (a path or a file:// URL); done at once, a yield on it waits one frame.</summary>
+    public sealed class WWW : IDisposable
+    {
+        public WWW(string url)
+        {
+            this.url = url;
+            string path = url.StartsWith("file://") ? url.Substring(7) : url;
+            try { bytes = File.ReadAllBytes(path); }
+            catch (Exception e) { bytes = new byte[0]; error = e.Message; }
+        }
+        public string url { get; }
+        public byte[] bytes { get; }
+        public string error { get; }
+        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+        public bool isDone { get { return true; } }
+        public float progress { get { return 1f; } }
+        public void Dispose() { }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
+        public static int sleepTimeout { get; set; }
+    }
+
+    public class TextAsset : Object { public string text { get; set; } = ""; }
+    public class Texture : Object { public int width { get; set; } public int height { get; set; } }
+    public class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+    }
+    public class Texture2D : Texture
+    {
+        public Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; set; }
+        public Rect rect { get; set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+    }
+    public class AudioClip : Object { public float length { get; set; } }
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+    public class Material : Object
+    {
+        public Material() { }
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; color = source.color; }
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        public void SetFloat(string name, float value) { values[name] = value; }
+        public float GetFloat(string name) { return values.TryGetValue(name, out object v) ? (float)v : 0f; }
+        public void SetColor(string name, Color value) { values[name] = value; }
+        public Color GetColor(string name) { return values.TryGetValue(name, out object v) ? (Color)v : Color.white; }
+        public void SetTexture(string name, Texture value) { values[name] = value; }
+        public void SetTextureOffset(string name, Vector2 value) { values[name + "_ST"] = value; }
+    }
+    public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
+
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public int buildIndex { get { return -1; } }
+        public bool isLoaded { get { return true; } }
+    }
+
+    public enum LoadSceneMode { Single, Additive }
+
+    /// <summary>A load takes effect at the end of the frame: what is not DontDestroyOnLoad is destroyed and the
+    /// named scene becomes active. Scene contents are engine scenes, not part of the project.</summary>
+    public static class SceneManager
+    {
+        static Scene active = new Scene { name = "Launcher" };
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        public static Scene GetActiveScene() { return active; }
+        public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
+        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex.ToString()); }
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation { scene = sceneName };
+            Engine.pendingOps.Add(op);
+            return op;
+        }
+
+        internal static void Activate(string name)
+        {
+            active = new Scene { name = name };
+            Time.levelLoadTime = Time.time;
+            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
+        }
+    }
+}
