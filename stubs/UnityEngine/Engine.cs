@@ -17,6 +17,7 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static string pendingScene;
         internal static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
+        static readonly List<Action> later = new List<Action>();
         public static float frameTime = 1f / 30f;
         /// <summary>Exceptions thrown by game code that the engine caught and logged, as Unity does.</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
@@ -44,6 +45,7 @@ namespace UnityEngine
                 Time.inFixedStep = false;
             }
             Input.BeginFrame();
+            foreach (Action act in later.ToArray()) { later.Remove(act); act(); }
             foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
             {
                 if (!b.isActiveAndEnabled || b.destroyed) continue;
@@ -106,6 +108,8 @@ namespace UnityEngine
             }
         }
 
+        internal static void Later(Action act) { later.Add(act); }
+
         internal static void ScheduleDestroy(Object obj, float delay)
         {
             doomed.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
@@ -118,6 +122,8 @@ namespace UnityEngine
             objects.Clear();
             doomed.Clear();
             pendingOps.Clear();
+            later.Clear();
+            AndroidJavaObject.billingAnswer = "0";
             pendingScene = null;
             exceptions.Clear();
             Time.Reset();

@@ -345,13 +345,29 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Stands in for the Android activity that hosts the game. Its billing is a service, not rebuilt:
+    /// "Pay" answers on the next frame through UnitySendMessage(..., "OnPayFinish", billingAnswer), and the answer
+    /// is "0" (unpaid) unless a test sets it itself. Other calls are logged and do nothing.</summary>
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        public static string billingAnswer = "0";
+        readonly string className;
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public void Call(string methodName, params object[] args)
+        {
+            Debug.Log("[android] " + methodName + "(" + string.Join(", ", args) + ")");
+            if (methodName != "Pay") return;
+            string answer = billingAnswer;
+            Engine.Later(() => UnitySendMessage("OnPayFinish", answer));
+        }
+        public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
+        public T GetStatic<T>(string fieldName) { return (T)(object)new AndroidJavaObject(className + "." + fieldName); }
         public void Dispose() { }
+
+        static void UnitySendMessage(string method, string message)
+        {
+            foreach (GameObject g in Engine.Live().Where(g => g.transform.parent == null)) g.SendMessage(method, message);
+        }
     }
     public class AndroidJavaClass : AndroidJavaObject
     {

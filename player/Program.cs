@@ -1,0 +1,51 @@
+// The start: the engine host's part. It creates the launcher scene's root object with GameMain (the scene itself
+// is an engine asset, not part of the project), runs the frame loop and reads commands from standard input, one a
+// line: "wait N" (N seconds of frames), "key K" (key K down for one frame), "click TEXT" (an IMGUI button),
+// "type TEXT" (into the window's first text field), "quit" (also at end of input). The log and the IMGUI windows
+// are printed as they change.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+static class Program
+{
+    static List<string> shown = new List<string>();
+
+    static void Frame()
+    {
+        Engine.Frame(Engine.frameTime);
+        if (GUI.drawn.SequenceEqual(shown)) return;
+        shown = GUI.drawn.ToList();
+        foreach (string line in shown) Console.WriteLine("  | " + line.Replace("\n", "\n  | "));
+    }
+
+    static int Main()
+    {
+        Console.OutputEncoding = System.Text.Encoding.UTF8;
+        new GameObject("GameMain").AddComponent<GameMain>();
+        Frame();
+        string line;
+        while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 2);
+            string arg = words.Length > 1 ? words[1] : "";
+            Console.WriteLine("> " + line.Trim());
+            switch (words[0])
+            {
+                case "wait":
+                    float seconds = float.Parse(arg, CultureInfo.InvariantCulture);
+                    for (float t = 0; t < seconds - 1e-4f; t += Engine.frameTime) Frame();
+                    break;
+                case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Frame(); break;
+                case "click": GUI.Click(arg); Frame(); break;
+                case "type": GUI.Type(arg); Frame(); break;
+                case "quit": return 0;
+                case "": break;
+                default: Console.WriteLine("unknown command: " + words[0]); break;
+            }
+        }
+        return 0;
+    }
+}
