@@ -31,7 +31,7 @@ public class BattleMechaHead : MonoBehaviour {
         // Init runs again on MechaSkillInitOver, so the click handler is reassigned rather than
         // added to avoid stacking.
         UIEventListenerForUGUI.Get(mechaDie).onClick = OnClickSelectMecha;
-        if (LocalModel.Instance.guideState == LocalModel.GuideState.None)
+        if (LocalModel.Instance.guideState == GuideState.Finished)
         {
             ChooseModeHead(mechaDef.ResName);
         }

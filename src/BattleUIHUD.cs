@@ -245,7 +245,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
 
             UIEventListenerForUGUI.Get(guoBaoPackage).onClick = (GameObject go) =>
             {
-                BaseSingleton<UIManager>.Instance.OpenUI("Package", 7u);
+                BaseSingleton<UIManager>.Instance.OpenUI("Package", new object[] { 7u });
                 // The scale in force when the pack opens is put back on OK or close, so a pause
                 // already running before the click is kept.
                 float timeScale = Time.timeScale;

@@ -155,9 +155,7 @@ public class GameMain : MonoBehaviour
             }
             GUILayout.EndHorizontal();
             GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-            // Only back_Normal reads as the window corner; the two buttons set other enum values,
-            // both of which fall into the full-screen label.
-            GUILayout.Label(string.Format("关闭按钮位置:{0}", localmodel.config_PACKAGE.closePosType == LocalModel.PackageConfig.ClosePosion.back_Normal ? "礼包窗口左上角" : "全屏左上角"), new GUILayoutOption[0]);
+            GUILayout.Label(string.Format("关闭按钮位置:{0}", localmodel.config_PACKAGE.closePosType == LocalModel.PackageConfig.ClosePosion.back_Gray_Normal ? "礼包窗口左上角" : "全屏左上角"), new GUILayoutOption[0]);
             GUILayout.EndHorizontal();
             GUILayout.BeginHorizontal(new GUILayoutOption[0]);
             if(GUILayout.Button("礼包窗口右上角",new GUILayoutOption[0]))

@@ -1,7 +1,6 @@
 using System;
 using TDTK;
 using UnityEngine;
-using static ChestConfig;
 
 /// <summary>
 /// Static hub of game events; each Dispatch method raises its event only when at least one handler

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using static LocalModel;
-using static TDTK.GridSkillWindowUI;
 
 /// <summary>
 /// Hub screen for the three timed modes; a PlayerPrefs key per mode marks that its cooldown is

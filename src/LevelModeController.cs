@@ -137,7 +137,7 @@ public class LevelModeController : BaseSingleton<LevelModeController>
         InitBack();
         InitPackageButton();
         InitOtherButton();
-        if (LocalModel.Instance.guideState == LocalModel.GuideState.IsNotGuide)
+        if (LocalModel.Instance.guideState == GuideState.Finished)
         {
             // The first package type is 0 when getAuditPackageF1 is zero, and 3 otherwise. The
             // second is cast straight from getAuditPackageF2.
@@ -280,18 +280,18 @@ public class LevelModeController : BaseSingleton<LevelModeController>
                 }
                 // Stars count only for passed levels. Each of the three star flags adds one when
                 // it is nonzero.
-                if (data != null && data.data[(int)SaveDataManager.LevelData.DataEnum.Pass] != 0)
+                if (data != null && data.data[(int)SaveDataManager.LevelData.DataEnum.StarCount] != 0)
                 {
                     int number = 0;
-                    if (data.data[(int)SaveDataManager.LevelData.DataEnum.Stars0] != 0)
+                    if (data.data[(int)SaveDataManager.LevelData.DataEnum.ClearAllEnemyScore] != 0)
                     {
                         number += 1;
                     }
-                    if (data.data[(int)SaveDataManager.LevelData.DataEnum.Stars1] != 0)
+                    if (data.data[(int)SaveDataManager.LevelData.DataEnum.BaseMaxHPScore] != 0)
                     {
                         number += 1;
                     }
-                    if (data.data[(int)SaveDataManager.LevelData.DataEnum.Stars2] != 0)
+                    if (data.data[(int)SaveDataManager.LevelData.DataEnum.MechaNoDieScore] != 0)
                     {
                         number += 1;
                     }
@@ -396,7 +396,7 @@ public class LevelModeController : BaseSingleton<LevelModeController>
         {
             SaveDataManager.ChapterData data = BaseSingleton<SaveDataManager>.Instance.GetChapterData(i + 1, LocalModel.Instance.DifficultyModeType);
             if (data == null) continue;
-            totalCount += data.data[(int)SaveDataManager.ChapterData.DataEnum.StarsCount];
+            totalCount += data.data[(int)SaveDataManager.ChapterData.ChapterEnum.StarTotalGetCount];
         }
 
         RewardState state;
@@ -473,13 +473,13 @@ public class LevelModeController : BaseSingleton<LevelModeController>
             line.color = new Color(line.color.r, line.color.g, line.color.b, 0.35f);
             return;
         }
-        // Save data too short to hold the Pass entry leaves the line as it is instead of reading
-        // past the list.
-        if (levelData.data.Count - 1 < (int)SaveDataManager.LevelData.DataEnum.Pass)
+        // Save data too short to hold the StarCount entry leaves the line as it is instead of
+        // reading past the list.
+        if (levelData.data.Count - 1 < (int)SaveDataManager.LevelData.DataEnum.StarCount)
         {
             return;
         }
-        if (levelData.data[(int)SaveDataManager.LevelData.DataEnum.Pass] == 0)
+        if (levelData.data[(int)SaveDataManager.LevelData.DataEnum.StarCount] == 0)
         {
             line.color = new Color(line.color.r, line.color.g, line.color.b, 0.35f);
         }
@@ -724,8 +724,8 @@ public class LevelModeController : BaseSingleton<LevelModeController>
             SaveDataManager.ChapterData data = BaseSingleton<SaveDataManager>.Instance.GetChapterData(i + 1, LocalModel.Instance.DifficultyModeType);
             if (data != null)
             {
-                int star = data.data[(int)SaveDataManager.ChapterData.DataEnum.StarsCount];
-                int totalStarCount = data.data[(int)SaveDataManager.ChapterData.DataEnum.TotalStarsCount];
+                int star = data.data[(int)SaveDataManager.ChapterData.ChapterEnum.StarTotalGetCount];
+                int totalStarCount = data.data[(int)SaveDataManager.ChapterData.ChapterEnum.StarTotalCount];
                 currentChapterStar += star;
                 totalStar += totalStarCount;
             }

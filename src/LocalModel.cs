@@ -524,7 +524,8 @@ public class LocalModel
 
     /// <summary>
     /// These values are not the IDs sent to the Package UI; OpenPackage maps them. PayNewPlayer is
-    /// pinned to 6, so the following members take 7 to 13.
+    /// pinned to 6, so the following members take 7 to 17. ChestDrop, BuyProp and Strengthen are
+    /// package IDs themselves, cast straight to the ID.
     /// </summary>
     public enum EPackageType
     {
@@ -540,7 +541,15 @@ public class LocalModel
         PayBigGuoBao ,
         OneStartPackage,
         TwoStartPackage,
-        ThreeStartPackage
+        ThreeStartPackage,
+        ExclusiveOfGuidePackage,
+        FirstLandingPackage,
+        BaoshiShop,
+        MapSkill,
+
+        ChestDrop = 7,
+        BuyProp = 7,
+        Strengthen = 33,
    }
 
     public enum LevelType
@@ -558,21 +567,21 @@ public class LocalModel
         // range fields are always overwritten.
         switch (BaseSingleton<SDKManager>.Instance.PayButtonType)
         {
-            case SDKManager.ButtonType.BigNail:
+            case SDKManager.PayButtonTypeEnum.None:
                 Instance.config_PACKAGE.buttonType = PackageController.ButtonType.LJGM;
 
                 break;
-            case SDKManager.ButtonType.LargeThumb:
+            case SDKManager.PayButtonTypeEnum.Buy:
                 Instance.config_PACKAGE.buttonType = PackageController.ButtonType.LJGM;
 
                 break;
-            case SDKManager.ButtonType.NagetBoard:
+            case SDKManager.PayButtonTypeEnum.Reward:
                 Instance.config_PACKAGE.buttonType = PackageController.ButtonType.LJLQ;              
                 break;
-            case SDKManager.ButtonType.SkyBlue:
+            case SDKManager.PayButtonTypeEnum.Select:
                 Instance.config_PACKAGE.buttonType = PackageController.ButtonType.LJXG;
                 break;
-            case SDKManager.ButtonType.OrangeYellow:
+            case SDKManager.PayButtonTypeEnum.RewardPay:
                 Instance.config_PACKAGE.buttonType = PackageController.ButtonType.LJLQPAY;
                 break;
         }
@@ -694,6 +703,18 @@ public class LocalModel
             case EPackageType.ThreeStartPackage:
                 packageType = 62;
                 isGet = true;
+                break;
+            case EPackageType.ExclusiveOfGuidePackage:
+                packageType = 18;
+                break;
+            case EPackageType.FirstLandingPackage:
+                packageType = 2;
+                break;
+            case EPackageType.BaoshiShop:
+                packageType = 41;
+                break;
+            case EPackageType.MapSkill:
+                packageType = 18;
                 break;
        
         }

@@ -365,7 +365,7 @@ public class MainUIController : BaseSingleton<MainUIController>
     {
         CallRefresh += Refresh;
         GlobalEvent.PackageBuySuccess += PackageBuySuccess;
-        BaseSingleton<TimeController>.Instance.CheckTime(TimeController.TimeType.TaskTime);
+        BaseSingleton<TimeController>.Instance.CheckTime(TimeController.TimeType.TaskTime, null, null);
         GlobalEvent.CloseUI += CloseUI;
         GlobalEvent.UpdatePlayerInfoUI += RefreshRed;
         GlobalEvent.RefreshSkill += RefreshMapSkill;

@@ -29,7 +29,7 @@ public class MapSkillViewController : MonoBehaviour {
              BaseSingleton<UIManager>.Instance.CloseUI();
           };
         // The promotion package is requested only when no tutorial is running.
-        if (LocalModel.Instance.guideState == LocalModel.EGuideState.None)
+        if (LocalModel.Instance.guideState == GuideState.Finished)
         {
             LocalModel.EPackageType mapSkill = BaseSingleton<SDKManager>.Instance.getAuditPackageD1 == 0 ? LocalModel.EPackageType.None : LocalModel.EPackageType.MapSkill;
             LocalModel.EPackageType audit = (LocalModel.EPackageType)BaseSingleton<SDKManager>.Instance.getAuditPackageD2;

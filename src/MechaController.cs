@@ -176,7 +176,7 @@ public class MechaController : BaseSingleton<MechaController>
         // controller.
         RefreshMecha += RefreshView;
 
-        if (LocalModel.Instance.guideState == LocalModel.GuideState.Begin)
+        if (LocalModel.Instance.guideState == GuideState.UnFinished)
         {
             // Any nonzero C1 value is treated as package type 1.
             LocalModel.EPackageType package1 = (LocalModel.EPackageType)(BaseSingleton<SDKManager>.Instance.getAuditPackageC1 == 0 ? 0 : 1);

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using gamedef;
 using DG.Tweening;
-using LinqTools;
 
 /// <summary>
 /// Deploy screen shown over the level picker. While it is open the shared selected mech model is

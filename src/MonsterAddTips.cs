@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using action;
 using gamedef;
 
 /// <summary>
@@ -52,7 +51,7 @@ public class MonsterAddTips : MonoBehaviour ,IPointerDownHandler {
         }
 
         // Tips appear only in normal levels; other level types skip the popup entirely.
-        if(LocalModel.Instance.levelType != eLevelType.NORMAL)
+        if(LocalModel.Instance.levelType != LocalModel.LevelType.levelIN)
         {
             yield break;
         }

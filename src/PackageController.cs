@@ -260,7 +260,7 @@ public class PackageController : MonoBehaviour
                 desc.color = SetAlpha(LocalModel.Instance.config_PACKAGE.descAlpha / 255f);
                 descPrice.color = SetAlpha(LocalModel.Instance.config_PACKAGE.descAlpha / 255f);
                 descPrice.transform.FindChild("ConsumeType").GetComponent<Image>().color = SetAlpha(LocalModel.Instance.config_PACKAGE.descAlpha / 255f);
-                UITools.AddChild(back.gameObject, LocalModel.Instance.config_PACKAGE.closePosType == LocalModel.CloseType.None ? back_Gray_Normal : back_Black);
+                UITools.AddChild(back.gameObject, LocalModel.Instance.config_PACKAGE.closePosType == LocalModel.PackageConfig.ClosePosion.back_Gray_Normal ? back_Gray_Normal : back_Black);
                 back.color = SetAlpha(LocalModel.Instance.config_PACKAGE.closeAlpha / 255f);
                 // priceAlpha is used directly as a 0-1 alpha, and luck is shown only when the
                 // price is fully hidden.

@@ -127,7 +127,7 @@ public class PlotController : BaseSingleton<PlotController> {
     //检查当前关卡是否有该剧情
     private bool CheckHasPlot(Type t) {
         //只有闯关时才有
-        if (LocalModel.Instance.levelType != LocalModel.LevelType.pass) {
+        if (LocalModel.Instance.levelType != LocalModel.LevelType.levelIN) {
             return false;
         }
         //取值
@@ -391,7 +391,7 @@ public class PlotController : BaseSingleton<PlotController> {
         if (result == false) {
             mainUITween = mainUI.DOFade(1, 1.0f);
 
-            if (LocalModel.Instance.guideState == LocalModel.GuideState.close) {
+            if (LocalModel.Instance.guideState == GuideState.Finished) {
                 BaseSingleton<PropController>.Instance.powerEffect.SetActive(true);
             }
         }

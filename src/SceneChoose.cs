@@ -9,7 +9,7 @@ public class SceneChoose : MonoBehaviour {
         {
             UITools.RecursiveSearch(transform, "endless").gameObject.SetActive(true);
         }
-        else if (LocalModel.Instance.levelType == LocalModel.LevelType.Story)
+        else if (LocalModel.Instance.levelType == LocalModel.LevelType.levelIN)
         {
             Debug.Log(LocalModel.Instance.LevelID.ToString());
             UITools.RecursiveSearch(transform, LocalModel.Instance.LevelID.ToString()).gameObject.SetActive(true);

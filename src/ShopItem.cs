@@ -268,7 +268,7 @@ public class ShopItem : MonoBehaviour
                        BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData(def.LinkID, def.Count + def.GiveCount));
                        TaskController.SaveAddCount(SaveDataManager.MissionCategory.BuyItemCount);
                        BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.GetReward);
-                   }, consumePoint: def.ShopPoint);
+                   }, shopPoint: def.ShopPoint);
                 }
                 break;
             case ShopController.TabType.Package:

@@ -18,7 +18,7 @@ public class TowerController : BaseSingleton<TowerController>
     public List<Sprite> icon;
     private GameObject light = null;
 
-    protected override void Awake()
+    void Awake()
     {
         base.Awake();
 

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UITools
+public static class UITools
 {
 
     /// <summary>
@@ -58,7 +58,7 @@ public class UITools
         line.enabled = false;
     }
 
-    public static Transform RecursiveSearch(Transform t, string name)
+    public static Transform RecursiveSearch(this Transform t, string name)
     {
         // Depth-first search that checks the node itself first and returns the first match.
         if (t.name == name)
@@ -76,7 +76,7 @@ public class UITools
 
         return result;
     }
-    public static Transform AddChild(GameObject go, Transform parent, float scale = 1)
+    public static Transform AddChild(this GameObject go, Transform parent, float scale = 1)
     {
         go.transform.SetParent(parent);
         go.transform.localPosition = Vector3.zero;

@@ -258,8 +258,9 @@ namespace UnityEngine
             if (activeInHierarchy) Deactivate();
             active = false;
             foreach (Transform child in trans.Children()) child.gameObject.DestroyNow();
-            foreach (Component c in components.ToArray()) c.DestroyNow();
+            foreach (Component c in components.ToArray()) if (c != trans) c.DestroyNow();
             trans.SetParentRaw(null);
+            trans.destroyed = true;
             destroyed = true;
             Engine.objects.Remove(this);
         }
