@@ -57,11 +57,12 @@ public class UIManager : BaseSingleton<UIManager>
 
     /// <summary>
     /// Dialog calls ok without a null check, and the callers' ok closes the dialog, so a dialog
-    /// without one closes on OK.
+    /// without one closes on OK. It does not pause: the one caller in battle pauses and resumes
+    /// itself, and the menu's callers never resume.
     /// </summary>
     public void OpenDialog(string msg, Action ok = null, Action cancel = null)
     {
         OpenUI("Dialog");
-        GetCurrentUI().GetComponent<Dialog>().Show(msg, ok ?? CloseUI, cancel);
+        GetCurrentUI().GetComponent<Dialog>().Show(msg, ok ?? CloseUI, cancel, false);
     }
 }

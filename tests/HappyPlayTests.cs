@@ -1,0 +1,140 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class HappyPlayTests
+{
+    static int Diamonds { get { return SaveDataManager.Instance.GetItemData(40002).itemCount; } }
+
+    static GameObject Find(GameObject ui, string name) { return UITools.RecursiveSearch(ui.transform, name).gameObject; }
+
+    /// <summary>The confirm dialog with the children Dialog looks up.</summary>
+    public static void DialogPrefab()
+    {
+        GameObject d = Fixture.Prefab("UIPrefab/Dialog");
+        d.AddComponent<Dialog>();
+        Fixture.Add<Text>(d, "Active/Content");
+        Fixture.Child(d, "Active/Buy");
+        Fixture.Child(d, "Active/Close");
+    }
+
+    /// <summary>The menu scene's main screen (MainUIController) with the children it looks up, and its AudioManager.</summary>
+    public static MainUIController MainMenu()
+    {
+        GameObject audio = new GameObject("Audio");
+        AudioManager am = audio.AddComponent<AudioManager>();
+        am.background = audio.AddComponent<AudioSource>();
+        am.sound = audio.AddComponent<AudioSource>();
+        am.backgroundClips = am.soundClips = new AudioClip[0];
+        am.background.clip = new AudioClip { name = "bgmain" };
+        GameObject m = new GameObject("MainUI");
+        m.SetActive(false);
+        MainUIController c = m.AddComponent<MainUIController>();
+        c.icons = new Sprite[0];
+        c.root = Fixture.Child(m, "Root").transform;
+        foreach (string n in new[] { "MechaPoint", "LastPoint", "NextPoint", "eff_taji_max", "eff_taji01" }) Fixture.Child(m, "Root/" + n);
+        foreach (string n in new[] { "LeftArrow", "RightArrow", "HappyPlay", "Bottom/LevelStar", "Bottom/Buy" }) Fixture.Add<Image>(m, n);
+        foreach (string n in new[] { "LevelUp", "LevelMax" }) { Fixture.Add<Image>(m, "Bottom/" + n); Fixture.Add<Image>(m, "Bottom/" + n + "/Icon"); }
+        foreach (string n in new[] { "LevelUpPrice", "LevelMaxPrice", "BuyPrice" }) { Fixture.Add<Text>(m, "Bottom/" + n); Fixture.Add<Image>(m, "Bottom/" + n + "/Icon"); }
+        foreach (string n in new[] { "Bottom/Data", "Bottom/Max", "zuanShiPackage", "MaxBan", "Plane", "Mecha", "LevelMode", "Tower", "Skill", "Task", "Sign", "Shop", "Picture", "Box", "Package1", "Package2" }) Fixture.Child(m, n);
+        MechaHead head = Fixture.Add<MechaHead>(m, "TopLeft");
+        Fixture.Add<Image>(m, "TopLeft/MechaName");
+        Fixture.Add<Image>(m, "TopLeft/HeadIcon");
+        Fixture.Add<Text>(m, "TopLeft/Badge/Level");
+        Fixture.Child(m, "TopLeft/Head/Red");
+        m.SetActive(true);
+        Engine.Run(0.1f);
+        return c;
+    }
+
+    /// <summary>Makes the menu and opens the happy-play screen built from the children it looks up.</summary>
+    static GameObject OpenHappyPlay()
+    {
+        Fixture.Menu();
+        DialogPrefab();
+        GameObject p = Fixture.Prefab("UIPrefab/HappyPlay");
+        p.AddComponent<HappyPlayUIController>().icon = new Sprite[2];
+        Fixture.Child(p, "Left/Bar/Back");
+        Fixture.Child(p, "Right");
+        foreach (string mode in new[] { "Wujing", "Mecha", "Jinbi" })
+        {
+            Fixture.Add<Image>(p, "Min/" + mode + "Enter/Icon");
+            Fixture.Child(p, "Min/" + mode + "Enter/Free");
+            Fixture.Add<Text>(p, "Min/" + mode + "Panel/" + (mode == "Wujing" ? "WuJing" : mode) + "Time");
+            Fixture.Add<Text>(p, "Min/" + mode + "Panel/Cost/" + mode + "Price");
+        }
+        UIManager.Instance.OpenUI("HappyPlay");
+        Engine.Run(0.1f);
+        return UIManager.Instance.GetCurrentUI();
+    }
+
+    [Fact]
+    public void EndlessIsEnteredFreeWithItsLevelTypeAndSceneAndStartsTheCooldown()
+    {
+        Fixture.Boot();
+        GameObject ui = OpenHappyPlay();
+        Assert.True(Find(ui, "WujingEnter").transform.GetChild(1).gameObject.activeSelf);
+        Fixture.Click(Find(ui, "WujingEnter"));
+        Assert.Equal(LocalModel.LevelType.Wujing, LocalModel.Instance.levelType);
+        Assert.True(PlayerPrefs.HasKey("WujingModeTime"));
+        Assert.Equal(1, SaveDataManager.Instance.GetMissionData(1009).count);
+        Assert.Equal("endless", LocalModel.Instance.SceneName);
+        Engine.Run(0.1f);
+        Assert.Equal("Load", SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    // The rule: open once the easy record's last level (the one the last pass unlocked) is past UnLockHappyPlay (1004).
+    [Theory]
+    [InlineData(1003, false)]
+    [InlineData(1004, true)]
+    public void HappyPlayOpensFromTheMenuOnlyAfterTheFourthLevel(uint passed, bool open)
+    {
+        Fixture.Boot();
+        PlayerPrefs.SetInt("GuideIndex", 990);
+        for (uint id = 1001; id <= passed + 1; id++) SaveDataManager.Instance.InitLevel(id, LocalModel.DifficultyMode.Easy);
+        Fixture.Menu();
+        DialogPrefab();
+        MainUIController menu = MainMenu();
+        Assert.Equal(open, Find(menu.gameObject, "HappyPlay").GetComponent<Image>().color != Color.black);
+        Fixture.Click(Find(menu.gameObject, "HappyPlay"));
+        GameObject ui = UIManager.Instance.GetCurrentUI();
+        Assert.Equal(open ? "HappyPlay" : "Dialog", ui.name);
+        if (!open) Assert.Equal("通过第四关后将自动解锁趣味玩法", Find(ui, "Content").GetComponent<Text>().text);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    // While a mode's cooldown runs, entry is a dialog that charges shop row 800108 (20 diamonds); a shortfall opens
+    // the diamond package instead; once the cooldown has passed, the screen clears it and entry is free again.
+    [Theory]
+    [InlineData(60, 10, false)]
+    [InlineData(60, 30, true)]
+    [InlineData(7200, 0, true)]
+    public void CooldownEntryCostsDiamondsUntilItHasPassed(int secondsAgo, int diamonds, bool enters)
+    {
+        Fixture.Boot();
+        string started = DateTime.Now.AddSeconds(-secondsAgo).ToString();
+        SaveDataManager.Instance.Save(started, "MechaModeTime");
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40002, diamonds - Diamonds));
+        GameObject ui = OpenHappyPlay();
+        Assert.Equal(secondsAgo < 3600, PlayerPrefs.HasKey("MechaModeTime"));
+        Fixture.Click(Find(ui, "MechaEnter"));
+        if (secondsAgo < 3600)
+        {
+            Engine.Run(0.1f);
+            GameObject dialog = UIManager.Instance.GetCurrentUI();
+            Assert.Equal("是否花费20钻石立即进入？", Find(dialog, "Content").GetComponent<Text>().text);
+            Fixture.Click(Find(dialog, "Buy"));
+        }
+        Engine.Run(0.1f);
+        Assert.Equal(enters ? "Load" : "Launcher", SceneManager.GetActiveScene().name);
+        if (enters) Assert.Equal("bossfight", LocalModel.Instance.SceneName);
+        else Assert.Equal(41u, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args[0]);
+        Assert.Equal(diamonds - (enters && secondsAgo < 3600 ? 20 : 0), Diamonds);
+        Assert.Equal(enters, PlayerPrefs.GetString("MechaModeTime") != started);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Empty(Engine.exceptions);
+    }
+}
