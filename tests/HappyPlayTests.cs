@@ -137,4 +137,65 @@ public class HappyPlayTests
         Assert.Equal(1, Time.timeScale);
         Assert.Empty(Engine.exceptions);
     }
+
+    /// <summary>The gold mode's ready screen (MPReady) and its mecha picker, with the children they look up.</summary>
+    static void MPReadyPrefab()
+    {
+        GameObject p = Fixture.Prefab("UIPrefab/MPReady");
+        p.AddComponent<MPReadyController>().stepIcons = new System.Collections.Generic.List<Sprite>();
+        foreach (string n in new[] { "Back", "EquipMecha", "Start", "Package" }) Fixture.Child(p, "Main/" + n);
+        foreach (string n in new[] { "PackageIcon", "PackageTag", "MapSkillIcon" }) Fixture.Add<Image>(p, "Main/" + n);
+        foreach (string n in new[] { "IncomeContainer", "PropContainer" })
+        {
+            Fixture.Add<GridLayoutGroup>(p, "Main/" + n);
+            Fixture.Add<Image>(p, "Main/" + n + "/Item/Icon");
+            Fixture.Add<Text>(p, "Main/" + n + "/Item/Count");
+            Fixture.Child(p, "Main/" + n + "/Item/Buy");
+        }
+        Fixture.Add<Text>(p, "Rank");
+        Fixture.Add<Image>(p, "Step");
+        Fixture.Child(p, "Plane");
+        Fixture.Child(p, "Tips");
+        Fixture.Child(p, "MapSkillSwitch").SetActive(false);
+        Fixture.Child(p, "MapSkillSwitch").AddComponent<MapSkillSwitchView>();
+        for (int i = 0; i < 3; i++) Fixture.Child(p, "3DMode/Container/" + i + "/Base");
+        GameObject sw = Fixture.Child(p, "MechaSwitch");
+        sw.SetActive(false);
+        sw.AddComponent<MoreMechaSwitch>();
+        foreach (string n in new[] { "Back", "EquipMecha", "EquipMechaMask" }) Fixture.Child(sw, n);
+        GameObject cell = Fixture.Child(sw, "MechaIconContainer/Cell");
+        cell.AddComponent<ButtonScale>();
+        foreach (string n in new[] { "Icon", "Frame" }) Fixture.Add<Image>(cell, n);
+        Fixture.Add<Text>(cell, "Level");
+        for (int i = 0; i < 3; i++) { Fixture.Child(sw, "MechaContainer/" + i + "/Bg"); Fixture.Add<Image>(sw, "MechaContainer/" + i + "/Icon"); }
+    }
+
+    [Fact]
+    public void GoldModeIsEnteredFromItsReadyScreenWithTheChosenMecha()
+    {
+        Fixture.Boot();
+        PlayerPrefs.SetInt("GuideIndex", 990);
+        Fixture.Menu();
+        MainMenu();
+        MPReadyPrefab();
+        GameObject happy = OpenHappyPlay();
+        Fixture.Click(Find(happy, "JinbiEnter"));
+        Assert.Equal(LocalModel.LevelType.GoldLevel, LocalModel.Instance.levelType);
+        Assert.Equal(8001u, LocalModel.Instance.LevelID);
+        GameObject ready = UIManager.Instance.GetCurrentUI();
+        Engine.Run(0.1f);
+        Fixture.Click(Find(ready, "EquipMecha"));
+        GameObject sw = Find(ready, "MechaSwitch");
+        Engine.Run(0.1f);
+        Fixture.Click(Find(sw, "4001"));
+        Fixture.Click(Find(sw, "EquipMecha"));
+        Assert.Equal("4001/0|", PlayerPrefs.GetString("MorePlayer"));
+        Assert.Equal(new uint[] { 0, 0, 4001 }, LocalModel.Instance.MechaArray);
+        Fixture.Click(Find(ready, "Start"));
+        Assert.True(PlayerPrefs.HasKey("JinbiModeTime"));
+        Assert.Equal("Gold", LocalModel.Instance.SceneName);
+        Engine.Run(0.1f);
+        Assert.Equal("Load", SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.exceptions);
+    }
 }

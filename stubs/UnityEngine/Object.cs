@@ -14,7 +14,9 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objName = "";
 
-        public string name { get { return objName; } set { objName = value ?? ""; } }
+        // A component's name is its GameObject's name.
+        public string name { get { return Named.objName; } set { Named.objName = value ?? ""; } }
+        Object Named { get { return (Object)(this as Component)?.gameObject ?? this; } }
         public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return id; }
