@@ -1,4 +1,5 @@
 using System;
+using TDTK;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -196,6 +197,72 @@ public class HappyPlayTests
         Assert.Equal("Gold", LocalModel.Instance.SceneName);
         Engine.Run(0.1f);
         Assert.Equal("Load", SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    /// <summary>A battle scene as far as the modes' own scripts reach: toolkit managers with one wave, the HUD and
+    /// the player (hosts only), the mode's canvas and its start countdown.</summary>
+    static GameObject ModeScene(ResourceManager[] rm)
+    {
+        GameObject battle = new GameObject("Battle");
+        battle.AddComponent<GameControl>();
+        rm[0] = battle.AddComponent<ResourceManager>();
+        battle.AddComponent<SpawnManager>().waveList.Add(new Wave());
+        GameObject hud = Fixture.Child(battle, "HUD");
+        hud.SetActive(false);
+        BaseSingleton<BattleUIHUD>.Instance = hud.AddComponent<BattleUIHUD>();
+        Fixture.Child(hud, "MechaHeadGrid");
+        Fixture.Child(hud, "NextWaveTag");
+        GameObject player = Fixture.Child(battle, "Player");
+        player.SetActive(false);
+        BaseSingleton<PlayerController>.Instance = player.AddComponent<PlayerController>();
+        Fixture.Child(player, "Mode");
+        Fixture.Child(player, "shadow");
+        GameObject ui = new GameObject("UIRoot");
+        Fixture.Add<Text>(ui, "GoldTimer/BossTimer");
+        Fixture.Child(ui, "GoldTimer").SetActive(false);
+        Fixture.Child(ui, "CanvasMain/AllUI");
+        Fixture.Child(ui, "CanvasMain/FunctionUI").SetActive(false);
+        Fixture.Add<Text>(ui, "CanvasMain/Countdown/Number");
+        Fixture.Child(ui, "CanvasMain/Countdown/BossGameTips").SetActive(false);
+        return ui;
+    }
+
+    // The countdown starts the boss level; the timer pays 10 build gold a second and wins when MechaLevelTime (180 s)
+    // runs out; the rewind prop stops it and starts it afresh 3.5 s later.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BossLevelStartsAfterTheCountdownPaysEachSecondAndIsWonWhenTheTimeRunsOut(bool rewind)
+    {
+        Fixture.Boot();
+        LocalModel.Instance.levelType = LocalModel.LevelType.MechaLevel;
+        var rm = new ResourceManager[1];
+        GameObject ui = ModeScene(rm);
+        ui.AddComponent<BossGame>();
+        Find(ui, "Countdown").AddComponent<HeartBeatAnimation>();
+        Engine.Run(9.5f);
+        Assert.False(GameControl.IsGameStarted());
+        Assert.True(Find(ui, "BossGameTips").activeSelf && Find(ui, "FunctionUI").activeSelf && Find(ui, "GoldTimer").activeSelf);
+        Assert.False(Find(ui, "AllUI").activeSelf || BattleUIHUD.Instance.transform.FindChild("MechaHeadGrid").gameObject.activeSelf);
+        Assert.False(PlayerController.Instance.transform.FindChild("Mode").gameObject.activeSelf);
+        Engine.Run(3);
+        Assert.True(GameControl.IsGameStarted() && Find(ui, "AllUI").activeSelf);
+        Assert.False(Find(ui, "Countdown").activeSelf);
+        Engine.Run(10);
+        Assert.InRange(rm[0].rscList[0], 80, 100);
+        if (rewind)
+        {
+            GlobalEvent.DispatchMechaLevelPropTwo();
+            Engine.Run(3);
+            Assert.InRange(rm[0].rscList[0], 80, 100);
+            Engine.Run(0.5f);
+        }
+        Engine.Run(rewind ? 178 : 168);
+        Assert.False(GameControl.IsGameOver());
+        Assert.StartsWith("00/0", Find(ui, "BossTimer").GetComponent<Text>().text);
+        Engine.Run(3);
+        Assert.True(GameControl.IsGameOver());
         Assert.Empty(Engine.exceptions);
     }
 }
