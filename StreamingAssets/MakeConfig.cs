@@ -228,7 +228,7 @@ c.DailyTask.Property.AddRange(new (uint, uint, uint, int, string, int, string, s
 // (battle opens 6 and 18, victory 46, defeat 48, the menu resumes at 0/1, 49, 57 or 62); the last one ends the guide.
 string[] guide =
 {
-    "指挥官，欢迎来到前线基地！敌人即将来袭。", "@LevelMode", "@1001", "出战前可以选择机甲、援护和地图技能。", "每次出战消耗能量，能量会随时间恢复。", "@Start",
+    "指挥官，欢迎来到前线基地！敌人即将来袭。", "@LevelMode", "@1001", "出战前可以选择机甲、援护和地图技能。", "@Start", "每次出战消耗能量，能量会随时间恢复。",
     "敌人沿着道路进攻，快建造炮台守住基地！", "@Box_B3 (7)", "@21", "炮台会自动攻击射程内的敌人。", "@Box_C1 (3)", "@41", "点击炮台可以查看它的信息。",
     "@BLCX_LV1(Clone)", "升级炮台可以提高它的威力。", "@LHS_LV1(Clone)", "机甲是你最强的战力。", "拖动机甲到道路旁，它会自动攻击附近的敌人。",
     "第一波敌人被击退了！下一波马上就到。", "提前召唤下一波可以获得更多奖励。", "@road_00", "机甲移动到了新的位置。", "@SkillButton", "机甲技能威力巨大，冷却后可以再次使用。",
@@ -237,14 +237,15 @@ string[] guide =
     "拾取宝箱可以获得丰厚奖励。", "敌人到达基地会扣除生命值。", "生命值为零时防守失败。", "精英敌人更加强大，小心应对！", "集中火力消灭精英敌人。",
     "援护机甲会在战斗中提供支援。", "不同援护机甲拥有不同的援护技能。", "合理搭配炮台和机甲是胜利的关键。", "最后一波敌人来了！", "坚持住，胜利就在眼前！", "守住基地就能获得胜利！",
     "恭喜你取得胜利！通关可以获得金币和星星。", "星星越多，章节奖励越丰富。", "胜败乃兵家常事，提升实力后再来挑战吧！",
-    "战斗获得的金币可以用来升级机甲。", "@Mecha", "升级机甲可以提升攻击力和生命值。", "@UpOne", "机甲升级成功！", "机甲达到一定等级后需要升星才能继续升级。",
-    "返回主界面继续探索吧。", "炮台也可以在基地中永久升级。", "@Tower", "@UpLevel", "炮台升级后在战斗中会更加强大。", "地图技能同样可以升级。", "@Skill",
-    "每天签到可以领取丰厚奖励。", "完成每日任务可以获得活跃度和奖励。", "新手引导结束，祝你好运，指挥官！",
+    "战斗获得的金币可以用来升级机甲。", "@Mecha", "升级机甲可以提升攻击力和生命值。", "@UpOne", "@Back", "机甲达到一定等级后需要升星才能继续升级。",
+    "返回主界面继续探索吧。", "炮台也可以在基地中永久升级。", "@Tower", "@UpLevel", "@Back", "每天签到可以领取丰厚奖励。", "完成每日任务可以获得活跃度和奖励。",
+    "@LeftArrow", "左右切换可以查看不同的机甲。", "@RightArrow",
 };
-int[] stops = { 5, 17, 45, 47, 48, guide.Length - 1 };
+int[] stops = { 4, 17, 45, 47, 48, guide.Length - 1 };
 c.GameGuide.Property.AddRange(guide.Select((g, i) => new GameGuideDefine
 {
     ID = (uint)i + 1, GuideText = g[0] == '@' ? "" : g, ButtonPath = g[0] == '@' ? g[1..] : "", NextGuide = stops.Contains(i) ? "" : $"{i + 2}", DelayTime = 0.5f, // NextGuide is 1-based
+    IsClone = g != "@ButtonUpgrade1", // world targets need the copy; the upgrade button is moved itself
 }));
 
 using var file = File.Create(Path.Combine((string)AppContext.GetData("EntryPointFileDirectoryPath"), "config.pbb"));

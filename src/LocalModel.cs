@@ -543,13 +543,14 @@ public class LocalModel
         TwoStartPackage,
         ThreeStartPackage,
         ExclusiveOfGuidePackage,
-        FirstLandingPackage,
         BaoshiShop,
         MapSkill,
 
         ChestDrop = 7,
         BuyProp = 7,
         Strengthen = 33,
+        // The menu opens package type 3 for the same first-landing flag (getAuditPackageA2).
+        FirstLandingPackage = 3,
    }
 
     public enum LevelType
@@ -706,9 +707,6 @@ public class LocalModel
                 break;
             case EPackageType.ExclusiveOfGuidePackage:
                 packageType = 18;
-                break;
-            case EPackageType.FirstLandingPackage:
-                packageType = 2;
                 break;
             case EPackageType.BaoshiShop:
                 packageType = 41;

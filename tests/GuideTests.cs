@@ -1,0 +1,80 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GuideTests
+{
+    /// <summary>The guide panel with the children GameGuide looks up; its tip text is built from a text template.</summary>
+    static void GuidePrefab()
+    {
+        GameObject g = Fixture.Prefab("UIPrefab/GameGuide");
+        g.AddComponent<Image>();
+        g.AddComponent<GameGuide>();
+        GameObject text = Fixture.Child(g, "GuideText");
+        text.AddComponent<ImageInText>().textPrefab = Fixture.Child(g, "GuideText/Template");
+        Fixture.Add<Text>(g, "GuideText/Template").gameObject.SetActive(false);
+        Fixture.Add<Image>(g, "Bg/Image");
+        Fixture.Child(g, "TouchWarning/Image");
+        Fixture.Child(g, "GuoBao");
+        Fixture.Child(g, "JumpOut");
+        for (int sort = 0; sort < 6; sort++) Fixture.Prefab("UI/Mecha/" + MechaConfigHelper.Instance.GetBySort(sort).ResName).AddComponent<Animator>();
+    }
+
+    static GameObject Panel() { return UIManager.Instance.GetCurrentUI(); }
+
+    [Fact]
+    public void TheLastCheckpointStepsThroughItsRowsAndTheFinishOpensSign()
+    {
+        Fixture.Boot();
+        PlayerPrefs.SetInt("GuideIndex", 64);
+        PlayerPrefs.SetString("FirstSign", "1");
+        Fixture.Menu();
+        GuidePrefab();
+        HappyPlayTests.MainMenu();
+        Assert.Equal(62, PlayerPrefs.GetInt("GuideIndex"));
+        Assert.Equal("GameGuide", Panel().name);
+        Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
+        Assert.Equal(63, PlayerPrefs.GetInt("GuideIndex"));
+        Engine.Run(1);
+        Assert.Equal("左右切换可以查看不同的机甲。", UITools.RecursiveSearch(Panel().transform, "Template(Clone)").GetComponent<Text>().text);
+        Engine.Run(1);
+        Fixture.Click(Panel());
+        Assert.Equal(64, PlayerPrefs.GetInt("GuideIndex"));
+        Engine.Run(1);
+        Assert.Equal(GuideState.UnFinished, LocalModel.Instance.guideState);
+        BaseSingleton<SDKManager>.Instance.SendMessage("setAuditPackageA2", "1");
+        Fixture.Prefab("UIPrefab/Package").AddComponent<PackageController>().gameObject.SetActive(false);
+        Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
+        Assert.Equal(65, PlayerPrefs.GetInt("GuideIndex"));
+        Assert.Equal(GuideState.Finished, LocalModel.Instance.guideState);
+        Assert.True(UIManager.Instance.FindUI("Sign"));
+        // The first-landing package offered after it is the one the menu offers for the same flag.
+        Assert.Equal(58u, Panel().GetComponent<UIArgs>().Args[1]);
+        Engine.Run(1);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    // On restart the saved index goes back to its part's first step (0, or 1 once the first tip is done, with
+    // energy reset and the bag wiped below 1; 49, 57, 62 after the battle), or counts as finished past the rows.
+    [Theory]
+    [InlineData(-1, 0, false)]
+    [InlineData(1, 1, false)]
+    [InlineData(30, 0, false)]
+    [InlineData(53, 49, false)]
+    [InlineData(59, 57, false)]
+    [InlineData(64, 62, false)]
+    [InlineData(65, 65, true)]
+    [InlineData(990, 990, true)]
+    public void RestartGoesBackToTheCheckpoint(int saved, int resumed, bool finished)
+    {
+        Fixture.Boot();
+        if (saved >= 0) PlayerPrefs.SetInt("GuideIndex", saved);
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(101, 2));
+        PlayerPrefs.SetInt("Energy", 7);
+        GameGuideManager.Instance.CheakFinish();
+        Assert.Equal(resumed, PlayerPrefs.GetInt("GuideIndex"));
+        Assert.Equal(finished ? GuideState.Finished : GuideState.UnFinished, LocalModel.Instance.guideState);
+        Assert.Equal(saved > 0 && saved < 46 ? 50 : 7, PlayerPrefs.GetInt("Energy"));
+        Assert.Equal(saved == 30, SaveDataManager.Instance.GetItemData(101) == null);
+    }
+}
