@@ -121,6 +121,8 @@ public class HappyPlayTests
         SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40002, diamonds - Diamonds));
         GameObject ui = OpenHappyPlay();
         Assert.Equal(secondsAgo < 3600, PlayerPrefs.HasKey("MechaModeTime"));
+        Assert.Equal(secondsAgo < 3600, Find(ui, "MechaTime").activeSelf);
+        if (secondsAgo < 3600) Assert.Matches("^00:5[89]:..以后免费$", Find(ui, "MechaTime").GetComponent<Text>().text);
         Fixture.Click(Find(ui, "MechaEnter"));
         if (secondsAgo < 3600)
         {
@@ -263,6 +265,28 @@ public class HappyPlayTests
         Assert.StartsWith("00/0", Find(ui, "BossTimer").GetComponent<Text>().text);
         Engine.Run(3);
         Assert.True(GameControl.IsGameOver());
+        Assert.Empty(Engine.exceptions);
+    }
+
+    // A mode's retry after its battle is offered at the same price while its cooldown key is saved.
+    [Fact]
+    public void RetryingAModeBattleCostsTheEntryPrice()
+    {
+        Fixture.Boot();
+        Fixture.Menu();
+        DialogPrefab();
+        LocalModel.Instance.levelType = LocalModel.LevelType.Wujing;
+        SaveDataManager.Instance.Save(DateTime.Now.AddMinutes(-5).ToString(), "WujingModeTime");
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40002, 25 - Diamonds));
+        GameObject hud = new GameObject("HUD");
+        hud.SetActive(false);
+        bool restarted = false;
+        hud.AddComponent<BattleUIHUD>().RestartHappyPlay(() => restarted = true);
+        Engine.Run(0.1f);
+        Fixture.Click(Find(UIManager.Instance.GetCurrentUI(), "Buy"));
+        Assert.True(restarted);
+        Assert.Equal(5, Diamonds);
+        Assert.Equal(0, UIManager.Instance.GetUICount());
         Assert.Empty(Engine.exceptions);
     }
 }

@@ -26,6 +26,7 @@ public class PlotTests
         BattleUIHUD.Instance.canvasMain = Fixture.Add<CanvasGroup>(battle, "UI/CanvasMain");
         BaseSingleton<PropController>.Instance = hosts.AddComponent<PropController>();
         PropController.Instance.powerEffect = Fixture.Child(hosts, "PowerEffect");
+        PropController.Instance.powerEffect.SetActive(false);
         Fixture.Prefab("MechaPlayer/" + MechaConfigHelper.Instance.Get(4001).ResName).AddComponent<Animator>();
         GameObject p = Fixture.Child(battle, "UI/CanvasPlot/Plot");
         foreach (string n in new[] { "Active/Name", "Active/Content", "Active/ClickOn" }) Fixture.Add<Text>(p, n);
@@ -63,6 +64,7 @@ public class PlotTests
         Assert.False(plot.IsPlaying);
         Assert.Equal(1, Time.timeScale);
         Assert.True(BattleUIHUD.Instance.canvasMain.blocksRaycasts);
+        Assert.True(PropController.Instance.powerEffect.activeSelf);
 
         SpawnManager.instance.CurrentWaveID = 0;
         GlobalEvent.DispatchPlotPlay(PlotController.Type.GameWave);
