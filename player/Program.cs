@@ -1,7 +1,8 @@
 // The start: the engine host's part. It creates the launcher scene's root object with GameMain (the scene itself
 // is an engine asset, not part of the project), runs the frame loop and reads commands from standard input, one a
 // line: "wait N" (N seconds of frames), "key K" (key K down for one frame), "click TEXT" (an IMGUI button),
-// "type TEXT" (into the window's first text field), "quit" (also at end of input). The log and the IMGUI windows
+// "field N" (focus the N-th text field, 1 by default), "type TEXT" (into the focused text field), "quit" (also at
+// end of input). The log and the IMGUI windows
 // are printed as they change.
 using System;
 using System.Collections.Generic;
@@ -17,6 +18,7 @@ static class Program
     {
         Engine.Frame(Engine.frameTime);
         if (GUI.drawn.SequenceEqual(shown)) return;
+        if (GUI.drawn.Count == 0) Console.WriteLine("  | (no window)");
         shown = GUI.drawn.ToList();
         foreach (string line in shown) Console.WriteLine("  | " + line.Replace("\n", "\n  | "));
     }
@@ -40,6 +42,7 @@ static class Program
                     break;
                 case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Frame(); break;
                 case "click": GUI.Click(arg); Frame(); break;
+                case "field": GUI.focusedField = int.Parse(arg) - 1; break;
                 case "type": GUI.Type(arg); Frame(); break;
                 case "quit": return 0;
                 case "": break;

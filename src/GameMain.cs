@@ -82,8 +82,13 @@ public class GameMain : MonoBehaviour
 
     void OnGUI()
     {
-        // Only the SDK window (ID 17) is shown, and only while the F5 debug flag is off; window 16
-        // is never opened here.
+        // The saved-data window (ID 16) is shown while the F5 debug flag is on; the SDK window (ID 17)
+        // only while it is off.
+        if(this.isShowDebug)
+        {
+            this.windowID = 16;
+            this.windowRect = GUILayout.Window(this.windowID, this.windowRect, this.WindowFunc, string.Empty, new GUILayoutOption[0]);
+        }
         if(this.isShowSDKPackage && !this.isShowDebug)
         {
             // The rect is reset every frame, so the window cannot be dragged or resized.

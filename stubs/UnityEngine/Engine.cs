@@ -128,6 +128,7 @@ namespace UnityEngine
             exceptions.Clear();
             Time.Reset();
             Input.Reset();
+            GUI.focusedField = 0;
             Resources.Reset();
             SceneManager.Activate("Launcher");
         }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's immediate-mode GUI. Nothing is drawn: each frame's windows, labels, boxes,
 // buttons and text fields are kept as text lines (GUI.drawn) for the host to print, and the host clicks a button
-// by its text (GUI.Click) or types into a text field (GUI.Type) for the next frame.
+// by its text (GUI.Click) or types into the focused text field (GUI.Type; GUI.focusedField, the first by default)
+// for the next frame.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -43,8 +44,10 @@ namespace UnityEngine
         public static IReadOnlyList<string> drawn { get; private set; } = new List<string>();
         /// <summary>On the next frame, the first button with this text is clicked.</summary>
         public static void Click(string text) { click = text; }
-        /// <summary>On the next frame, the first text field takes this text.</summary>
+        /// <summary>On the next frame, the focused text field takes this text.</summary>
         public static void Type(string text) { typed = text; }
+        /// <summary>The index of the focused text field in drawing order.</summary>
+        public static int focusedField { get; set; }
 
         internal static void BeginFrame() { lines.Clear(); row = null; field = 0; }
         internal static void EndFrame()
@@ -74,7 +77,7 @@ namespace UnityEngine
 
         internal static string TextField(string text)
         {
-            if (field++ == 0 && typed != null) { text = typed; typed = null; }
+            if (field++ == focusedField && typed != null) { text = typed; typed = null; }
             Add("<" + text + ">");
             return text;
         }
