@@ -157,7 +157,7 @@ public class MapSkillViewController : MonoBehaviour {
                     // truncated to an int before comparing.
                     var consumeTemp = upDate.Consume.Split('/');
                     ConsumeType consume = (ConsumeType)(int.Parse(consumeTemp[1]));
-                    if (consume == ConsumeType.RMB)
+                    if (consume == ConsumeType.Gold)
                     {
                         // Coin cost is checked against item 40001 and diamond cost below against
                         // item 40002.
@@ -183,7 +183,7 @@ public class MapSkillViewController : MonoBehaviour {
                 // mark.
                 var consumeTemp = item.Consume.Split('/');
                 ConsumeType consume = (ConsumeType)(int.Parse(consumeTemp[1]));
-                if (consume == ConsumeType.RMB)
+                if (consume == ConsumeType.Gold)
                 {
                     var money = BaseSingleton<SaveDataManager>.Instance.GetItemData(40001);
                     if (money.itemCount >= (int)float.Parse(consumeTemp[0]))

@@ -421,17 +421,17 @@ public class MechaController : BaseSingleton<MechaController>
 
     private void ShowPrice(Text txt, int consume, float price)
     {
-        // Types 0 and 1 show the bare number. Type 2 appends the currency unit. Any other type
+        // Gold and Diamond show the bare number. RMB appends the currency unit. Any other type
         // leaves the text unchanged.
         switch (consume)
         {
-            case 0:
+            case (int)ConsumeType.Gold:
                 txt.text = string.Format("{0}", price);
                 break;
-            case 1:
+            case (int)ConsumeType.Diamond:
                 txt.text = string.Format("{0}", price);
                 break;
-            case 2:
+            case (int)ConsumeType.RMB:
                 txt.text = string.Format("{0} 元", price);
                 break;
         }

@@ -1,0 +1,93 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MapSkillTests
+{
+    /// <summary>The menu (which gives skill 700001) and its "Skill" entrance opening the map-skill screen, whose grid
+    /// holds one card a skill.</summary>
+    static MapSkillViewController Open(int gold, int diamond)
+    {
+        MainUIController main = Hub.Open(gold, diamond);
+        var s = Fixture.Prefab("UIPrefab/MapSkill");
+        s.AddComponent<MapSkillViewController>().icons = new Sprite[0];
+        Hub.C(s, "Back");
+        Hub.C(s, "Navigation");
+        Hub.C(s, "Grid").AddComponent<GridLayoutGroup>();
+        for (int i = 0; i < 3; i++)
+        {
+            var c = Hub.C(s, "Grid/" + i);
+            var cell = c.AddComponent<MapSkillCell>();
+            cell.textColor = new Color[2];
+            cell.buttonImage = new Sprite[2];
+            Hub.I(c, "ColorDynamic/Frame");
+            foreach (string n in new[] { "Title", "SkillIcon", "ConsumeType", "Buy/Icon", "Buy", "Upgrade", "UpMax" }) Hub.I(c, n);
+            foreach (string n in new[] { "Desc", "Price", "Level", "MaxPrice" }) Hub.T(c, n);
+            for (int k = 1; k <= 3; k++) { Hub.T(c, "Skill" + k + "/Text"); Hub.I(c, "Skill" + k); }
+            Fixture.Add<ParticleSystem>(c, "eff_skill_Unlock");
+            Fixture.Add<ParticleSystem>(c, "eff_skill_UP");
+            foreach (string n in new[] { "Max", "UpButton", "buyRed", "upRed" }) Hub.C(c, n);
+            Hub.C(c, "Select").SetActive(false);
+        }
+        Fixture.Click(Hub.Find(main, "Skill"));
+        Engine.Run(1.5f);
+        return UIManager.Instance.GetCurrentUI().GetComponent<MapSkillViewController>();
+    }
+
+    static GameObject Cell(MapSkillViewController ui, string id, string child)
+    {
+        return ui.transform.Find("Grid/" + id + "/" + child).gameObject;
+    }
+
+    [Fact]
+    public void SkillsAreUnlockedUpgradedToMaxAndSelected()
+    {
+        MapSkillViewController ui = Open(gold: 5000, diamond: 1000);
+        Assert.Empty(Engine.exceptions);
+        Assert.True(Cell(ui, "700001", "Select").activeSelf);
+        Assert.Equal("1000", Cell(ui, "700001", "Price").GetComponent<Text>().text);
+
+        Fixture.Click(Cell(ui, "800001", "Buy"));
+        Assert.Equal(700, Hub.Diamond());
+        Assert.Equal("700001|800001", PlayerPrefs.GetString("MapSkill"));
+        Assert.Equal("800001", PlayerPrefs.GetString("SelectMapSkill"));
+        Assert.False(Cell(ui, "700001", "Select").activeSelf);
+
+        Fixture.Click(Cell(ui, "700001", "Upgrade"));
+        Assert.Equal(4000, Hub.Gold());
+        Assert.Equal("700002|800001", PlayerPrefs.GetString("MapSkill"));
+        Assert.Equal("2/10", Cell(ui, "700002", "Level").GetComponent<Text>().text);
+
+        Fixture.Click(Cell(ui, "700002", "UpMax"));
+        Assert.Equal(200, Hub.Diamond());
+        Assert.Equal("700010|800001", PlayerPrefs.GetString("MapSkill"));
+        Assert.True(Cell(ui, "700010", "Max").activeSelf);
+        Assert.Equal(1, Hub.Mission(SaveDataManager.MissionCategory.UpMapSkillMaxCount));
+
+        Fixture.Click(Cell(ui, "800001", "SkillIcon"));
+        Assert.Equal(800001u, MainUIController.Instance.SelectMapSkill.ID);
+        Assert.Equal(800001u, LocalModel.Instance.MapSkillID);
+        Assert.Equal("800001", PlayerPrefs.GetString("SelectMapSkill"));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void CardsHintWhatTheSavedGoldAndDiamondsCanBuy()
+    {
+        MapSkillViewController ui = Open(gold: 1000, diamond: 300);
+        Assert.True(Cell(ui, "700001", "upRed").activeSelf);
+        Assert.True(Cell(ui, "800001", "buyRed").activeSelf);
+        Assert.False(Cell(ui, "900001", "buyRed").activeSelf);
+    }
+
+    [Theory]
+    [InlineData("700007|800001", 700005u, "700007|800001")]
+    [InlineData("700007|800001", 700008u, "700008|800001")]
+    public void AMapSkillKeepsItsHigherId(string saved, uint id, string expected)
+    {
+        Fixture.Boot();
+        PlayerPrefs.SetString("MapSkill", saved);
+        SaveDataManager.Instance.SaveMapSkill(new SaveDataManager.MapSkillData(id));
+        Assert.Equal(expected, PlayerPrefs.GetString("MapSkill"));
+    }
+}
