@@ -54,6 +54,7 @@ public class TowerWindow : MonoBehaviour
             }
             TowerController.Instance.RereshTowerList();
             ShowUpLevelWindow(next);
+            AudioManager.Instance.PlaySound(AudioManager.Type.TowerUpLevel);
         });
     }
 }

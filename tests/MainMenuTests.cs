@@ -108,4 +108,74 @@ public class MainMenuTests
         Assert.Equal("MechaLevel", UIManager.Instance.GetCurrentUI().name);
         Assert.Empty(Engine.exceptions);
     }
+
+    static bool Shown(MainUIController main, string name) { return Hub.Find(main, name).activeSelf; }
+
+    [Fact]
+    public void TheCarouselWrapsAndTheShownMechaIsStarredUpAndBought()
+    {
+        MainUIController main = Hub.Open(diamond: 1000, mechas: "4010/1");
+        PlayerPrefs.SetString("BagData", "50001|5/50002|5");
+        main.SwitchMecha(3);
+        Assert.True(Shown(main, "LevelStar"));
+        Assert.False(Shown(main, "LevelUp"));
+        Fixture.Click(Hub.Find(main, "LevelStar"));
+        Assert.Equal("4010/2", PlayerPrefs.GetString("MechaData"));
+        Assert.True(Shown(main, "LevelUp"));
+
+        Fixture.Click(Hub.Find(main, "RightArrow"));
+        Engine.Run(0.6f);
+        Assert.Equal(5001u, main.SelectData.selectMecha.ID);
+        Assert.True(Shown(main, "Buy"));
+        Assert.Equal("1000", Hub.Find(main, "BuyPrice").GetComponent<Text>().text);
+        Fixture.Click(Hub.Find(main, "Buy"));
+        Assert.Equal(0, Hub.Diamond());
+        Assert.Equal("4010/2|5001/1", PlayerPrefs.GetString("MechaData"));
+        Assert.True(Shown(main, "LevelUp"));
+
+        Fixture.Click(Hub.Find(main, "RightArrow"));
+        Engine.Run(0.6f);
+        Fixture.Click(Hub.Find(main, "RightArrow"));
+        Engine.Run(0.6f);
+        Assert.Equal(0, main.SelectData.index);
+        Assert.Equal("BLZB", main.select.name);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void RedDotsFollowTheSavedGoldAndAPendingScreenOpensOnReturn()
+    {
+        LocalModel.Instance.NavigationUIName = "LevelMode";
+        MainUIController main = Hub.Open();
+        Assert.Equal("LevelMode", UIManager.Instance.GetCurrentUI().name);
+        Assert.Null(LocalModel.Instance.NavigationUIName);
+        foreach (string n in new[] { "Mecha/Red", "Tower/Red", "Skill/Red" }) Assert.False(main.transform.Find(n).gameObject.activeSelf);
+
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40001, 1000));
+        foreach (string n in new[] { "Mecha/Red", "Tower/Red", "Skill/Red" }) Assert.True(main.transform.Find(n).gameObject.activeSelf);
+        Assert.Equal("1000", Hub.Find(main, "GoldValue").GetComponent<Text>().text);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheDragCarouselTurnsOnALongDragAndSnapsBackOnAShortOne()
+    {
+        Fixture.Fresh();
+        var drag = new GameObject("Mode").AddComponent<DragMechaC>();
+        drag.mode = drag.transform;
+        foreach (var (n, x) in new[] { ("A", 0f), ("B", 400f), ("C", -400f) })
+            Fixture.Child(drag.gameObject, n).transform.localPosition = new Vector3(x, 0, 0);
+        Engine.Run(0.1f);
+        var left = new UnityEngine.EventSystems.PointerEventData(null) { delta = new Vector2(-5, 0) };
+        for (int turn = 1; turn <= 3; turn += 2)
+        {
+            for (int i = 0; i < turn; i++) { drag.OnDrag(left); Engine.Run(0.15f); }
+            drag.OnEndDrag(left);
+            Engine.Run(0.4f);
+        }
+        Assert.Equal("C", drag.transform.GetChild(0).name);
+        Assert.Equal(400f, drag.transform.Find("A").localPosition.x, 2);
+        Assert.Equal(0f, drag.transform.Find("C").localPosition.x, 2);
+        Assert.Empty(Engine.exceptions);
+    }
 }

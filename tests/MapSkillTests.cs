@@ -90,4 +90,43 @@ public class MapSkillTests
         SaveDataManager.Instance.SaveMapSkill(new SaveDataManager.MapSkillData(id));
         Assert.Equal(expected, PlayerPrefs.GetString("MapSkill"));
     }
+
+    [Fact]
+    public void TheDeployListUnlocksUpgradesAndPicksASkill()
+    {
+        Hub.Open(gold: 5000, diamond: 1000);
+        var s = Fixture.Prefab("Test/Deploy");
+        var v = Hub.C(s, "MapSkillSwitch");
+        v.AddComponent<MapSkillSwitchView>().icons = new Sprite[4];
+        foreach (string n in new[] { "Back", "EquipSkill", "EquipSkillMask" }) Hub.C(v, n);
+        for (int i = 0; i < 3; i++)
+        {
+            var e = Hub.C(v, "SkillGrid/" + i);
+            e.AddComponent<Toggle>();
+            e.AddComponent<MapSkillDeployShow>();
+            foreach (string n in new[] { "SkillIcon", "Price/ConsumeType", "Frame", "Frame1", "Frame2", "Button/Icon", "Button" }) Hub.I(e, n);
+            foreach (string n in new[] { "SkillName", "SkillCoolingTime", "SkillDesc", "Price/PriceValue" }) Hub.T(e, n);
+            Hub.C(e, "Max");
+            Fixture.Add<ParticleSystem>(e, "eff_skill_Unlock");
+            Fixture.Add<ParticleSystem>(e, "eff_skill_UP");
+        }
+        var view = Object.Instantiate(s).GetComponentInChildren<MapSkillSwitchView>();
+        Engine.Run(0.1f);
+        Transform grid = view.transform.Find("SkillGrid");
+        Assert.Equal("700001", view.currentSelect);
+        Assert.False(grid.Find("800001").GetComponent<Toggle>().enabled);
+
+        Fixture.Click(grid.Find("800001/Button").gameObject);
+        Assert.Equal(700, Hub.Diamond());
+        Assert.Equal("700001|800001", PlayerPrefs.GetString("MapSkill"));
+        Fixture.Click(grid.Find("700001/Button").gameObject);
+        Assert.Equal(4000, Hub.Gold());
+        Assert.Equal("700002|800001", PlayerPrefs.GetString("MapSkill"));
+        Assert.Equal(700002u, MainUIController.Instance.SelectMapSkill.ID);
+        Assert.Equal("1500", grid.Find("700002/Price/PriceValue").GetComponent<Text>().text);
+
+        Fixture.Click(grid.Find("800001").gameObject);
+        Assert.Equal("800001", view.currentSelect);
+        Assert.Empty(Engine.exceptions);
+    }
 }
