@@ -71,9 +71,7 @@ public class EnergyRestoreManager : BaseSingleton<EnergyRestoreManager>
         {
             if (energyData.remainTime > 0)
             {
-                // Subtracts a fixed 0.02 per frame rather than deltaTime, so the countdown only
-                // matches real seconds at 50 frames per second.
-                energyData.remainTime -= 0.02f;
+                energyData.remainTime -= Time.unscaledDeltaTime;
             }
             else
             {

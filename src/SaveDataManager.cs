@@ -78,9 +78,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         {
             if (!PlayerPrefs.HasKey(key))
             {
-                // This is a boxed int 0, not a float, so the cast to T below must unbox it as
-                // float.
-                getObject = 0;
+                getObject = 0f;
             }
             else
             {

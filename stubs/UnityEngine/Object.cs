@@ -94,7 +94,8 @@ namespace UnityEngine
         {
             if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum) return value;
             if (value is Object) return map.TryGetValue(value, out object m) ? m : value;
-            if (depth > 8 || value is Delegate) return value;
+            if (value is Delegate) return null; // C# delegates are not serialized: a clone starts without them
+            if (depth > 8) return value;
             Type type = value.GetType();
             if (value is Array array)
             {
