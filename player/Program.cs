@@ -44,11 +44,13 @@ static class Program
                 case "click": GUI.Click(arg); Frame(); break;
                 case "field": GUI.focusedField = int.Parse(arg) - 1; break;
                 case "type": GUI.Type(arg); Frame(); break;
-                case "quit": return 0;
+                case "quit": Application.Quit(); break;
                 case "": break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
             }
         }
+        // Quitting destroys every object (OnDisable, OnDestroy run), as the engine does.
+        Engine.Reset();
         return 0;
     }
 }

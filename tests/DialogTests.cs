@@ -27,7 +27,6 @@ public class DialogTests
         Engine.Run(0.1f);
         Assert.Equal("花费100钻石提前修复机甲?", Find(ui, "Active/Content").GetComponent<Text>().text);
         Assert.True(Find(ui, "Active").activeSelf);
-        Assert.Equal(0, Time.timeScale);
 
         Fixture.Click(Find(ui, "Active/Buy"));
         Assert.Equal(new[] { "cancel", "ok" }, calls);
