@@ -14,9 +14,11 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objName = "";
 
-        // A component's name is its GameObject's name.
-        public string name { get { return Named.objName; } set { Named.objName = value ?? ""; } }
-        Object Named { get { return (Object)(this as Component)?.gameObject ?? this; } }
+        public string name
+        {
+            get { return this is Component c && c.gameObject != null ? c.gameObject.name : objName; }
+            set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else objName = value ?? ""; }
+        }
         public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return id; }
@@ -96,7 +98,8 @@ namespace UnityEngine
         {
             if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum) return value;
             if (value is Object) return map.TryGetValue(value, out object m) ? m : value;
-            if (depth > 8 || value is Delegate) return value;
+            if (value is Delegate) return null; // C# delegates are not serialized: a clone starts without them
+            if (depth > 8) return value;
             Type type = value.GetType();
             if (value is Array array)
             {
@@ -273,7 +276,7 @@ namespace UnityEngine
         [NonSerialized] GameObject owner;
         [NonSerialized] internal bool awoken;
 
-        internal void Attach(GameObject go) { owner = go; name = go.name; }
+        internal void Attach(GameObject go) { owner = go; }
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
@@ -422,6 +425,7 @@ namespace UnityEngine
         }
         internal void SetParentRaw(Transform p)
         {
+            if (ReferenceEquals(p, parentT)) return; // the same parent keeps the sibling order
             if (parentT != null) parentT.children.Remove(this);
             parentT = p;
             if (p != null) p.children.Add(this);
