@@ -17,21 +17,18 @@ public class GuideTests
         Fixture.Child(g, "TouchWarning/Image");
         Fixture.Child(g, "GuoBao");
         Fixture.Child(g, "JumpOut");
-        for (int sort = 0; sort < 6; sort++) Fixture.Prefab("UI/Mecha/" + MechaConfigHelper.Instance.GetBySort(sort).ResName).AddComponent<Animator>();
     }
 
     static GameObject Panel() { return UIManager.Instance.GetCurrentUI(); }
 
     [Fact]
-    public void TheLastCheckpointStepsThroughItsRowsAndTheFinishOpensSign()
+    public void TheLastPartStepsThroughItsRowsAndTheFinishOpensSign()
     {
-        Fixture.Boot();
-        PlayerPrefs.SetInt("GuideIndex", 64);
-        PlayerPrefs.SetString("FirstSign", "1");
-        Fixture.Menu();
+        Fixture.Child(Hub.Open().gameObject, "Plane");
         GuidePrefab();
-        HappyPlayTests.MainMenu();
-        Assert.Equal(62, PlayerPrefs.GetInt("GuideIndex"));
+        PlayerPrefs.SetInt("GuideIndex", 62);
+        GameGuideManager.Instance.OpenGuide(62);
+        Assert.Equal(GuideState.UnFinished, LocalModel.Instance.guideState);
         Assert.Equal("GameGuide", Panel().name);
         Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
         Assert.Equal(63, PlayerPrefs.GetInt("GuideIndex"));

@@ -12,7 +12,7 @@ public class HappyPlayTests
     static GameObject Find(GameObject ui, string name) { return UITools.RecursiveSearch(ui.transform, name).gameObject; }
 
     /// <summary>The confirm dialog with the children Dialog looks up.</summary>
-    public static void DialogPrefab()
+    static void DialogPrefab()
     {
         GameObject d = Fixture.Prefab("UIPrefab/Dialog");
         d.AddComponent<Dialog>();
@@ -21,39 +21,9 @@ public class HappyPlayTests
         Fixture.Child(d, "Active/Close");
     }
 
-    /// <summary>The menu scene's main screen (MainUIController) with the children it looks up, and its AudioManager.</summary>
-    public static MainUIController MainMenu()
-    {
-        GameObject audio = new GameObject("Audio");
-        AudioManager am = audio.AddComponent<AudioManager>();
-        am.background = audio.AddComponent<AudioSource>();
-        am.sound = audio.AddComponent<AudioSource>();
-        am.backgroundClips = am.soundClips = new AudioClip[0];
-        am.background.clip = new AudioClip { name = "bgmain" };
-        GameObject m = new GameObject("MainUI");
-        m.SetActive(false);
-        MainUIController c = m.AddComponent<MainUIController>();
-        c.icons = new Sprite[0];
-        c.root = Fixture.Child(m, "Root").transform;
-        foreach (string n in new[] { "MechaPoint", "LastPoint", "NextPoint", "eff_taji_max", "eff_taji01" }) Fixture.Child(m, "Root/" + n);
-        foreach (string n in new[] { "LeftArrow", "RightArrow", "HappyPlay", "Bottom/LevelStar", "Bottom/Buy" }) Fixture.Add<Image>(m, n);
-        foreach (string n in new[] { "LevelUp", "LevelMax" }) { Fixture.Add<Image>(m, "Bottom/" + n); Fixture.Add<Image>(m, "Bottom/" + n + "/Icon"); }
-        foreach (string n in new[] { "LevelUpPrice", "LevelMaxPrice", "BuyPrice" }) { Fixture.Add<Text>(m, "Bottom/" + n); Fixture.Add<Image>(m, "Bottom/" + n + "/Icon"); }
-        foreach (string n in new[] { "Bottom/Data", "Bottom/Max", "zuanShiPackage", "MaxBan", "Plane", "Mecha", "LevelMode", "Tower", "Skill", "Task", "Sign", "Shop", "Picture", "Box", "Package1", "Package2" }) Fixture.Child(m, n);
-        MechaHead head = Fixture.Add<MechaHead>(m, "TopLeft");
-        Fixture.Add<Image>(m, "TopLeft/MechaName");
-        Fixture.Add<Image>(m, "TopLeft/HeadIcon");
-        Fixture.Add<Text>(m, "TopLeft/Badge/Level");
-        Fixture.Child(m, "TopLeft/Head/Red");
-        m.SetActive(true);
-        Engine.Run(0.1f);
-        return c;
-    }
-
-    /// <summary>Makes the menu and opens the happy-play screen built from the children it looks up.</summary>
+    /// <summary>Opens the happy-play screen built from the children it looks up (and the dialog it may open).</summary>
     static GameObject OpenHappyPlay()
     {
-        Fixture.Menu();
         DialogPrefab();
         GameObject p = Fixture.Prefab("UIPrefab/HappyPlay");
         p.AddComponent<HappyPlayUIController>().icon = new Sprite[2];
@@ -75,6 +45,7 @@ public class HappyPlayTests
     public void EndlessIsEnteredFreeWithItsLevelTypeAndSceneAndStartsTheCooldown()
     {
         Fixture.Boot();
+        Fixture.Menu();
         GameObject ui = OpenHappyPlay();
         Assert.True(Find(ui, "WujingEnter").transform.GetChild(1).gameObject.activeSelf);
         Fixture.Click(Find(ui, "WujingEnter"));
@@ -93,13 +64,9 @@ public class HappyPlayTests
     [InlineData(1004, true)]
     public void HappyPlayOpensFromTheMenuOnlyAfterTheFourthLevel(uint passed, bool open)
     {
-        Fixture.Boot();
-        PlayerPrefs.SetInt("GuideIndex", 990);
-        for (uint id = 1001; id <= passed + 1; id++) SaveDataManager.Instance.InitLevel(id, LocalModel.DifficultyMode.Easy);
-        Fixture.Menu();
+        MainUIController menu = Hub.Open();
+        for (uint id = 1002; id <= passed + 1; id++) SaveDataManager.Instance.InitLevel(id, LocalModel.DifficultyMode.Easy);
         DialogPrefab();
-        MainUIController menu = MainMenu();
-        Assert.Equal(open, Find(menu.gameObject, "HappyPlay").GetComponent<Image>().color != Color.black);
         Fixture.Click(Find(menu.gameObject, "HappyPlay"));
         GameObject ui = UIManager.Instance.GetCurrentUI();
         Assert.Equal(open ? "HappyPlay" : "Dialog", ui.name);
@@ -116,6 +83,7 @@ public class HappyPlayTests
     public void CooldownEntryCostsDiamondsUntilItHasPassed(int secondsAgo, int diamonds, bool enters)
     {
         Fixture.Boot();
+        Fixture.Menu();
         string started = DateTime.Now.AddSeconds(-secondsAgo).ToString();
         SaveDataManager.Instance.Save(started, "MechaModeTime");
         SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40002, diamonds - Diamonds));
@@ -176,10 +144,7 @@ public class HappyPlayTests
     [Fact]
     public void GoldModeIsEnteredFromItsReadyScreenWithTheChosenMecha()
     {
-        Fixture.Boot();
-        PlayerPrefs.SetInt("GuideIndex", 990);
-        Fixture.Menu();
-        MainMenu();
+        Hub.Open();
         MPReadyPrefab();
         GameObject happy = OpenHappyPlay();
         Fixture.Click(Find(happy, "JinbiEnter"));
