@@ -30,6 +30,7 @@ public class GuideTests
         GameGuideManager.Instance.OpenGuide(62);
         Assert.Equal(GuideState.UnFinished, LocalModel.Instance.guideState);
         Assert.Equal("GameGuide", Panel().name);
+        Assert.False(UITools.RecursiveSearch(Panel().transform, "JumpOut").gameObject.activeSelf);
         Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
         Assert.Equal(63, PlayerPrefs.GetInt("GuideIndex"));
         Engine.Run(1);
@@ -40,7 +41,7 @@ public class GuideTests
         Engine.Run(1);
         Assert.Equal(GuideState.UnFinished, LocalModel.Instance.guideState);
         BaseSingleton<SDKManager>.Instance.SendMessage("setAuditPackageA2", "1");
-        Fixture.Prefab("UIPrefab/Package").AddComponent<PackageController>().gameObject.SetActive(false);
+        Fixture.Prefab("UIPrefab/Package").AddComponent<PackageController>().gameObject.SetActive(false); // not under test: kept asleep
         Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
         Assert.Equal(65, PlayerPrefs.GetInt("GuideIndex"));
         Assert.Equal(GuideState.Finished, LocalModel.Instance.guideState);
@@ -51,8 +52,8 @@ public class GuideTests
         Assert.Empty(Engine.exceptions);
     }
 
-    // On restart the saved index goes back to its part's first step (0, or 1 once the first tip is done, with
-    // energy reset and the bag wiped below 1; 49, 57, 62 after the battle), or counts as finished past the rows.
+    // On restart the saved index goes back to its part's first step: below 46 to 0 with the bag wiped, or to 1 if
+    // it stood there, energy 50 either way; then 49, 57, 62; past the rows the guide counts as finished.
     [Theory]
     [InlineData(-1, 0, false)]
     [InlineData(1, 1, false)]
@@ -73,5 +74,24 @@ public class GuideTests
         Assert.Equal(finished ? GuideState.Finished : GuideState.UnFinished, LocalModel.Instance.guideState);
         Assert.Equal(saved > 0 && saved < 46 ? 50 : 7, PlayerPrefs.GetInt("Energy"));
         Assert.Equal(saved == 30, SaveDataManager.Instance.GetItemData(101) == null);
+    }
+
+    // The skip is offered only on the first step; it ends the guide past every row and returns to the town.
+    [Fact]
+    public void TheFirstStepCanSkipTheWholeGuide()
+    {
+        Fixture.Child(Hub.Open().gameObject, "Plane");
+        GuidePrefab();
+        PlayerPrefs.SetInt("GuideIndex", 0);
+        GameGuideManager.Instance.OpenGuide(0);
+        Engine.Run(1.1f);
+        GameObject skip = UITools.RecursiveSearch(Panel().transform, "JumpOut").gameObject;
+        Assert.True(skip.activeSelf);
+        Fixture.Click(skip);
+        Assert.Equal(990, PlayerPrefs.GetInt("GuideIndex"));
+        Assert.Equal(GuideState.Finished, LocalModel.Instance.guideState);
+        Engine.Run(0.1f);
+        Assert.Equal("MainTown", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.exceptions);
     }
 }
