@@ -47,9 +47,9 @@ public class RewardChild : MonoBehaviour
 
 		SaveDataManager.DailyData data = BaseSingleton<SaveDataManager>.Instance.GetDailyData(dailyDef.ID);
 		s = RewardState.CannotGet;
-		// No saved record means unclaimed; the chest can be opened once the points reach its
-		// target.
-		if (data == null)
+		// No saved record, or a claim reset to 0 by the daily reset, means unclaimed; the chest can
+		// be opened once the points reach its target.
+		if (data == null || data.claim == 0)
 		{
 			if (temp >= dailyDef.TargetValue)
 			{

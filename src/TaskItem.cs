@@ -109,14 +109,15 @@ public class TaskItem : MonoBehaviour
             SaveDataManager.Instance.Save(oldValue, key);
             SaveDataManager.Instance.SaveDailyData(new SaveDataManager.DailyData(currentDef.ID, 1));
 
-            // Broadcasts the controller's current tab so that listeners such as TaskRewardManager
-            // rebuild with the new activity total.
-            TaskController.DispatchChangeTaskState(TaskController.Instance.state);
-
             // Refresh orders the row by this value before CheckTaskComplete re-derives it from
             // save data.
             taskSta = TaskState.Claimed;
             Refresh();
+
+            // Broadcasts the controller's current tab so that listeners such as TaskRewardManager
+            // rebuild with the new activity total. The list is refilled after the row moved, so
+            // the rows keep the sorted order.
+            TaskController.DispatchChangeTaskState(TaskController.Instance.state);
         };
 
     }

@@ -14,7 +14,7 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objName = "";
 
-        public string name { get { return objName; } set { objName = value ?? ""; } }
+        public virtual string name { get { return objName; } set { objName = value ?? ""; } }
         public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return id; }
@@ -271,7 +271,8 @@ namespace UnityEngine
         [NonSerialized] GameObject owner;
         [NonSerialized] internal bool awoken;
 
-        internal void Attach(GameObject go) { owner = go; name = go.name; }
+        internal void Attach(GameObject go) { owner = go; }
+        public override string name { get { return owner == null ? base.name : owner.name; } set { if (owner == null) base.name = value; else owner.name = value; } }
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
@@ -420,6 +421,7 @@ namespace UnityEngine
         }
         internal void SetParentRaw(Transform p)
         {
+            if (p == parentT && p != null) return; // the same parent keeps the sibling index, as in Unity
             if (parentT != null) parentT.children.Remove(this);
             parentT = p;
             if (p != null) p.children.Add(this);

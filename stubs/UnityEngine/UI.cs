@@ -11,7 +11,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public class UnityEvent
+    [Serializable] public class UnityEvent
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
@@ -20,7 +20,7 @@ namespace UnityEngine.Events
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 
-    public class UnityEvent<T0>
+    [Serializable] public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
@@ -140,7 +140,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable, IPointerClickHandler
     {
-        public class ButtonClickedEvent : UnityEvent { }
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
         public void OnPointerClick(PointerEventData eventData)
         {
@@ -150,7 +150,7 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-        public class ToggleEvent : UnityEvent<bool> { }
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         bool on;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
         public ToggleGroup group { get; set; }
@@ -168,7 +168,7 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
         float current;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public float minValue { get; set; }
@@ -205,7 +205,7 @@ namespace UnityEngine.UI
             content.anchoredPosition = position;
             onValueChanged.Invoke(normalizedPosition);
         }
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public enum MovementType { Unrestricted, Elastic, Clamped }
         public MovementType movementType { get; set; } = MovementType.Elastic;
         public RectTransform content { get; set; }
