@@ -312,10 +312,10 @@ public class ShopController : BaseSingleton<ShopController>
               // advances that many slots.
               double overTimeDur = durTime - limitData.remainTime;
               // Example: ShopLimitTime 3600, overTimeDur 5000 gives overCount 1 then 2, so the
-              // package moves two slots ahead and remainTime becomes 3600 - 5000.
+              // package moves two slots ahead and remainTime becomes 3600 - 5000 % 3600.
               int overCount = (int)overTimeDur / (int)gameConfigDef.ShopLimitTime;
               overCount++;
-              limitData.remainTime = gameConfigDef.ShopLimitTime - (float)overTimeDur;
+              limitData.remainTime = gameConfigDef.ShopLimitTime - (float)overTimeDur % gameConfigDef.ShopLimitTime;
               // IndexOf returns -1 when the saved ID is no longer in the list, which shifts the
               // rotation start back by one.
               int currentIndex = Array.IndexOf(shopidList, limitData.shopID.ToString());
