@@ -10,12 +10,12 @@ public class RaffleBoxTests
     {
         StorePrefabs.Menu();
         TimeController.Instance.CheckTime(TimeController.TimeType.TaskTime, null, null);
-        StorePrefabs.RewardDialog();
+        SignTests.RewardDialogPrefab();
         StorePrefabs.BuyItem();
         GameObject box = StorePrefabs.Screen("RaffleBox", "Left/BackGround/Buy:I", "Left/BackGround/Buy/OpenKey:I", "Left/BackGround/Buy/key",
             "Right/BackGround/Buy:I", "Right/BackGround/Buy/OpenKey:I", "Right/BackGround/Buy/key", "FreeKey/Text:T", "MechaKey/Text:T",
             "backBtn", "Time:T", "mechaTime:T", "LastFreeCount:T", "LastMechaCount:T", "jin_box:A", "yin_box:A", "Panel", "Navgation");
-        box.AddComponent<RaffleBoxManager>().icon = StorePrefabs.Sprites("LJKQ", "lingqu").ToArray();
+        box.AddComponent<RaffleBoxManager>().icon = new Sprite[0];
     }
 
     /// <summary>Taps a box's button; a box that opens shows its one reward in the dialog, whose tap claims it.</summary>

@@ -17,11 +17,9 @@ public class ShopTests
             item + "HasBuy", item + "Tip:I", "Right/LimitTimePackage/Bg:I", "Right/LimitTimePackage/Time:T",
             "Right/LimitTimePackage/PriceIcon:I", "Right/LimitTimePackage/Price:T");
         foreach (Transform tab in s.transform.Find("Bottom")) tab.gameObject.AddComponent<Image>();
-        s.AddComponent<ShopController>().icons = StorePrefabs.Sprites().ToArray();
+        s.AddComponent<ShopController>().icons = new Sprite[0];
         Fixture.Child(s, "Scroll View").GetComponent<ScrollRect>().content = (RectTransform)Fixture.Child(s, "Scroll View/Viewport/Content").transform;
-        var shopItem = Fixture.Add<ShopItem>(s, item.TrimEnd('/'));
-        shopItem.tips = Fixture.Child(s, item + "Tip");
-        shopItem.tipImage = StorePrefabs.Sprites("", "").ToArray();
+        Fixture.Add<ShopItem>(s, item.TrimEnd('/')).tips = Fixture.Child(s, item + "Tip");
         return StorePrefabs.Open("Shop");
     }
 

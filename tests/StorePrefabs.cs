@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,17 +5,11 @@ using UnityEngine.UI;
 /// just the named children its screen looks up.</summary>
 static class StorePrefabs
 {
-    /// <summary>Booted game and the menu scene: UI root (named Canvas, where TipController puts its tips), audio, tip prefab.</summary>
+    /// <summary>Booted game and the menu scene with its tips and audio (the economy tests' own).</summary>
     public static UIManager Menu()
     {
-        Fixture.Boot();
-        UIManager ui = Fixture.Menu();
-        ui.gameObject.name = "Canvas";
-        var audio = new GameObject("Audio").AddComponent<AudioManager>();
-        audio.background = audio.gameObject.AddComponent<AudioSource>();
-        audio.sound = audio.gameObject.AddComponent<AudioSource>();
-        audio.backgroundClips = audio.soundClips = new AudioClip[0];
-        Screen("OkBuyTip", "Text:I").AddComponent<OkBuyTip>().icons = new Sprite[0];
+        UIManager ui = PayTests.Menu(0, 0);
+        SignTests.Audio(ui);
         return ui;
     }
 
@@ -44,30 +37,6 @@ static class StorePrefabs
                 }
         }
         return root;
-    }
-
-    public static List<Sprite> Sprites(params string[] names)
-    {
-        var list = new List<Sprite>();
-        foreach (string n in names) list.Add(new Sprite { name = n });
-        return list;
-    }
-
-    public static void RewardDialog()
-    {
-        GameObject d = Screen("RewardDialog", "Close", "Bg", "Body/Title:I", "Body/Scroll View:S", "Body/Scroll View/Grid:G",
-            "Body/Scroll View/Grid/Page/Item/Icon:I", "Body/Scroll View/Grid/Page/Item/Count:T", "Body/Scroll View/Grid/Page/Item/Des:T",
-            "Body/Point/Dot:I", "Body/GetReward:I", "Body/GetReward/Image:I", "Body/HasGet", "Tips/Icon:I", "Tips/Name:T", "Tips/Desc:T",
-            "NewBody/newGrid/Item/Icon:I", "NewBody/newGrid/Item/Count:T", "NewBody/newGrid/Item/Des:T", "NewBody/MechaImage:I", "eff_clickLibao:P");
-        var m = d.AddComponent<RewardDialogManager>();
-        m.titleIcon = m.mechaIcon = Sprites();
-        m.pointIcon = m.btnIcon = Sprites("on", "off");
-        Fixture.Child(d, "Body/Scroll View").AddComponent<ScrollPage>().GetComponent<ScrollRect>().content =
-            (RectTransform)Fixture.Child(d, "Body/Scroll View/Grid").transform;
-        Fixture.Add<RewardItemInfor>(d, "Body/Scroll View/Grid/Page/Item").itemIcon = Sprites();
-        var flat = Fixture.Add<RewardItemInfor>(d, "NewBody/newGrid/Item");
-        flat.itemIcon = Sprites();
-        flat.isNewGrid = true;
     }
 
     public static void Package()

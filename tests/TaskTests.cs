@@ -9,14 +9,14 @@ public class TaskTests
 {
     static GameObject OpenTasks()
     {
-        StorePrefabs.RewardDialog();
+        SignTests.RewardDialogPrefab();
         const string row = "Body/Scroll/View/Grid/Row/";
         GameObject t = StorePrefabs.Screen("Task", "Back", "Body/Activity/Bar:I", "Body/Activity/Desc:T", "Body/Reward:G",
             "Body/Reward/Chest/Icon:I", "Body/Reward/Chest/Count:T", "Body/Reward/Chest/baoxiang_light01:P", "Body/Scroll:S",
             row + "Icon:I", row + "Count:T", row + "TaskDesc:T", row + "State:T", row + "Receive:IB", row + "Receive/Image:I", row + "HasGet",
             row + "GetActivity/Count:T", row + "GetActivity/Icon", "Body/DailyChange:I", "Body/DailyChange/DaliyRed", "Body/AchievementChange:I",
             "Body/AchievementRed", "Tips");
-        t.AddComponent<TaskController>().icon = StorePrefabs.Sprites();
+        t.AddComponent<TaskController>().icon = new System.Collections.Generic.List<Sprite>();
         Fixture.Add<TaskRewardManager>(t, "Body/Reward");
         Fixture.Add<RewardChild>(t, "Body/Reward/Chest");
         Fixture.Add<ScrollUpdataPage>(t, "Body/Scroll/View/Grid");
