@@ -124,6 +124,7 @@ namespace UnityEngine
             pendingOps.Clear();
             later.Clear();
             AndroidJavaObject.billingAnswer = "0";
+            Application.quitRequested = false;
             pendingScene = null;
             exceptions.Clear();
             Time.Reset();

@@ -39,7 +39,7 @@ namespace UnityEngine
         internal static void Raise(string text, LogType type) { logMessageReceived?.Invoke(text, "", type); }
 
         /// <summary>Set by Quit: the host program ends its loop.</summary>
-        public static bool quitRequested { get; private set; }
+        public static bool quitRequested { get; internal set; }
         public static void Quit() { quitRequested = true; }
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
