@@ -96,6 +96,7 @@ namespace UnityEngine
             if (value is Object) return map.TryGetValue(value, out object m) ? m : value;
             if (depth > 8 || value is Delegate) return value;
             Type type = value.GetType();
+            if (value is Events.UnityEventBase) return Activator.CreateInstance(type);
             if (value is Array array)
             {
                 Array copy = Array.CreateInstance(type.GetElementType(), array.Length);

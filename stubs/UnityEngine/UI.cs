@@ -11,7 +11,10 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public class UnityEvent
+    /// <summary>Listeners added at run time are not serialized: an instantiated copy starts with none.</summary>
+    public abstract class UnityEventBase { }
+
+    public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
@@ -20,7 +23,7 @@ namespace UnityEngine.Events
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 
-    public class UnityEvent<T0>
+    public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
