@@ -14,7 +14,12 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objName = "";
 
-        public string name { get { return objName; } set { objName = value ?? ""; } }
+        /// <summary>A component's name is its GameObject's.</summary>
+        public string name
+        {
+            get { return this is Component c && c.gameObject != null ? c.gameObject.name : objName; }
+            set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else objName = value ?? ""; }
+        }
         public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return id; }
@@ -272,7 +277,7 @@ namespace UnityEngine
         [NonSerialized] GameObject owner;
         [NonSerialized] internal bool awoken;
 
-        internal void Attach(GameObject go) { owner = go; name = go.name; }
+        internal void Attach(GameObject go) { owner = go; }
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }

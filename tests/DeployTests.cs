@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Mode = LocalModel.DifficultyMode;
+
+public class DeployTests
+{
+    static SaveDataManager Save { get { return SaveDataManager.Instance; } }
+
+    /// <summary>The menu scene's main screen (MainUIController) with the children it looks up; all six mechas owned.</summary>
+    static void MainMenu()
+    {
+        PlayerPrefs.SetInt("GuideIndex", ConfigLoader.Config.GameGuide.Property.Count);
+        for (uint t = 1; t <= 6; t++) Save.SaveMechaData(new SaveDataManager.MechaData(t * 1000 + 1, 1));
+        LocalModel.Instance.NavigationUIName = null;
+        GameObject menu = Fixture.Prefab("Scene/MainUI");
+        foreach (string path in new[] { "Panel/Bottom/Data", "Panel/Bottom/Max", "Panel/zuanShiPackage", "Panel/MaxBan", "Panel/TopLeft/Head",
+            "Root/MechaPoint", "Root/LastPoint", "Root/NextPoint", "Root/eff_taji_max", "Root/eff_taji01" })
+            Fixture.Child(menu, path);
+        foreach (string name in new[] { "Mecha", "LevelMode", "Tower", "Skill", "Task", "Sign", "Shop", "Picture", "Box", "Package1", "Package2" })
+            Fixture.Child(menu, "Panel/" + name);
+        foreach (string path in new[] { "LeftArrow", "RightArrow", "HappyPlay", "Bottom/LevelUp/I", "Bottom/LevelMax/I", "Bottom/LevelStar", "Bottom/Buy",
+            "Bottom/LevelUpPrice/I", "Bottom/LevelMaxPrice/I", "Bottom/BuyPrice/I", "TopLeft/MechaName", "TopLeft/HeadIcon" })
+            Fixture.Add<Image>(menu, "Panel/" + path);
+        foreach (string path in new[] { "Bottom/LevelUp", "Bottom/LevelMax" }) Fixture.Add<Image>(menu, "Panel/" + path);
+        foreach (string path in new[] { "Bottom/LevelUpPrice", "Bottom/LevelMaxPrice", "Bottom/BuyPrice", "TopLeft/LevelBg/Level" }) Fixture.Add<Text>(menu, "Panel/" + path);
+        Fixture.Child(menu, "Panel/TopLeft").AddComponent<MechaHead>();
+        GameObject anim = Fixture.Prefab("UI/EnergyAnim");
+        anim.AddComponent<Text>();
+        anim.AddComponent<CanvasGroup>();
+        anim.AddComponent<PlayAnimReward>();
+        var main = menu.AddComponent<MainUIController>();
+        main.root = menu.transform.Find("Root");
+        main.energyAnim = anim;
+        main.icons = new Sprite[0];
+        Object.Instantiate(menu);
+    }
+
+    /// <summary>The deploy screen with its mecha, map-skill and support panels (closed), each with a one-cell template.</summary>
+    static void DeployPrefab()
+    {
+        GameObject ui = Fixture.Prefab("UIPrefab/MechaDeploy");
+        foreach (string path in new[] { "Main/Back", "Main/EquipMecha", "Main/Start", "Main/Support/Mask", "Main/MechaPoint", "Main/Package", "Main/GetStarDes",
+            "Main/PropContainer/P/Buy", "StarDesc", "Plane", "eff_UIdjlibao01" })
+            Fixture.Child(ui, path);
+        foreach (string path in new[] { "Main/Support", "Main/PackageIcon", "Main/PackageTag", "Main/MapSkillIcon", "Main/IncomeContainer/I/Icon",
+            "Main/PropContainer/P/Icon", "Tips/Icon" })
+            Fixture.Add<Image>(ui, path);
+        for (int i = 0; i < 3; i++) Fixture.Add<Image>(ui, "Main/StarContainer/" + i);
+        foreach (string path in new[] { "Main/LevelName", "Main/Rank", "Main/Energy", "Main/PropContainer/P/Count", "Tips/Name", "Tips/Desc" }) Fixture.Add<Text>(ui, path);
+        Fixture.Add<GridLayoutGroup>(ui, "Main/IncomeContainer");
+        Fixture.Add<GridLayoutGroup>(ui, "Main/PropContainer");
+        foreach (string panel in new[] { "MechaSwitch", "EquipMechaSwitch" })
+        {
+            foreach (string path in new[] { "Back", "EquipMecha", "EquipMechaMask", "Bottom", "Warning", "MechaIconContainer/C/Select", "MechaIconContainer/C/Empty",
+                "MechaIconContainer/C/IsEquip" })
+                Fixture.Child(ui, panel + "/" + path);
+            foreach (string path in new[] { "SkillIcon", "MechaIconContainer/C/Icon", "MechaIconContainer/C/Frame" }) Fixture.Add<Image>(ui, panel + "/" + path);
+            foreach (string path in new[] { "SkillName", "SkillCoolingTime", "SkillDesc", "MechaIconContainer/C/Level" }) Fixture.Add<Text>(ui, panel + "/" + path);
+            Fixture.Child(ui, panel).SetActive(false);
+        }
+        Fixture.Add<GridLayoutGroup>(ui, "EquipMechaSwitch/MechaIconContainer");
+        Fixture.Child(ui, "MechaSwitch").AddComponent<MechaSwitchView>();
+        Fixture.Child(ui, "EquipMechaSwitch").AddComponent<EquipMechaView>();
+        foreach (string path in new[] { "Back", "EquipSkill", "EquipSkillMask", "SkillGrid/S/Max", "SkillGrid/S/Button/I", "SkillGrid/S/Price" })
+            Fixture.Child(ui, "MapSkillSwitch/" + path);
+        foreach (string path in new[] { "SkillIcon", "Price/ConsumeType", "Frame", "Frame1", "Frame2", "Button/I" }) Fixture.Add<Image>(ui, "MapSkillSwitch/SkillGrid/S/" + path);
+        foreach (string path in new[] { "SkillName", "SkillCoolingTime", "SkillDesc", "Price/PriceValue" }) Fixture.Add<Text>(ui, "MapSkillSwitch/SkillGrid/S/" + path);
+        foreach (string path in new[] { "eff_skill_Unlock", "eff_skill_UP" }) Fixture.Add<ParticleSystem>(ui, "MapSkillSwitch/SkillGrid/S/" + path);
+        Fixture.Add<Toggle>(ui, "MapSkillSwitch/SkillGrid/S");
+        Fixture.Add<MapSkillDeployShow>(ui, "MapSkillSwitch/SkillGrid/S");
+        Fixture.Child(ui, "MapSkillSwitch").SetActive(false);
+        Fixture.Child(ui, "MapSkillSwitch").AddComponent<MapSkillSwitchView>().icons = new Sprite[4];
+        ui.AddComponent<MechaDeployView>();
+    }
+
+    /// <summary>The "Load" scene's loading screen, placed when that scene becomes active.</summary>
+    static void LoadScene(Scene scene, LoadSceneMode mode)
+    {
+        if (scene.name != "Load") return;
+        GameObject load = new GameObject("LoadView");
+        load.AddComponent<Image>();
+        Fixture.Add<Text>(load, "Tip");
+        load.AddComponent<LoadController>().slider = load.AddComponent<Slider>();
+    }
+
+    /// <summary>Boots, wins levels up to 1004 on Easy and opens the deploy screen of a level through the menu and level select.</summary>
+    static Transform Deploy(uint level)
+    {
+        LevelModeTests.Menu();
+        DeployPrefab();
+        Save.InitLevel(1001, Mode.Easy);
+        Save.InitLockLevel();
+        for (uint id = 1001; id <= 1004; id++) LevelModeTests.Win(id, 3, id + 1);
+        Save.InitLevel(level, Mode.Easy);
+        MainMenu();
+        Engine.Run(0.1f);
+        Fixture.Click(GameObject.Find("LevelMode"));
+        Engine.Run(0.1f);
+        Fixture.Click(UIManager.Instance.GetUIInstance("LevelMode").transform.Find("SelectChapter/Chapter/" + level / 1000 + "/Level/" + level).gameObject);
+        Engine.Run(0.1f);
+        return UIManager.Instance.GetCurrentUI().transform;
+    }
+
+    static void Click(Transform ui, string path) { Fixture.Click(ui.Find(path).gameObject); }
+
+    [Fact]
+    public void DeployChoicesAreSavedAndStartSpendsEnergyAndLoadsTheLevelScene()
+    {
+        SceneManager.sceneLoaded += LoadScene;
+        try
+        {
+            Transform ui = Deploy(1005);
+            Assert.Equal("MechaDeploy", ui.name);
+            Assert.Equal(1005u, LocalModel.Instance.LevelID);
+            Assert.False(UIManager.Instance.GetUIInstance("LevelMode").activeSelf);
+
+            Click(ui, "Main/EquipMecha");
+            Engine.Run(0.1f);
+            Click(ui, "MechaSwitch/MechaIconContainer/2001");
+            Click(ui, "MechaSwitch/EquipMecha");
+            Assert.Equal("2001", Save.Get<string>("SelectMecha"));
+            Assert.Equal(2001u, LocalModel.Instance.SelectMechaID);
+
+            Click(ui, "Main/Support");
+            Engine.Run(0.1f);
+            Click(ui, "EquipMechaSwitch/MechaIconContainer/3001");
+            Click(ui, "EquipMechaSwitch/EquipMecha");
+            Engine.Run(0.1f);
+            Assert.Equal("3001", Save.Get<string>("SelectSupport"));
+            Assert.Equal(3001u, LocalModel.Instance.EquipSupportMechaID);
+            Assert.False(ui.Find("Main/Support/Mask").gameObject.activeSelf);
+
+            Save.SaveMapSkill(new SaveDataManager.MapSkillData(800001));
+            Click(ui, "Main/MapSkillIcon");
+            Engine.Run(0.1f);
+            Click(ui, "MapSkillSwitch/SkillGrid/800001");
+            Click(ui, "MapSkillSwitch/EquipSkill");
+            Assert.Equal("800001", Save.Get<string>("SelectMapSkill"));
+            Assert.Equal(800001u, LocalModel.Instance.MapSkillID);
+
+            Click(ui, "Main/Start");
+            Assert.Equal(45, PlayerPrefs.GetInt("Energy"));
+            Engine.Run(1.5f);
+            Assert.Equal("Load", SceneManager.GetActiveScene().name);
+            Assert.Equal("1001", LocalModel.Instance.SceneName);
+            Assert.Equal(1, Save.GetMissionData((uint)SaveDataManager.MissionCategory.GoLevelCount).count);
+            Engine.Run(4.5f);
+            Assert.Equal("1001", SceneManager.GetActiveScene().name);
+            Assert.Empty(Engine.exceptions);
+        }
+        finally { SceneManager.sceneLoaded -= LoadScene; }
+    }
+}

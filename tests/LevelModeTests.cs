@@ -1,0 +1,170 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Mode = LocalModel.DifficultyMode;
+
+public class LevelModeTests
+{
+    static SaveDataManager Save { get { return SaveDataManager.Instance; } }
+
+    /// <summary>Boot, the menu's UI root (the scene's "Canvas"), its AudioManager, the tip prefab and the level-select
+    /// prefabs: chapters 1001-1010 and 2001-2010.</summary>
+    public static void Menu()
+    {
+        Fixture.Boot();
+        Fixture.Menu().gameObject.name = "Canvas";
+        SettingTests.Audio();
+        GameObject tip = Fixture.Prefab("UIPrefab/OkBuyTip");
+        tip.AddComponent<OkBuyTip>().icons = new[] { new Sprite { name = "Level" }, new Sprite { name = "model" } };
+        Fixture.Add<Image>(tip, "Image");
+        foreach (string card in new[] { "UI/LevelNormal", "UI/LevelBoss" })
+        {
+            GameObject model = Fixture.Prefab(card);
+            Fixture.Add<Image>(model, "BG");
+            for (int i = 0; i < 3; i++) Fixture.Add<Image>(model, "Star/" + i);
+        }
+        Fixture.Add<Animator>(Fixture.Prefab("UI/Boss/HaiShaWang_Boss"), "Model");
+        Fixture.Add<Animator>(Fixture.Prefab("UI/Boss/HuoLongWang_Boss"), "Model");
+
+        GameObject ui = Fixture.Prefab("UIPrefab/LevelMode");
+        foreach (string path in new[] { "Back", "PackageGroup/Package0", "PackageGroup/Package1", "Other/Shop", "Other/Atlas", "BrokenLineOne",
+            "Box", "MaxList", "SelectLevel", "StarCollect/Grid/0/StarBtn" })
+            Fixture.Child(ui, path);
+        foreach (string path in new[] { "Mark", "Left", "Right", "Bg", "zuanShiPackage" }) Fixture.Add<Image>(ui, path);
+        var scroll = Fixture.Add<ScrollRect>(ui, "SelectChapter");
+        scroll.gameObject.AddComponent<ScrollPage>();
+        scroll.content = (RectTransform)Fixture.Child(ui, "SelectChapter/Chapter").transform;
+        for (int c = 1; c <= 2; c++)
+            for (int j = 0; j < 10; j++)
+            {
+                Fixture.Add<Toggle>(ui, $"SelectChapter/Chapter/{c}/Level/{c * 1000 + 1 + j}");
+                Fixture.Child(ui, $"SelectChapter/Chapter/{c}/Level/{c * 1000 + 1 + j}/eff_guanqia_light");
+                if (j > 0) Fixture.Add<Image>(ui, $"SelectChapter/Chapter/{c}/Line/{j}");
+            }
+        for (int d = 0; d < 3; d++) Fixture.Child(ui, $"SelectDegree/{d}/Dark");
+        Fixture.Add<Text>(ui, "ChapterDesc");
+        Fixture.Add<Slider>(ui, "StarCollect/Bar");
+        Fixture.Add<Text>(ui, "StarCollect/Desc");
+        Fixture.Add<GridLayoutGroup>(ui, "StarCollect/Grid");
+        Fixture.Add<Image>(ui, "StarCollect/Grid/0/StarBtn");
+        Fixture.Add<Text>(ui, "StarCollect/Grid/0/Count");
+        Fixture.Add<ParticleSystem>(ui, "StarCollect/Grid/0/baoxiang_light01");
+        Fixture.Child(ui, "StarCollect").AddComponent<StarCollect>();
+        var mode = ui.AddComponent<LevelModeController>();
+        mode.markImage = new Sprite[2];
+        mode.degreeBG = new Sprite[3];
+        mode.PackageID = new List<uint> { 2, 5 };
+    }
+
+    /// <summary>The reward dialog, holding one cell in its paged grid and one in its flat grid.</summary>
+    public static void RewardDialog()
+    {
+        GameObject ui = Fixture.Prefab("UIPrefab/RewardDialog");
+        foreach (string path in new[] { "Close", "Body/Title", "Body/Point", "Body/HasGet", "Body/GetReward/Image", "Body/Tips", "NewBody/newGrid/Cell", "Bg" })
+            Fixture.Child(ui, path);
+        foreach (string path in new[] { "Body/Title", "Body/GetReward", "Body/GetReward/Image" }) Fixture.Add<Image>(ui, path);
+        var scroll = Fixture.Add<ScrollRect>(ui, "Body/Scroll View");
+        scroll.gameObject.AddComponent<ScrollPage>();
+        scroll.content = (RectTransform)Fixture.Child(ui, "Body/Scroll View/Grid/0/Cell").transform.parent.parent;
+        scroll.content.gameObject.AddComponent<GridLayoutGroup>();
+        Fixture.Add<ParticleSystem>(ui, "Body/eff_clickLibao");
+        var dialog = ui.AddComponent<RewardDialogManager>();
+        dialog.titleIcon = new List<Sprite>();
+        dialog.pointIcon = dialog.btnIcon = new List<Sprite> { null, null };
+        foreach (string cell in new[] { "Body/Scroll View/Grid/0/Cell", "NewBody/newGrid/Cell" })
+        {
+            Fixture.Add<Image>(ui, cell + "/Icon");
+            Fixture.Add<Text>(ui, cell + "/Count");
+            Fixture.Add<Text>(ui, cell + "/Des");
+            var item = Fixture.Child(ui, cell).AddComponent<RewardItemInfor>();
+            item.itemIcon = new List<Sprite>();
+            item.isNewGrid = cell.StartsWith("NewBody");
+        }
+    }
+
+    /// <summary>A won level as the settlement saves it (three star flags, star count, open), then the next one opened.</summary>
+    public static void Win(uint id, int stars, uint next)
+    {
+        Save.SaveLevelData(Mode.Easy, new SaveDataManager.LevelData(id, new List<int> { stars > 0 ? 1 : 0, stars > 1 ? 1 : 0, stars > 2 ? 1 : 0, stars, 1 }));
+        Save.InitLevel(next, Mode.Easy);
+    }
+
+    static Transform Find(string path) { return UIManager.Instance.GetCurrentUI().transform.Find(path); }
+
+    static Transform Box(string name) { return UIManager.Instance.GetUIInstance("LevelMode").transform.Find("StarCollect/Grid/" + name); }
+
+    [Fact]
+    public void LevelSelectShowsStarsAndLocksAndClaimsEachStarChestOnce()
+    {
+        Menu();
+        RewardDialog();
+        LocalModel.Instance.DifficultyModeType = Mode.Easy;
+        Save.InitLevel(1001, Mode.Easy);
+        Save.InitLockLevel();
+        for (uint id = 1001; id <= 1004; id++) Win(id, 3, id + 1);
+        UIManager.Instance.OpenUI("LevelMode");
+        Engine.Run(0.1f);
+
+        Transform level = Find("SelectChapter/Chapter/1/Level");
+        Assert.All(level.Find("1004/LevelNormal(Clone)/Star").GetComponentsInChildren<Image>(), star => Assert.Equal(Color.white, star.color));
+        Assert.Equal(Color.black, level.Find("1005/LevelNormal(Clone)/Star/0").GetComponent<Image>().color);
+        Assert.True(level.Find("1005/eff_guanqia_light").gameObject.activeSelf);
+        Assert.Equal(1f, Find("SelectChapter/Chapter/1/Line/3").GetComponent<Image>().color.a);
+        Assert.Equal(0.35f, Find("SelectChapter/Chapter/1/Line/4").GetComponent<Image>().color.a, 3);
+        Assert.Equal("1/12/30|2/0/30", Save.Get<string>("ChapterEasyData"));
+        Assert.Equal("12/60", Find("StarCollect/Desc").GetComponent<Text>().text);
+        Assert.True(Box("0/baoxiang_light01").gameObject.activeSelf);
+        Assert.False(Box("1/baoxiang_light01").gameObject.activeSelf);
+
+        Fixture.Click(level.Find("1006").gameObject);
+        Assert.Equal("Level", Object.FindObjectOfType<OkBuyTip>().transform.GetChild(0).GetComponent<Image>().sprite.name);
+        Assert.Equal(1, UIManager.Instance.GetUICount());
+
+        int gold = Save.GetItemData(40001).itemCount;
+        Fixture.Click(Box("0/StarBtn").gameObject);
+        Assert.Equal(new object[] { RewardDialogManager.RewardType.GetStarReward, RewardState.CanGet, 60u }, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args);
+        Engine.Run(0.1f);
+        Fixture.Click(Find("Body/GetReward").gameObject);
+        Fixture.Click(Find("Bg").gameObject);
+        Engine.Run(0.1f);
+        Assert.Equal(gold + 2000, Save.GetItemData(40001).itemCount);
+        Assert.Equal(1, Save.GetStarRewardIndex(Mode.Easy));
+        Assert.Equal(Color.gray, Box("0/StarBtn").GetComponent<Image>().color);
+
+        Fixture.Click(Box("0/StarBtn").gameObject);
+        Engine.Run(0.1f);
+        Assert.Equal(RewardState.Claimed, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args[1]);
+        Assert.False(Find("Body/GetReward").gameObject.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Theory]
+    [InlineData(1002u, 1001u, 0, 1001u)]
+    [InlineData(1002u, 1001u, 1, 1002u)]
+    [InlineData(2001u, 1010u, 0, 1001u)]
+    [InlineData(2001u, 1010u, 2, 2001u)]
+    [InlineData(1006u, 1005u, -1, 1006u)]
+    public void UnlockIsRefusedWhileThePreviousLevelHasNoStar(uint id, uint previous, int stars, uint unlocked)
+    {
+        Fixture.Boot();
+        Save.InitLockLevel();
+        if (stars >= 0) Win(previous, stars, previous);
+        Save.InitLevel(id, Mode.Easy);
+        Assert.Equal(unlocked, Save.GetLockLevel(Mode.Easy));
+        Assert.Equal(0u, Save.GetLockLevel(Mode.Normal));
+    }
+
+    [Fact]
+    public void StarRecordsKeepTheBest()
+    {
+        Fixture.Boot();
+        Win(1001, 3, 1002);
+        Save.SaveLevelData(Mode.Easy, new SaveDataManager.LevelData(1001, new List<int> { 1, 0, 0, 1, 1 }));
+        Save.SaveLevelData(Mode.Easy, new SaveDataManager.LevelData(1002, new List<int> { 1, 0, 1, 2, 1 }));
+        Save.SaveLevelData(Mode.Easy, new SaveDataManager.LevelData(1002, new List<int> { 0, 1, 0, 1, 1 }));
+        Assert.Equal(new List<int> { 1, 1, 1, 3, 1 }, Save.GetLevelData(1001, Mode.Easy).data);
+        Assert.Equal(new List<int> { 1, 1, 1, 2, 1 }, Save.GetLevelData(1002, Mode.Easy).data);
+        Assert.Null(Save.GetLevelData(1001, Mode.Normal));
+    }
+}
