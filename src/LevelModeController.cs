@@ -620,12 +620,12 @@ public class LevelModeController : BaseSingleton<LevelModeController>
                 reward = gameConfig.HardStarReward.Split('/');
                 break;
         }
-        // Order matters. The reward lists must be filled before InitChapter builds star boxes from
-        // them.
+        // Order matters. The reward lists must be filled, and InitLevel must save this difficulty's
+        // chapter totals, before InitChapter builds star boxes from them.
         GetStarRewardList(reward, ref stars, ref packageIDs);
         InitNextEnterLevel();
-        InitChapter();
         InitLevel();
+        InitChapter();
 
         Debug.Log("选中难度:" + go.name);
     }

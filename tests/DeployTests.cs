@@ -14,7 +14,6 @@ public class DeployTests
     {
         PlayerPrefs.SetInt("GuideIndex", ConfigLoader.Config.GameGuide.Property.Count);
         for (uint t = 1; t <= 6; t++) Save.SaveMechaData(new SaveDataManager.MechaData(t * 1000 + 1, 1));
-        LocalModel.Instance.NavigationUIName = null;
         GameObject menu = Fixture.Prefab("Scene/MainUI");
         foreach (string path in new[] { "Panel/Bottom/Data", "Panel/Bottom/Max", "Panel/zuanShiPackage", "Panel/MaxBan", "Panel/TopLeft/Head",
             "Root/MechaPoint", "Root/LastPoint", "Root/NextPoint", "Root/eff_taji_max", "Root/eff_taji01" })
@@ -76,10 +75,20 @@ public class DeployTests
         ui.AddComponent<MechaDeployView>();
     }
 
-    /// <summary>The "Load" scene's loading screen, placed when that scene becomes active.</summary>
+    static GameObject levels;
+
+    /// <summary>Scene contents placed when a scene becomes active: the "Load" scene's loading screen; in a level scene,
+    /// the SceneChoose root over the endless map and this level's map.</summary>
     static void LoadScene(Scene scene, LoadSceneMode mode)
     {
-        if (scene.name != "Load") return;
+        if (scene.name != "Load")
+        {
+            levels = new GameObject("Levels");
+            Fixture.Child(levels, "endless").SetActive(false);
+            Fixture.Child(levels, LocalModel.Instance.LevelID.ToString()).SetActive(false);
+            levels.AddComponent<SceneChoose>();
+            return;
+        }
         GameObject load = new GameObject("LoadView");
         load.AddComponent<Image>();
         Fixture.Add<Text>(load, "Tip");
@@ -149,6 +158,75 @@ public class DeployTests
             Assert.Equal(1, Save.GetMissionData((uint)SaveDataManager.MissionCategory.GoLevelCount).count);
             Engine.Run(4.5f);
             Assert.Equal("1001", SceneManager.GetActiveScene().name);
+            Assert.Empty(Engine.exceptions);
+        }
+        finally { SceneManager.sceneLoaded -= LoadScene; }
+    }
+
+    [Fact]
+    public void LeavingThePanelsWithoutConfirmingRestoresTheChoices()
+    {
+        Transform ui = Deploy(1005);
+        Click(ui, "Main/EquipMecha");
+        Engine.Run(0.1f);
+        Click(ui, "MechaSwitch/MechaIconContainer/3001");
+        Assert.Equal("3001", Save.Get<string>("SelectMecha"));
+        Click(ui, "MechaSwitch/Back");
+        Assert.Equal("1001", Save.Get<string>("SelectMecha"));
+
+        Click(ui, "Main/Support");
+        Engine.Run(0.1f);
+        Click(ui, "EquipMechaSwitch/MechaIconContainer/2001");
+        Assert.Equal("2001", Save.Get<string>("SelectSupport"));
+        Click(ui, "EquipMechaSwitch/Back");
+        Assert.Equal("0", Save.Get<string>("SelectSupport"));
+        Assert.True(ui.Find("Main/Support/Mask").gameObject.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void StartWithTooLittleEnergyOpensTheEnergyPackInstead()
+    {
+        Transform ui = Deploy(1005);
+        GameObject pack = Fixture.Prefab("UIPrefab/Package");
+        foreach (string path in new[] { "Button", "Back_Gray_Normal", "Back_Black", "Grid", "Tip" }) Fixture.Child(pack, path);
+        foreach (string path in new[] { "Title", "Desc", "ButtonImage", "Back", "Luck" }) Fixture.Add<Image>(pack, path);
+        foreach (string path in new[] { "DescPrice", "Price" }) Fixture.Add<Text>(pack, path);
+        foreach (string path in new[] { "eff_clickLibao", "eff_XZlight_01" }) Fixture.Add<ParticleSystem>(pack, path);
+        pack.AddComponent<PackageController>();
+        Save.SaveItemData(new SaveDataManager.ItemData(40003, -47));
+        EnergyRestoreManager.Instance.AddEnergyCall();
+
+        Click(ui, "Main/Start");
+        Assert.Equal(3, PlayerPrefs.GetInt("Energy"));
+        Assert.Equal(new object[] { 42u }, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args);
+        Assert.True(ui.Find("Plane").gameObject.activeSelf);
+        Assert.Null(LocalModel.Instance.SceneName);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Theory]
+    [InlineData(1003u, "1001")]
+    [InlineData(1010u, "1006")]
+    [InlineData(2001u, "2001")]
+    [InlineData(2008u, "2006")]
+    [InlineData(0u, "1001")]
+    public void EachLevelLoadsTheSceneOfItsBlockAndEndlessLoads1001(uint level, string scene)
+    {
+        SceneManager.sceneLoaded += LoadScene;
+        try
+        {
+            if (level == 0)
+            {
+                Fixture.Boot();
+                LocalModel.Instance.levelType = LocalModel.LevelType.Wujing;
+                LocalModel.Instance.LoadScene("endless");
+            }
+            else Click(Deploy(level), "Main/Start");
+            Engine.Run(6f);
+            Assert.Equal(scene, SceneManager.GetActiveScene().name);
+            Assert.Equal(level == 0, levels.transform.Find("endless").gameObject.activeSelf);
+            Assert.Equal(level != 0, levels.transform.Find(level.ToString()).gameObject.activeSelf);
             Assert.Empty(Engine.exceptions);
         }
         finally { SceneManager.sceneLoaded -= LoadScene; }

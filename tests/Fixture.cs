@@ -1,12 +1,13 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts from an empty engine and empty PlayerPrefs (in a folder of its own), with the shipped
+/// <summary>Each test starts from an empty engine, empty PlayerPrefs (in a folder of its own) and a new LocalModel, with the shipped
 /// config loaded the way the game loads it. Screens and scenes are engine assets the project does not hold: a test
 /// builds just the named children that the code looks up.</summary>
 static class Fixture
@@ -22,6 +23,7 @@ static class Fixture
     {
         Engine.Reset();
         PlayerPrefs.DeleteAll();
+        typeof(LocalModel).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     /// <summary>Boots the game as the player does: the launcher's root object with GameMain, a few frames.</summary>

@@ -10,7 +10,7 @@ public class LevelModeTests
 
     /// <summary>Boot, the menu's UI root (the scene's "Canvas"), its AudioManager, the tip prefab and the level-select
     /// prefabs: chapters 1001-1010 and 2001-2010.</summary>
-    public static void Menu()
+    internal static void Menu()
     {
         Fixture.Boot();
         Fixture.Menu().gameObject.name = "Canvas";
@@ -58,7 +58,7 @@ public class LevelModeTests
     }
 
     /// <summary>The reward dialog, holding one cell in its paged grid and one in its flat grid.</summary>
-    public static void RewardDialog()
+    internal static void RewardDialog()
     {
         GameObject ui = Fixture.Prefab("UIPrefab/RewardDialog");
         foreach (string path in new[] { "Close", "Body/Title", "Body/Point", "Body/HasGet", "Body/GetReward/Image", "Body/Tips", "NewBody/newGrid/Cell", "Bg" })
@@ -84,7 +84,7 @@ public class LevelModeTests
     }
 
     /// <summary>A won level as the settlement saves it (three star flags, star count, open), then the next one opened.</summary>
-    public static void Win(uint id, int stars, uint next)
+    internal static void Win(uint id, int stars, uint next)
     {
         Save.SaveLevelData(Mode.Easy, new SaveDataManager.LevelData(id, new List<int> { stars > 0 ? 1 : 0, stars > 1 ? 1 : 0, stars > 2 ? 1 : 0, stars, 1 }));
         Save.InitLevel(next, Mode.Easy);
@@ -99,7 +99,6 @@ public class LevelModeTests
     {
         Menu();
         RewardDialog();
-        LocalModel.Instance.DifficultyModeType = Mode.Easy;
         Save.InitLevel(1001, Mode.Easy);
         Save.InitLockLevel();
         for (uint id = 1001; id <= 1004; id++) Win(id, 3, id + 1);
@@ -136,6 +135,18 @@ public class LevelModeTests
         Engine.Run(0.1f);
         Assert.Equal(RewardState.Claimed, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args[1]);
         Assert.False(Find("Body/GetReward").gameObject.activeSelf);
+        Fixture.Click(Find("Close").gameObject);
+
+        GameObject normal = Find("SelectDegree/1").gameObject;
+        Fixture.Click(normal);
+        Assert.Equal(Mode.Easy, LocalModel.Instance.DifficultyModeType);
+        Save.InitLevel(1001, Mode.Normal);
+        Fixture.Click(normal);
+        Assert.Equal(Mode.Normal, LocalModel.Instance.DifficultyModeType);
+        Assert.Equal("1/0/30|2/0/30", Save.Get<string>("ChapterNormalData"));
+        Assert.Equal(Color.white, level.Find("1001/LevelNormal(Clone)/BG").GetComponent<Image>().color);
+        Assert.Equal(Color.black, level.Find("1002/LevelNormal(Clone)/BG").GetComponent<Image>().color);
+        Assert.Equal("0/60", Find("StarCollect/Desc").GetComponent<Text>().text);
         Assert.Empty(Engine.exceptions);
     }
 
