@@ -400,10 +400,10 @@ public class LevelModeController : BaseSingleton<LevelModeController>
         }
 
         RewardState state;
-        // A box's milestone index comes from its object name, set when it was created. Milestones
-        // at or after the saved claim index whose star target is met can be claimed. Those before
-        // the index were already claimed. Claims advance one index at a time, in order.
-        if (totalCount >= stars[int.Parse(trans.gameObject.name)] && currentIndex <= int.Parse(trans.gameObject.name)) 
+        // A box's milestone index comes from its object name, set when it was created. The
+        // milestone at the saved claim index can be claimed once its star target is met. Those
+        // before the index were already claimed. Claims advance one index at a time, in order.
+        if (totalCount >= stars[int.Parse(trans.gameObject.name)] && currentIndex == int.Parse(trans.gameObject.name)) 
         {
             state = RewardState.CanGet;
         }
@@ -753,9 +753,8 @@ public class LevelModeController : BaseSingleton<LevelModeController>
         managerGo.okCall = delegate()
         {
             index = BaseSingleton<SaveDataManager>.Instance.GetStarRewardIndex(LocalModel.Instance.DifficultyModeType);
-            // The claim index goes up by one from whatever is stored now, not to this box's index.
-            // With index 2 stored, claiming any claimable box saves 3 and the milestones are
-            // rebuilt.
+            // Only the box at the stored claim index is claimable, so the index moves past it and
+            // the milestones are rebuilt.
             BaseSingleton<SaveDataManager>.Instance.SaveStarRewardIndex(index + 1, LocalModel.Instance.DifficultyModeType);
             InitStarCollectSystem();
         };

@@ -101,22 +101,23 @@ public class LevelModeTests
         RewardDialog();
         Save.InitLevel(1001, Mode.Easy);
         Save.InitLockLevel();
-        for (uint id = 1001; id <= 1004; id++) Win(id, 3, id + 1);
+        for (uint id = 1001; id <= 1010; id++) Win(id, 3, id == 1010 ? 2001 : id + 1);
         UIManager.Instance.OpenUI("LevelMode");
         Engine.Run(0.1f);
 
         Transform level = Find("SelectChapter/Chapter/1/Level");
-        Assert.All(level.Find("1004/LevelNormal(Clone)/Star").GetComponentsInChildren<Image>(), star => Assert.Equal(Color.white, star.color));
-        Assert.Equal(Color.black, level.Find("1005/LevelNormal(Clone)/Star/0").GetComponent<Image>().color);
-        Assert.True(level.Find("1005/eff_guanqia_light").gameObject.activeSelf);
-        Assert.Equal(1f, Find("SelectChapter/Chapter/1/Line/3").GetComponent<Image>().color.a);
-        Assert.Equal(0.35f, Find("SelectChapter/Chapter/1/Line/4").GetComponent<Image>().color.a, 3);
-        Assert.Equal("1/12/30|2/0/30", Save.Get<string>("ChapterEasyData"));
-        Assert.Equal("12/60", Find("StarCollect/Desc").GetComponent<Text>().text);
+        Assert.All(level.Find("1010/LevelBoss(Clone)/Star").GetComponentsInChildren<Image>(), star => Assert.Equal(Color.white, star.color));
+        Transform next = Find("SelectChapter/Chapter/2/Level/2001");
+        Assert.Equal(Color.black, next.Find("LevelNormal(Clone)/Star/0").GetComponent<Image>().color);
+        Assert.True(next.Find("eff_guanqia_light").gameObject.activeSelf);
+        Assert.Equal(1f, Find("SelectChapter/Chapter/1/Line/9").GetComponent<Image>().color.a);
+        Assert.Equal(0.35f, Find("SelectChapter/Chapter/2/Line/1").GetComponent<Image>().color.a, 3);
+        Assert.Equal("1/30/30|2/0/30", Save.Get<string>("ChapterEasyData"));
+        Assert.Equal("30/60", Find("StarCollect/Desc").GetComponent<Text>().text);
         Assert.True(Box("0/baoxiang_light01").gameObject.activeSelf);
         Assert.False(Box("1/baoxiang_light01").gameObject.activeSelf);
 
-        Fixture.Click(level.Find("1006").gameObject);
+        Fixture.Click(next.parent.Find("2003").gameObject);
         Assert.Equal("Level", Object.FindObjectOfType<OkBuyTip>().transform.GetChild(0).GetComponent<Image>().sprite.name);
         Assert.Equal(1, UIManager.Instance.GetUICount());
 
@@ -130,6 +131,7 @@ public class LevelModeTests
         Assert.Equal(gold + 2000, Save.GetItemData(40001).itemCount);
         Assert.Equal(1, Save.GetStarRewardIndex(Mode.Easy));
         Assert.Equal(Color.gray, Box("0/StarBtn").GetComponent<Image>().color);
+        Assert.True(Box("1/baoxiang_light01").gameObject.activeSelf);
 
         Fixture.Click(Box("0/StarBtn").gameObject);
         Engine.Run(0.1f);
