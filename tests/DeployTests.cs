@@ -181,6 +181,13 @@ public class DeployTests
         Click(ui, "EquipMechaSwitch/Back");
         Assert.Equal("0", Save.Get<string>("SelectSupport"));
         Assert.True(ui.Find("Main/Support/Mask").gameObject.activeSelf);
+
+        Click(ui, "Main/Back");
+        Engine.Run(0.1f);
+        Assert.Equal("LevelMode", UIManager.Instance.GetCurrentUI().name);
+        Assert.True(UIManager.Instance.GetCurrentUI().activeSelf);
+        Assert.True(MainUIController.Instance.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal(MainUIController.Instance.mechaPoint, MainUIController.Instance.select.parent);
         Assert.Empty(Engine.exceptions);
     }
 

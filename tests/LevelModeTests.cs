@@ -149,6 +149,15 @@ public class LevelModeTests
         Assert.Equal(Color.white, level.Find("1001/LevelNormal(Clone)/BG").GetComponent<Image>().color);
         Assert.Equal(Color.black, level.Find("1002/LevelNormal(Clone)/BG").GetComponent<Image>().color);
         Assert.Equal("0/60", Find("StarCollect/Desc").GetComponent<Text>().text);
+
+        Fixture.Click(Find("Other/Atlas").gameObject);
+        Assert.Equal("PictureGuide", UIManager.Instance.GetCurrentUI().name);
+        GameObject ban = UIManager.Instance.GetUIInstance("LevelMode").transform.Find("MaxList").gameObject;
+        Assert.True(ban.activeSelf);
+        UIManager.Instance.CloseUI();
+        Assert.False(ban.activeSelf);
+        Fixture.Click(Find("Back").gameObject);
+        Assert.Equal(0, UIManager.Instance.GetUICount());
         Assert.Empty(Engine.exceptions);
     }
 
