@@ -13,6 +13,7 @@ public class DeployTests
     {
         PlayerPrefs.SetInt("GuideIndex", ConfigLoader.Config.GameGuide.Property.Count);
         for (uint t = 1; t <= 6; t++) Save.SaveMechaData(new SaveDataManager.MechaData(t * 1000 + 1, 1));
+        LocalModel.Instance.NavigationUIName = null;
         GameObject menu = Fixture.Prefab("Scene/MainUI");
         foreach (string path in new[] { "Panel/Bottom/Data", "Panel/Bottom/Max", "Panel/zuanShiPackage", "Panel/MaxBan", "Panel/TopLeft/Head",
             "Root/MechaPoint", "Root/LastPoint", "Root/NextPoint", "Root/eff_taji_max", "Root/eff_taji01" })
@@ -203,6 +204,7 @@ public class DeployTests
         Save.SaveItemData(new SaveDataManager.ItemData(40003, -47));
         EnergyRestoreManager.Instance.AddEnergyCall();
 
+        LocalModel.Instance.SceneName = null;
         Click(ui, "Main/Start");
         Assert.Equal(3, PlayerPrefs.GetInt("Energy"));
         Assert.Equal(new object[] { 42u }, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args);
@@ -231,8 +233,8 @@ public class DeployTests
             else Click(Deploy(level), "Main/Start");
             Engine.Run(6f);
             Assert.Equal(scene, SceneManager.GetActiveScene().name);
-            Assert.Equal(level == 0, levels.transform.Find("endless").gameObject.activeSelf);
-            Assert.Equal(level != 0, levels.transform.Find(level.ToString()).gameObject.activeSelf);
+            Transform map = levels.transform.Find(level == 0 ? "endless" : level.ToString());
+            foreach (Transform child in levels.transform) Assert.Equal(child == map, child.gameObject.activeSelf);
             Assert.Empty(Engine.exceptions);
         }
         finally { SceneManager.sceneLoaded -= LoadScene; }

@@ -14,7 +14,6 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objName = "";
 
-        /// <summary>A component's name is its GameObject's.</summary>
         public string name
         {
             get { return this is Component c && c.gameObject != null ? c.gameObject.name : objName; }
@@ -99,7 +98,8 @@ namespace UnityEngine
         {
             if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum) return value;
             if (value is Object) return map.TryGetValue(value, out object m) ? m : value;
-            if (depth > 8 || value is Delegate) return value;
+            if (value is Delegate) return null; // C# delegates are not serialized: a clone starts without them
+            if (depth > 8) return value;
             Type type = value.GetType();
             if (value is Events.UnityEventBase) return Activator.CreateInstance(type);
             if (value is Array array)
@@ -426,6 +426,7 @@ namespace UnityEngine
         }
         internal void SetParentRaw(Transform p)
         {
+            if (ReferenceEquals(p, parentT)) return; // the same parent keeps the sibling order
             if (parentT != null) parentT.children.Remove(this);
             parentT = p;
             if (p != null) p.children.Add(this);
