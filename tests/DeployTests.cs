@@ -8,35 +8,6 @@ public class DeployTests
 {
     static SaveDataManager Save { get { return SaveDataManager.Instance; } }
 
-    /// <summary>The menu scene's main screen (MainUIController) with the children it looks up; all six mechas owned.</summary>
-    static void MainMenu()
-    {
-        PlayerPrefs.SetInt("GuideIndex", ConfigLoader.Config.GameGuide.Property.Count);
-        for (uint t = 1; t <= 6; t++) Save.SaveMechaData(new SaveDataManager.MechaData(t * 1000 + 1, 1));
-        LocalModel.Instance.NavigationUIName = null;
-        GameObject menu = Fixture.Prefab("Scene/MainUI");
-        foreach (string path in new[] { "Panel/Bottom/Data", "Panel/Bottom/Max", "Panel/zuanShiPackage", "Panel/MaxBan", "Panel/TopLeft/Head",
-            "Root/MechaPoint", "Root/LastPoint", "Root/NextPoint", "Root/eff_taji_max", "Root/eff_taji01" })
-            Fixture.Child(menu, path);
-        foreach (string name in new[] { "Mecha", "LevelMode", "Tower", "Skill", "Task", "Sign", "Shop", "Picture", "Box", "Package1", "Package2" })
-            Fixture.Child(menu, "Panel/" + name);
-        foreach (string path in new[] { "LeftArrow", "RightArrow", "HappyPlay", "Bottom/LevelUp/I", "Bottom/LevelMax/I", "Bottom/LevelStar", "Bottom/Buy",
-            "Bottom/LevelUpPrice/I", "Bottom/LevelMaxPrice/I", "Bottom/BuyPrice/I", "TopLeft/MechaName", "TopLeft/HeadIcon" })
-            Fixture.Add<Image>(menu, "Panel/" + path);
-        foreach (string path in new[] { "Bottom/LevelUp", "Bottom/LevelMax" }) Fixture.Add<Image>(menu, "Panel/" + path);
-        foreach (string path in new[] { "Bottom/LevelUpPrice", "Bottom/LevelMaxPrice", "Bottom/BuyPrice", "TopLeft/LevelBg/Level" }) Fixture.Add<Text>(menu, "Panel/" + path);
-        Fixture.Child(menu, "Panel/TopLeft").AddComponent<MechaHead>();
-        GameObject anim = Fixture.Prefab("UI/EnergyAnim");
-        anim.AddComponent<Text>();
-        anim.AddComponent<CanvasGroup>();
-        anim.AddComponent<PlayAnimReward>();
-        var main = menu.AddComponent<MainUIController>();
-        main.root = menu.transform.Find("Root");
-        main.energyAnim = anim;
-        main.icons = new Sprite[0];
-        Object.Instantiate(menu);
-    }
-
     /// <summary>The deploy screen with its mecha, map-skill and support panels (closed), each with a one-cell template.</summary>
     static void DeployPrefab()
     {
@@ -95,18 +66,20 @@ public class DeployTests
         load.AddComponent<LoadController>().slider = load.AddComponent<Slider>();
     }
 
-    /// <summary>Boots, wins levels up to 1004 on Easy and opens the deploy screen of a level through the menu and level select.</summary>
+    /// <summary>The menu (all six mechas owned), level 1001-1004 won on Easy, and the deploy screen of a level opened
+    /// through the menu's entrance and level select.</summary>
     static Transform Deploy(uint level)
     {
-        LevelModeTests.Menu();
+        MainUIController main = Hub.Open(mechas: "1001/1|2001/1|3001/1|4001/1|5001/1|6001/1");
+        main.energyAnim = Fixture.Prefab("UI/EnergyAnim");
+        main.energyAnim.AddComponent<Text>();
+        main.energyAnim.AddComponent<CanvasGroup>();
+        main.energyAnim.AddComponent<PlayAnimReward>();
+        LevelModeTests.Prefabs();
         DeployPrefab();
-        Save.InitLevel(1001, Mode.Easy);
-        Save.InitLockLevel();
         for (uint id = 1001; id <= 1004; id++) LevelModeTests.Win(id, 3, id + 1);
         Save.InitLevel(level, Mode.Easy);
-        MainMenu();
-        Engine.Run(0.1f);
-        Fixture.Click(GameObject.Find("LevelMode"));
+        Fixture.Click(Hub.Find(main, "LevelMode"));
         Engine.Run(0.1f);
         Fixture.Click(UIManager.Instance.GetUIInstance("LevelMode").transform.Find("SelectChapter/Chapter/" + level / 1000 + "/Level/" + level).gameObject);
         Engine.Run(0.1f);

@@ -8,9 +8,8 @@ public class LevelModeTests
 {
     static SaveDataManager Save { get { return SaveDataManager.Instance; } }
 
-    /// <summary>Boot, the menu's UI root (the scene's "Canvas"), its AudioManager, the tip prefab and the level-select
-    /// prefabs: chapters 1001-1010 and 2001-2010.</summary>
-    internal static void Menu()
+    /// <summary>Boot, the menu's UI root (the scene's "Canvas"), its AudioManager, the tip prefab and the level select.</summary>
+    static void Menu()
     {
         Fixture.Boot();
         Fixture.Menu().gameObject.name = "Canvas";
@@ -18,6 +17,12 @@ public class LevelModeTests
         GameObject tip = Fixture.Prefab("UIPrefab/OkBuyTip");
         tip.AddComponent<OkBuyTip>().icons = new[] { new Sprite { name = "Level" }, new Sprite { name = "model" } };
         Fixture.Add<Image>(tip, "Image");
+        Prefabs();
+    }
+
+    /// <summary>The level-select screen (chapters 1001-1010 and 2001-2010) and the level cards it shows.</summary>
+    internal static void Prefabs()
+    {
         foreach (string card in new[] { "UI/LevelNormal", "UI/LevelBoss" })
         {
             GameObject model = Fixture.Prefab(card);
