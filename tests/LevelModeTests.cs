@@ -12,8 +12,9 @@ public class LevelModeTests
     static void Menu()
     {
         Fixture.Boot();
-        Fixture.Menu().gameObject.name = "Canvas";
-        SettingTests.Audio();
+        UIManager ui = Fixture.Menu();
+        ui.gameObject.name = "Canvas";
+        SignTests.Audio(ui);
         GameObject tip = Fixture.Prefab("UIPrefab/OkBuyTip");
         tip.AddComponent<OkBuyTip>().icons = new[] { new Sprite { name = "Level" }, new Sprite { name = "model" } };
         Fixture.Add<Image>(tip, "Image");
@@ -62,32 +63,6 @@ public class LevelModeTests
         mode.PackageID = new List<uint> { 2, 5 };
     }
 
-    /// <summary>The reward dialog, holding one cell in its paged grid and one in its flat grid.</summary>
-    internal static void RewardDialog()
-    {
-        GameObject ui = Fixture.Prefab("UIPrefab/RewardDialog");
-        foreach (string path in new[] { "Close", "Body/Title", "Body/Point", "Body/HasGet", "Body/GetReward/Image", "Body/Tips", "NewBody/newGrid/Cell", "Bg" })
-            Fixture.Child(ui, path);
-        foreach (string path in new[] { "Body/Title", "Body/GetReward", "Body/GetReward/Image" }) Fixture.Add<Image>(ui, path);
-        var scroll = Fixture.Add<ScrollRect>(ui, "Body/Scroll View");
-        scroll.gameObject.AddComponent<ScrollPage>();
-        scroll.content = (RectTransform)Fixture.Child(ui, "Body/Scroll View/Grid/0/Cell").transform.parent.parent;
-        scroll.content.gameObject.AddComponent<GridLayoutGroup>();
-        Fixture.Add<ParticleSystem>(ui, "Body/eff_clickLibao");
-        var dialog = ui.AddComponent<RewardDialogManager>();
-        dialog.titleIcon = new List<Sprite>();
-        dialog.pointIcon = dialog.btnIcon = new List<Sprite> { null, null };
-        foreach (string cell in new[] { "Body/Scroll View/Grid/0/Cell", "NewBody/newGrid/Cell" })
-        {
-            Fixture.Add<Image>(ui, cell + "/Icon");
-            Fixture.Add<Text>(ui, cell + "/Count");
-            Fixture.Add<Text>(ui, cell + "/Des");
-            var item = Fixture.Child(ui, cell).AddComponent<RewardItemInfor>();
-            item.itemIcon = new List<Sprite>();
-            item.isNewGrid = cell.StartsWith("NewBody");
-        }
-    }
-
     /// <summary>A won level as the settlement saves it (three star flags, star count, open), then the next one opened.</summary>
     internal static void Win(uint id, int stars, uint next)
     {
@@ -103,7 +78,7 @@ public class LevelModeTests
     public void LevelSelectShowsStarsAndLocksAndClaimsEachStarChestOnce()
     {
         Menu();
-        RewardDialog();
+        SignTests.RewardDialogPrefab();
         Save.InitLevel(1001, Mode.Easy);
         Save.InitLockLevel();
         for (uint id = 1001; id <= 1010; id++) Win(id, 3, id == 1010 ? 2001 : id + 1);
@@ -130,7 +105,7 @@ public class LevelModeTests
         Fixture.Click(Box("0/StarBtn").gameObject);
         Assert.Equal(new object[] { RewardDialogManager.RewardType.GetStarReward, RewardState.CanGet, 60u }, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args);
         Engine.Run(0.1f);
-        Fixture.Click(Find("Body/GetReward").gameObject);
+        Fixture.Click(Find("GetReward").gameObject);
         Fixture.Click(Find("Bg").gameObject);
         Engine.Run(0.1f);
         Assert.Equal(gold + 2000, Save.GetItemData(40001).itemCount);
@@ -141,7 +116,7 @@ public class LevelModeTests
         Fixture.Click(Box("0/StarBtn").gameObject);
         Engine.Run(0.1f);
         Assert.Equal(RewardState.Claimed, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args[1]);
-        Assert.False(Find("Body/GetReward").gameObject.activeSelf);
+        Assert.False(Find("GetReward").gameObject.activeSelf);
         Fixture.Click(Find("Close").gameObject);
 
         GameObject normal = Find("SelectDegree/1").gameObject;

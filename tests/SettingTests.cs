@@ -4,19 +4,6 @@ using Xunit;
 
 public class SettingTests
 {
-    /// <summary>The menu scene's AudioManager with its two players; the menu music clip is on.</summary>
-    public static AudioManager Audio()
-    {
-        var go = new GameObject("AudioManager");
-        var audio = go.AddComponent<AudioManager>();
-        audio.background = Fixture.Add<AudioSource>(go, "Background");
-        audio.sound = Fixture.Add<AudioSource>(go, "Sound");
-        audio.background.clip = new AudioClip { name = "bgmain" };
-        audio.backgroundClips = new[] { audio.background.clip };
-        audio.soundClips = new AudioClip[0];
-        return audio;
-    }
-
     static GameObject SettingPrefab()
     {
         GameObject ui = Fixture.Prefab("UIPrefab/Setting");
@@ -32,7 +19,7 @@ public class SettingTests
     {
         Engine.PressKey(KeyCode.Escape);
         Engine.Run(0.1f);
-        Fixture.Menu();
+        SignTests.Audio(Fixture.Menu());
         GameObject button = new GameObject("SettingButton");
         button.AddComponent<SettingButtonEvent>();
         Engine.Run(0.1f);
@@ -46,10 +33,10 @@ public class SettingTests
     public void EscapeOpensSettingsWhoseTogglesAreSavedAndApplied()
     {
         GameMain main = Fixture.Boot();
-        AudioManager audio = Audio();
         SettingPrefab();
         main.SendMessage("setAboutString", "about us");
         GameObject ui = Open(false);
+        AudioManager audio = AudioManager.Instance;
         GameObject music = ui.transform.Find("Music/MusicClose").gameObject;
         Assert.False(music.activeSelf);
 
@@ -80,14 +67,12 @@ public class SettingTests
     public void QuitGoesThroughTheSdkWindowWhenTheSdkAsksForIt()
     {
         Fixture.Boot();
-        Audio();
         SettingPrefab();
         GameObject ui = Open(true);
         Fixture.Click(ui.transform.Find("QuitGame").gameObject);
         Assert.True(Application.quitRequested);
 
         Fixture.Boot().SendMessage("setQuitGames", "True");
-        Audio();
         SettingPrefab();
         ui = Open(true);
         var log = new System.Collections.Generic.List<string>();

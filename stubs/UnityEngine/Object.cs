@@ -101,7 +101,6 @@ namespace UnityEngine
             if (value is Delegate) return null; // C# delegates are not serialized: a clone starts without them
             if (depth > 8) return value;
             Type type = value.GetType();
-            if (value is Events.UnityEventBase) return Activator.CreateInstance(type);
             if (value is Array array)
             {
                 Array copy = Array.CreateInstance(type.GetElementType(), array.Length);

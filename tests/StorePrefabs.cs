@@ -1,0 +1,77 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>The menu scene and the screens the task, shop, package, buy-item and box tests open, each prefab holding
+/// just the named children its screen looks up.</summary>
+static class StorePrefabs
+{
+    /// <summary>Booted game and the menu scene with its tips and audio (the economy tests' own).</summary>
+    public static UIManager Menu()
+    {
+        UIManager ui = PayTests.Menu(0, 0);
+        SignTests.Audio(ui);
+        return ui;
+    }
+
+    /// <summary>A prefab at UIPrefab/name with children at the given paths; after ':' the components: I Image, T Text,
+    /// B Button, P ParticleSystem, S ScrollRect, G GridLayoutGroup, A Animator, C CanvasGroup, O Outline.</summary>
+    public static GameObject Screen(string name, params string[] parts)
+    {
+        GameObject root = Fixture.Prefab("UIPrefab/" + name);
+        foreach (string part in parts)
+        {
+            string[] p = part.Split(':');
+            GameObject go = Fixture.Child(root, p[0]);
+            foreach (char c in p.Length > 1 ? p[1] : "")
+                switch (c)
+                {
+                    case 'I': go.AddComponent<Image>(); break;
+                    case 'T': go.AddComponent<Text>(); break;
+                    case 'B': go.AddComponent<Button>(); break;
+                    case 'P': go.AddComponent<ParticleSystem>(); break;
+                    case 'S': go.AddComponent<ScrollRect>(); break;
+                    case 'G': go.AddComponent<GridLayoutGroup>(); break;
+                    case 'A': go.AddComponent<Animator>(); break;
+                    case 'C': go.AddComponent<CanvasGroup>(); break;
+                    case 'O': go.AddComponent<Outline>(); break;
+                }
+        }
+        return root;
+    }
+
+    public static void Package()
+    {
+        GameObject p = Screen("Package", "Body/Title:I", "Body/Desc:I", "Body/DescPrice:T", "Body/DescPrice/ConsumeType:I", "Body/Price:TC",
+            "Body/Price/ConsumeType:I", "Body/Back:I", "Body/Back_Gray_Normal", "Body/Back_Black", "Body/Luck:I", "Body/Button:I",
+            "Body/Button/ButtonImage:I", "Body/Grid:G", "Body/Grid/Item/Icon:I", "Body/Grid/Item/Count:T", "Body/Grid/Item/Name:T",
+            "Body/eff_clickLibao:P", "Body/eff_XZlight_01:P", "Body/Tip");
+        p.AddComponent<PackageController>().icons = new Sprite[0];
+        Fixture.Add<PackageItem>(p, "Body/Grid/Item");
+    }
+
+    public static void BuyItem()
+    {
+        Screen("BuyItem", "itemIcon:I", "itemDes:T", "itemName:T", "Count:T", "Back", "Add", "Reduce:I", "BuyBtn:I", "BuyBtn/Image:I",
+            "Price:T", "Price/Image:I").AddComponent<BuyItem>().icons = new Sprite[0];
+    }
+
+    /// <summary>Opens a screen and runs a frame, so its Start has run.</summary>
+    public static GameObject Open(string name, params object[] args)
+    {
+        UIManager.Instance.OpenUI(name, args.Length > 0 ? args : null);
+        GameObject ui = UIManager.Instance.GetCurrentUI();
+        Engine.Run(0.05f);
+        return ui;
+    }
+
+    public static GameObject Find(GameObject root, string name)
+    {
+        return UITools.RecursiveSearch(root.transform, name).gameObject;
+    }
+
+    public static int Count(uint id)
+    {
+        SaveDataManager.ItemData data = SaveDataManager.Instance.GetItemData(id);
+        return data == null ? 0 : data.itemCount;
+    }
+}
