@@ -16,7 +16,7 @@ public class LevelModeTests
         ui.gameObject.name = "Canvas";
         SignTests.Audio(ui);
         GameObject tip = Fixture.Prefab("UIPrefab/OkBuyTip");
-        tip.AddComponent<OkBuyTip>().icons = new[] { new Sprite { name = "Level" }, new Sprite { name = "model" } };
+        tip.AddComponent<OkBuyTip>().icons = new[] { new Sprite { name = "Level" } };
         Fixture.Add<Image>(tip, "Image");
         Prefabs();
     }

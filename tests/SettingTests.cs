@@ -9,7 +9,7 @@ public class SettingTests
         GameObject ui = Fixture.Prefab("UIPrefab/Setting");
         foreach (string path in new[] { "Music/MusicClose", "Sound/SoundClose", "Back", "About", "QuitGame", "AboutBack", "AboutPlane", "MoreGame" })
             Fixture.Child(ui, path);
-        Fixture.Add<Text>(ui, "AboutPlane/AboutText").text = "scene text";
+        Fixture.Add<Text>(ui, "AboutPlane/AboutText");
         ui.AddComponent<SettingController>();
         return ui;
     }
