@@ -75,9 +75,13 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject(int pointerId) { return false; }
 
         /// <summary>The host's tap on a GameObject: enter, down, up, click, select and exit go to its handlers,
-        /// and its Button or Toggle is pressed, as a touch on it would.</summary>
+        /// and its Button or Toggle is pressed, as a touch on it would. A tap misses an inactive object, a graphic
+        /// that is no raycast target and anything under a CanvasGroup that blocks no raycasts.</summary>
         public static void Click(GameObject target)
         {
+            if (!target.activeInHierarchy || target.GetComponent<UnityEngine.UI.Graphic>() is UnityEngine.UI.Graphic g && !g.raycastTarget) return;
+            for (Transform t = target.transform; t != null; t = t.parent)
+                if (t.GetComponent<CanvasGroup>() is CanvasGroup cg && !cg.blocksRaycasts) return;
             var data = new PointerEventData(current) { pointerPress = target, pointerEnter = target };
             foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
             foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
