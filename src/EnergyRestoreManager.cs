@@ -111,13 +111,13 @@ public class EnergyRestoreManager : BaseSingleton<EnergyRestoreManager>
         }
         else
         {
-            // An example: with RestoreDur 300, remainTime 100 and 700 seconds away, 700/300 is 2,
-            // plus 1 makes 3 energy. The remainder is 100, so remainTime becomes 300 - (100 - 100)
-            // = 300.
-            giveEnergy = (int)tiemSpan.TotalSeconds / config.RestoreDur;
-            int remain = (int)tiemSpan.TotalSeconds % config.RestoreDur;
+            // An example: with RestoreDur 300, remainTime 100 and 700 seconds away, the first energy
+            // comes after 100 seconds and (700 - 100)/300 is 2 more, making 3 energy. The remainder
+            // is 0, so remainTime becomes 300 - 0 = 300.
+            giveEnergy = ((int)tiemSpan.TotalSeconds - (int)energyData.remainTime) / config.RestoreDur;
+            int remain = ((int)tiemSpan.TotalSeconds - (int)energyData.remainTime) % config.RestoreDur;
             giveEnergy++;
-            energyData.remainTime = config.RestoreDur - (int)(remain - energyData.remainTime);
+            energyData.remainTime = config.RestoreDur - remain;
         }
         var energy = data.Energy;
         data.Energy += giveEnergy;

@@ -31,8 +31,12 @@ public class EnergyTests
         Engine.Reset();
         PlayerPrefs.Reload();
         Assert.StartsWith("29", PlayerPrefs.GetString("EnergyRestore"));
-        PlayerPrefs.SetString("EnergyRestore", "100|" + DateTime.Now.AddSeconds(-700));
+        PlayerPrefs.SetString("EnergyRestore", "100|" + DateTime.Now.AddSeconds(-600));
         Start();
+        Assert.Equal(48, Energy);
+        Engine.Run(99);
+        Assert.Equal(48, Energy);
+        Engine.Run(2);
         Assert.Equal(49, Energy);
         Assert.Empty(Engine.exceptions);
     }
