@@ -76,7 +76,7 @@ for (uint t = 1; t <= 6; t++)
     {
         ID = t * 1000 + (uint)l, Name = m.Name, Desc = $"{m.Name}机甲", Sort = (int)t - 1, ResName = m.Code, HeadIcon = "TX_" + m.Code,
         NameIcon = m.Code + "_N", BigIcon = m.Code + "_B", Radar = "0.8/0.6/0.5/0.7/0.6/0.5",
-        ATK = 40 + 10 * l, MaxHP = 400 + 50 * l, AttackRate = 0.8f, Crit = 0.1f, AttackRadius = 3, AttackInterval = 1, ResurrectionTime = 10, StopCount = 2,
+        ATK = 40 + 10 * l, MaxHP = 400 + 50 * l, AttackRate = 0.8f, Crit = 0.1f, AttackRadius = 3, AttackInterval = 0.5f, ResurrectionTime = 10, StopCount = 2,
         LinkSkillID = t * 10000 + 1, LinkSupportSkillID = 200000 + t * 10000 + 1, PassiveSkillID = 100000 + t * 10000 + (uint)Math.Min(3, 1 + l / 10),
         // Levels 10 and 20 need a star-up (TargetStar) with the materials; to-max gives DefaultStar+2 = 3.
         Consume = Cost(200 * l, Gold), DefaultStar = 1, TargetStar = Math.Min(3, 1 + l / 10),

@@ -149,6 +149,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
 
     void Start() {
 
+        LocalModel.Instance.ResetLevelState();
         creepCount.text = "0";
 
         nextWaveProgress.fillAmount = 0;
@@ -912,7 +913,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     void LoveOverFunction()
     {
         Debug.Log(LocalModel.Instance.levelType);
-        if (LocalModel.Instance.levelType == LocalModel.LevelType.Wujing)
+        if (LocalModel.Instance.levelType != LocalModel.LevelType.Wujing)
         {
             CameraControl.SetBlur(UIMainControl.Instance.uiBlurEffect, 2, 10, 4);
             loseOver.gameObject.SetActive(true);

@@ -14,7 +14,12 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objName = "";
 
-        public string name { get { return objName; } set { objName = value ?? ""; } }
+        // A component's name is its game object's.
+        public string name
+        {
+            get { GameObject go = (this as Component)?.gameObject; return go != null ? go.name : objName; }
+            set { GameObject go = (this as Component)?.gameObject; if (go != null) go.name = value; else objName = value ?? ""; }
+        }
         public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return id; }

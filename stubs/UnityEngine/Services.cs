@@ -224,7 +224,14 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { values[name] = value; }
         public void SetTextureOffset(string name, Vector2 value) { values[name + "_ST"] = value; }
     }
-    public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
+    /// <summary>An animator controller asset. Its graph, as far as the stand-in plays it, is the host's to give:
+    /// each layer's default state ("Layer.State"), and the layer and state a trigger enters.</summary>
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        public readonly List<string> defaultStates = new List<string>();
+        public readonly Dictionary<string, KeyValuePair<int, string>> triggers = new Dictionary<string, KeyValuePair<int, string>>();
+    }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -140,8 +140,9 @@ namespace UnityEngine
 
     public class AnimationClip : Object { public float length { get; set; } = 1f; }
 
-    /// <summary>No animation graphs are held: a state is entered by Play or by a trigger of the same name,
-    /// runs for one second (normalizedTime 0 to 1 and on), and parameters are kept for whoever reads them.</summary>
+    /// <summary>A state is entered by Play, or by a trigger: the state its controller's graph gives, else the state of
+    /// the trigger's name. A state runs for one second (normalizedTime 0 to 1 and on), and parameters are kept for
+    /// whoever reads them.</summary>
     public sealed class Animator : Behaviour
     {
         readonly Dictionary<int, string> states = new Dictionary<int, string>();
@@ -157,7 +158,13 @@ namespace UnityEngine
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime) { states[Math.Max(layer, 0)] = stateName; entered[Math.Max(layer, 0)] = Now - normalizedTime; }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void SetTrigger(string name) { parameters[name] = true; Play(name); }
+        public void SetTrigger(string name)
+        {
+            parameters[name] = true;
+            KeyValuePair<int, string> to;
+            if (runtimeAnimatorController != null && runtimeAnimatorController.triggers.TryGetValue(name, out to)) Play(to.Value, to.Key);
+            else Play(name);
+        }
         public void ResetTrigger(string name) { parameters.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
@@ -172,6 +179,13 @@ namespace UnityEngine
         {
             string state = states.TryGetValue(layer, out string s) ? s : "";
             float start = entered.TryGetValue(layer, out float t) ? t : 0f;
+            // A layer rests in its default state; another state goes back to it when it has run once.
+            List<string> homes = runtimeAnimatorController != null ? runtimeAnimatorController.defaultStates : null;
+            if (homes != null && layer < homes.Count && state != homes[layer] && (state == "" || (Now - start) * speed >= 1f))
+            {
+                Play(homes[layer], layer);
+                return GetCurrentAnimatorStateInfo(layer);
+            }
             return new AnimatorStateInfo { state = state, length = 1f, normalizedTime = (Now - start) * speed };
         }
     }
