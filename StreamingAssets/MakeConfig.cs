@@ -96,7 +96,7 @@ for (uint t = 1; t <= 6; t++)
 
 // Map skills: 10 levels of base*100000+level; Sort 0-2 (700001 given at start). Level 1 Consume unlocks, level n Consume buys level n.
 var mapSkills = new (uint Base, string Name, string Script, string Icon, string Values, string Unlock)[] { (7, "烈焰风暴", "HQSkill", "HQ", "1", Cost(1000, Gold)),
-    (8, "雷霆审判", "LTSDSkill", "LTSD", "", Cost(300, Diamond)), (9, "刺骨冰晶", "BCSkill", "BC", "1/0.5/2", Cost(600, Diamond)) };
+    (8, "雷霆审判", "LTSDSkill", "RD", "", Cost(300, Diamond)), (9, "刺骨冰晶", "BCSkill", "BC", "1/0.5/2", Cost(600, Diamond)) };
 for (int s = 0; s < 3; s++)
 {
     var k = mapSkills[s];

@@ -32,12 +32,6 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
         Action<float> apply;
 
-        public void Kill(bool complete = false)
-        {
-            if (complete && !killed) Finish(1);
-            killed = true;
-        }
-
         internal void Step(float dt)
         {
             if (target is Object o && o == null) { killed = true; return; }
@@ -53,7 +47,7 @@ namespace DG.Tweening
             Set(loopType == LoopType.Yoyo && done % 2 == 1 ? 1 - time / duration : time / duration);
         }
 
-        void Finish(float p)
+        internal void Finish(float p)
         {
             killed = true;
             Set(p);
@@ -141,6 +135,17 @@ namespace DG.Tweening
         {
             foreach (var t in TweenRunner.tweens) t.killed = true;
             TweenRunner.tweens.Clear();
+        }
+    }
+
+    public static class TweenExtensions
+    {
+        // As in DOTween, killing a null tween does nothing.
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t == null) return;
+            if (complete && !t.killed) t.Finish(1);
+            t.killed = true;
         }
     }
 

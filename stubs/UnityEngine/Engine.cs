@@ -53,6 +53,8 @@ namespace UnityEngine
                 if (Call(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
             }
             ForEach(b => b.started, "Update");
+            foreach (NavMeshAgent a in Live().SelectMany(g => g.components).OfType<NavMeshAgent>().ToList())
+                if (a.enabled && a.gameObject.activeInHierarchy && !a.destroyed) a.Move();
             foreach (MonoBehaviour b in Behaviours())
                 foreach (Invocation i in b.invokes.ToArray())
                     if (i.due <= Time.time && !b.destroyed && b.invokes.Contains(i))

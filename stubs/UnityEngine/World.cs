@@ -199,7 +199,7 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    /// <summary>Walks straight to its destination at its speed, in Update.</summary>
+    /// <summary>Walks straight to its destination at its speed, each frame after the scripts' Update.</summary>
     public sealed class NavMeshAgent : Behaviour
     {
         Vector3 target;
@@ -219,7 +219,7 @@ namespace UnityEngine
         public void Resume() { isStopped = false; }
         public void ResetPath() { hasPath = false; }
         public bool Warp(Vector3 position) { transform.position = position; return true; }
-        void Update()
+        internal void Move()
         {
             if (!hasPath || isStopped) { velocity = Vector3.zero; return; }
             Vector3 from = transform.position;

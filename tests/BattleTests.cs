@@ -1,0 +1,551 @@
+using System.Collections.Generic;
+using System.Linq;
+using TDTK;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>A level as its engine scene holds it: the toolkit's managers, the wave and path data, the player's
+/// mecha and the UI pieces that the battle code looks up. Path "near" passes the mecha, "far" leads to the base
+/// out of its reach.</summary>
+public class BattleTests
+{
+    static GameObject root;
+    static PathTD near, far;
+
+    static GameObject Go(string name, Transform parent = null, bool active = true)
+    {
+        var go = new GameObject(name);
+        go.SetActive(active);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static T Add<T>(GameObject parent, string path) where T : Component { return Fixture.Add<T>(parent, path); }
+
+    static Transform Pick(GameObject parent, params string[] paths)
+    {
+        foreach (string p in paths) Fixture.Child(parent, p);
+        return parent.transform;
+    }
+
+    static PathTD Path(string name, params Vector3[] points)
+    {
+        var path = Go(name, root.transform).AddComponent<PathTD>();
+        foreach (Vector3 p in points)
+        {
+            var wp = Go("WP", path.transform);
+            wp.transform.position = p;
+            path.wpList.Add(wp.transform);
+        }
+        return path;
+    }
+
+    /// <summary>A creep prefab: monster id as its unit name, a collider on the Creep layer, its "Mode" model with
+    /// the animator, the effect loader and the renderer list.</summary>
+    internal static GameObject Creep(string monster, float hp, float speed, UnitCreepBase.TYPE type = UnitCreepBase.TYPE.EveryAhost, float damage = 0)
+    {
+        var go = Fixture.Prefab("Creep/" + monster + "_" + hp);
+        go.layer = LayerMask.NameToLayer("Creep");
+        go.AddComponent<SphereCollider>().radius = 0.5f;
+        var model = Fixture.Child(go, "Mode/Model");
+        var unit = go.AddComponent<UnitCreep>();
+        unit.unitName = monster;
+        unit.defaultHP = hp;
+        unit.moveSpeed = speed;
+        unit.type = type;
+        unit.stats[0].damageMax = damage;
+        go.AddComponent<UnitAnimation>().animator = model.AddComponent<Animator>();
+        go.AddComponent<LoadEffect>();
+        return go;
+    }
+
+    internal static Wave Wave(float duration, params SubWave[] subs)
+    {
+        var wave = new Wave { duration = duration };
+        wave.subWaveList.AddRange(subs);
+        return wave;
+    }
+
+    internal static SubWave Sub(GameObject creep, int count, bool onNear = true, float interval = 1)
+    {
+        return new SubWave { unit = creep, count = count, interval = interval, path = onNear ? near : far };
+    }
+
+    static void Skill(string path, System.Type skill, bool map)
+    {
+        var go = Fixture.Prefab(path);
+        var holder = map ? Fixture.Child(go, "Skill") : go;
+        Fixture.Child(holder, "Effect/Fx").AddComponent<ParticleSystem>();
+        holder.transform.Find("Effect").gameObject.AddComponent<ParticleSystem>();
+        if (map)
+        {
+            var mask = Fixture.Child(go, "SkillMask");
+            mask.layer = LayerMask.NameToLayer("SkillMask");
+            mask.AddComponent<BoxCollider>();
+        }
+        holder.AddComponent(skill);
+    }
+
+    /// <summary>The mecha's model: its animator graph (attack swings on layer 2, the end pose on layer 5, the
+    /// revival clip) and its effects.</summary>
+    static void Mecha(string resName)
+    {
+        var go = Fixture.Prefab("MechaPlayer/" + resName);
+        var ctrl = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Resurrection" } } };
+        ctrl.defaultStates.AddRange(new[] { "Base Layer.Idle", "Move.New State", "Attack.New State", "Skill.New State", "Fly.New State", "WinPreview.New State" });
+        ctrl.triggers["Attack0"] = new KeyValuePair<int, string>(2, "Attack.Attack");
+        ctrl.triggers["Attack1"] = new KeyValuePair<int, string>(2, "Attack.Attack2");
+        ctrl.triggers["Attack2"] = new KeyValuePair<int, string>(2, "Attack.Attack3");
+        ctrl.triggers["WinOver"] = new KeyValuePair<int, string>(5, "WinPreview.Over");
+        go.AddComponent<Animator>().runtimeAnimatorController = ctrl;
+        for (int i = 0; i < 3; i++) Fixture.Child(go, "Effect/" + i).AddComponent<ParticleSystem>();
+        Fixture.Child(go, "FlyEffct");
+    }
+
+    static void Player(Transform parent)
+    {
+        var go = Go("Player", parent);
+        go.AddComponent<NavMeshAgent>();
+        for (int i = 0; i < 2; i++) Go("Point", Fixture.Child(go, "Container").transform);
+        Add<ParticleSystem>(go, "ResurrectionEffect");
+        Pick(go, "Select/Lock", "SelectOK", "SelectFaild", "Mode", "RecoveryHPEffect", "SliderPoint", "shadow");
+        Add<Camera>(go, "Camera").gameObject.AddComponent<WinCameraToMecha>();
+        Add<ParticleSystem>(go, "Range/Circle").gameObject.AddComponent<ParticleSystemRenderer>();
+        Add<ParticleSystem>(go, "Arrow");
+        go.AddComponent<PlayerController>().lockMove = Fixture.Prefab("Fx/LockMove");
+    }
+
+    static GameObject Button(GameObject parent, string name)
+    {
+        Add<Image>(parent, name + "/Button");
+        Add<Image>(parent, name + "/CoolingMask/Progress");
+        Add<Text>(parent, name + "/CoolingMask/Text");
+        parent.transform.Find(name + "/CoolingMask").gameObject.AddComponent<Image>();
+        return parent.transform.Find(name).gameObject;
+    }
+
+    /// <summary>A settlement screen: the score rows, stars, grade, drops grid and buttons.</summary>
+    static VictorySettlementController Settlement(Transform parent, string name)
+    {
+        var go = Go(name, parent, false);
+        foreach (string grid in new[] { "DataViewGrid/Row", "StarDataViewGrid/Row" })
+        {
+            Add<Text>(go, grid + "/Desc");
+            Add<Text>(go, grid + "/Value");
+        }
+        Pick(go, "StarDataViewGrid/Row/Star/Enable", "MechaPoint", "MainMenu", "NextLevel", "Effect", "Tips/Icon");
+        for (int i = 0; i < 3; i++) Fixture.Child(go, "StarContainer/" + i + "/Enable");
+        Add<Text>(go, "TotalScore");
+        Add<Text>(go, "Global");
+        Add<Image>(go, "Evaluate/Sub");
+        Fixture.Child(go, "Evaluate").AddComponent<Image>();
+        Add<Image>(go, "PakageGrid/Item/Icon");
+        Add<Text>(go, "PakageGrid/Item/Count");
+        Add<Image>(go, "Tips/Icon");
+        Add<Text>(go, "Tips/Name");
+        Add<Text>(go, "Tips/Desc");
+        var v = go.AddComponent<VictorySettlementController>();
+        v.effList = new[] { Pick(Fixture.Child(go, "Eff0"), "Effect", "Effect1"), Add<CanvasGroup>(go, "Eff1").transform, Add<CanvasGroup>(go, "Eff2").transform };
+        return v;
+    }
+
+    static FailViewController Fail(Transform parent)
+    {
+        var go = Go("Lose", parent, false);
+        Add<Image>(go, "ReturnGame");
+        Pick(go, "Stronger", "MainMenu", "MechaPoint", "backBtn", "ButtonGrid/MechaLevel", "ButtonGrid/Tower");
+        Add<Text>(go, "Desc1");
+        Add<Text>(go, "Level");
+        for (int i = 0; i < 3; i++) Add<Text>(go, "Grid/" + i);
+        Add<Image>(go, "Package");
+        return go.AddComponent<FailViewController>();
+    }
+
+    static BattleUIHUD Hud(GameObject canvasMain)
+    {
+        Transform main = canvasMain.transform;
+        var go = Go("BattleUIHUD", main);
+        Pick(go, "Mask", "SkillPreview/Effect");
+        Add<Image>(go, "zuanShiPackage");
+        Add<Image>(go, "guoBaoPackage");
+        Add<Image>(go, "SkillPreview/MechaIcon");
+        Add<Image>(go, "SkillPreview/Image");
+        Add<Image>(go, "SkillPreview/SkillTextIcon");
+        var hud = go.AddComponent<BattleUIHUD>();
+        hud.canvasMain = canvasMain.GetComponent<CanvasGroup>();
+        hud.icons = new Sprite[0];
+        hud.skillButton = Button(go, "SkillButton");
+        hud.mapskillButton = Button(go, "MapSkillButton");
+        hud.supportSkill = Pick(Fixture.Child(go, "SupportSkill"), "Button", "CoolingMask", "Effect").gameObject;
+        hud.nextWave = Pick(Fixture.Child(go, "NextWave"), "Eff", "TouchWarning/Finger").gameObject;
+        hud.nextWaveProgress = Add<Image>(go, "WaveProgress");
+        hud.skillPreview = go.transform.Find("SkillPreview").gameObject.AddComponent<CanvasGroup>();
+        hud.skillMapPreview = Add<CanvasGroup>(go, "MapPreview");
+        var head = Go("MechaHead", go.transform, false);
+        Add<RawImage>(head, "Icon");
+        Add<Image>(head, "IconImage");
+        Add<Image>(head, "CoolingMask");
+        foreach (string m in new[] { "BLZB", "PTZB", "CMZB", "XCZB", "XGZB", "MTZB" }) Fixture.Child(head, "Mode/" + m);
+        hud.mechaDie = head.AddComponent<BattleMechaHead>();
+        hud.bossSlider = Add<Slider>(go, "BossSlider");
+        hud.playerBloodSlider = Add<Slider>(go, "HeadSlider");
+        hud.creepCount = Add<Text>(go, "CreepCount");
+        hud.chestUI = Add<ChestUIController>(go, "ChestUI");
+        hud.chestUI.gameObject.SetActive(false);
+        hud.startGameBuildEffect = Fixture.Prefab("Fx/Build");
+        hud.startGameBuildEffect.AddComponent<ParticleSystem>();
+        hud.goldPrefab = Fixture.Prefab("Drop/Gold");
+        hud.goldPrefab.AddComponent<ChestController>().type = ChestController.Type.Gold;
+        hud.energyAnim = Fixture.Prefab("Fx/Energy");
+        hud.energyAnim.AddComponent<CanvasGroup>();
+        hud.energyAnim.AddComponent<Text>();
+        hud.energyAnim.AddComponent<PlayAnimReward>();
+        hud.energyAnim.SetActive(false);
+        hud.winOver = Settlement(main, "Win");
+        hud.loseOver = Fail(main);
+        var drop = Go("DropMessage", main);
+        Add<Text>(drop, "Text");
+        Add<Text>(drop, "Con/Item").gameObject.AddComponent<Image>();
+        hud.dropMessage = drop.AddComponent<DropUIMessage>();
+        hud.dropMessage.dropCon = drop.transform.Find("Con");
+        return hud;
+    }
+
+    /// <summary>Boots the game, makes the menu's choices (level 1002, no plot; mecha 6030; map skill 800001) and
+    /// starts the level scene with its paths; the waves are made next, then Level wakes the scene.</summary>
+    internal static void Boot()
+    {
+        Fixture.Boot();
+        SceneManager.LoadScene("1002");
+        Engine.Frame(Engine.frameTime);
+        PlayerPrefs.SetInt("GuideIndex", 1000);
+        LocalModel m = LocalModel.Instance;
+        m.guideState = GuideState.Finished;
+        m.levelType = LocalModel.LevelType.levelIN;
+        m.LevelID = 1002;
+        m.DifficultyModeType = LocalModel.DifficultyMode.Easy;
+        m.SelectMechaID = 6030;
+        m.EquipSupportMechaID = 0;
+        m.MapSkillID = 800001;
+        m.MorePlayer = false;
+        Mecha("MTZB");
+        Skill("MechaSkill/MTZBSkill", typeof(MTZBSkill), false);
+        Skill("MapSkill/LTSDSkill", typeof(LTSDSkill), true);
+        Screens();
+
+        Scene();
+    }
+
+    /// <summary>The level scene's root (awake when Level has built it) and its two paths.</summary>
+    static void Scene()
+    {
+        root = Go("Level", null, false);
+        near = Path("Near", new Vector3(-12, 0, 3), new Vector3(12, 0, 3));
+        far = Path("Far", new Vector3(-12, 0, 30), new Vector3(-4, 0, 30));
+    }
+
+    internal static BattleUIHUD Level(int life, params Wave[] waves)
+    {
+        var cam = Add<Camera>(root, "Main Camera");
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0, 20, 0);
+        cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+        var audio = Go("Audio", root.transform).AddComponent<AudioManager>();
+        audio.background = audio.gameObject.AddComponent<AudioSource>();
+        audio.sound = Add<AudioSource>(audio.gameObject, "Sound");
+        audio.backgroundClips = audio.soundClips = new AudioClip[0];
+        var tdtk = Go("GameControl", root.transform);
+        tdtk.AddComponent<GameControl>().playerLifeCap = life;
+        var spawn = tdtk.AddComponent<SpawnManager>();
+        tdtk.AddComponent<ResourceManager>();
+        tdtk.AddComponent<IndicatorControl>();
+        tdtk.AddComponent<UIMainControl>();
+        tdtk.AddComponent<UIBuildButton>();
+        tdtk.AddComponent<UITowerView>();
+        Go("BuildManager", root.transform).AddComponent<BuildManager>();
+        root.AddComponent<LockAttackController>();
+        Player(root.transform);
+
+        UIManager ui = Fixture.Menu();
+        ui.canvas.worldCamera = cam;
+        ui.transform.SetParent(root.transform);
+        var canvasMain = Go("CanvasMain", ui.transform);
+        canvasMain.AddComponent<Canvas>();
+        canvasMain.AddComponent<CanvasGroup>();
+        Go("EventSystem", ui.transform).AddComponent<EventSystem>();
+        var hudT = Go("HUD", canvasMain.transform).AddComponent<UIHUD>();
+        hudT.playerSlider = Add<Slider>(hudT.gameObject, "PlayerSlider");
+        Go("MonsterCoin", canvasMain.transform);
+        var plot = Go("Plot", canvasMain.transform);
+        Pick(plot, "Active", "Button", "MechaPoint", "MonsterPoint", "Video1", "Video2/Skip", "ClickOn", "Tag");
+        Add<Text>(plot, "Name");
+        Add<Text>(plot, "Content");
+        plot.AddComponent<PlotController>();
+        var props = Go("Props", canvasMain.transform);
+        var item = Fixture.Child(props, "Grid/Item");
+        Add<Image>(item, "Icon");
+        Add<Image>(item, "CoolingMask/Icon");
+        item.transform.Find("CoolingMask").gameObject.AddComponent<Image>();
+        Add<Text>(item, "Count");
+        Pick(item, "Add");
+        Pick(props, "ClearALLCreep");
+        var pc = props.AddComponent<PropController>();
+        pc.propPreview = Go("PropPreview", props.transform, false);
+        pc.allAOEAttackEffect = Add<ParticleSystem>(props, "AOE");
+        var tips = Go("MonsterTipsManager", canvasMain.transform);
+        Pick(tips, "MonsterTipsBtn", "MonsterTips/Model", "MonsterTips/Hand");
+        Add<Text>(tips, "MonsterTips/MonsterName");
+        Add<Text>(tips, "MonsterTips/Desc");
+        tips.transform.Find("MonsterTips").gameObject.AddComponent<MonsterAddTips>();
+        tips.AddComponent<MonsterTipsManager>();
+        BattleUIHUD hud = Hud(canvasMain);
+
+        spawn.waveList.AddRange(waves);
+        root.SetActive(true);
+        Engine.Run(0.5f);
+        return hud;
+    }
+
+    /// <summary>The screens a battle opens through UIManager: the confirm dialog and the package offer.</summary>
+    static void Screens()
+    {
+        var dialog = Fixture.Prefab("UIPrefab/Dialog");
+        Add<Text>(dialog, "Active/Content");
+        Pick(dialog, "Active/Buy", "Active/Close");
+        dialog.AddComponent<Dialog>();
+        Add<Image>(Fixture.Prefab("UIPrefab/OkBuyTip"), "Icon").transform.parent.gameObject.AddComponent<OkBuyTip>().icons = new Sprite[0];
+        var pack = Fixture.Prefab("UIPrefab/Package");
+        foreach (string n in new[] { "Title", "Desc", "ButtonImage", "Back", "Luck", "DescPrice/ConsumeType", "Price/ConsumeType", "Grid/Item/Icon" }) Add<Image>(pack, "Body/" + n);
+        Add<Text>(pack, "Body/DescPrice");
+        Add<Text>(pack, "Body/Price").gameObject.AddComponent<CanvasGroup>();
+        Add<Text>(pack, "Body/Grid/Item/Count");
+        Add<Text>(pack, "Body/Grid/Item/Name");
+        pack.transform.Find("Body/Grid/Item").gameObject.AddComponent<PackageItem>();
+        pack.transform.Find("Body/Grid").gameObject.AddComponent<GridLayoutGroup>();
+        Add<ParticleSystem>(pack, "Body/eff_clickLibao");
+        Add<ParticleSystem>(pack, "Body/eff_XZlight_01");
+        Pick(pack, "Body/Button", "Body/Back_Gray_Normal", "Body/Back_Black", "Body/Tip");
+        pack.AddComponent<PackageController>().icons = new Sprite[0];
+    }
+
+    static int Item(uint id)
+    {
+        var data = SaveDataManager.Instance.GetItemData(id);
+        return data == null ? 0 : data.itemCount;
+    }
+
+    /// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
+    static void RunUntil(System.Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += Engine.frameTime) Engine.Frame(Engine.frameTime);
+    }
+
+    static int[] Record(uint level)
+    {
+        var data = SaveDataManager.Instance.GetLevelData(level, LocalModel.DifficultyMode.Easy);
+        return data == null ? null : data.data.ToArray();
+    }
+
+    static UnitCreep[] Creeps() { return Object.FindObjectsOfType<UnitCreep>(); }
+
+    [Fact]
+    public void LevelRunsFromSpawnToSettlement()
+    {
+        Boot();
+        Random.InitState(7);
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(103, 1));
+        GameObject grunt = Creep("101", 100, 2), runner = Creep("101", 100, 4), tough = Creep("201", 400, 1);
+        BattleUIHUD hud = Level(3, Wave(8, Sub(grunt, 2)), Wave(8, Sub(runner, 1, false)), Wave(8, Sub(tough, 2, false)));
+        int gold = Item(40001);
+        Fixture.Click(hud.nextWave);
+        Assert.True(GameControl.IsGameStarted());
+        RunUntil(() => hud.totalCreepCount == 2, 10);
+        Assert.Equal(0, SpawnManager.GetCurrentWaveID());
+        RunUntil(() => GameControl.GetPlayerLife() == 2, 12);
+        RunUntil(() => SpawnManager.GetCurrentWaveID() == 2 && Creeps().Length == 2, 12);
+        Fixture.Click(PropController.Instance.grid.Find("103").gameObject);
+        RunUntil(() => GameControl.IsGameOver(), 5);
+        Assert.Equal(4, hud.totalCreepCount);
+        Assert.True(LocalModel.Instance.IsGameWin);
+        RunUntil(() => hud.winOver.gameObject.activeSelf, 10);
+        Engine.Run(4);
+        Assert.Equal(0, Item(103));
+        Assert.True(hud.TotalGold > 0);
+        Assert.Equal(gold + hud.TotalGold + 250, Item(40001));
+        Assert.Equal(new[] { 1000, 0, 500, 2, 1 }, Record(1002));
+        Assert.Equal(1003u, SaveDataManager.Instance.GetLockLevel(LocalModel.DifficultyMode.Easy));
+        Assert.Equal(new[] { 0, 0, 0, 0, 1 }, Record(1003));
+        Assert.Equal("Package", UIManager.Instance.GetCurrentUI().name);
+        Fixture.Click(UITools.RecursiveSearch(hud.winOver.transform, "NextLevel").gameObject);
+        Engine.Frame(Engine.frameTime);
+        Assert.Equal("LevelMode", LocalModel.Instance.NavigationUIName);
+        Assert.Equal("MainTown", SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void LevelIsLostWhenLifeRunsOut()
+    {
+        Boot();
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40002, 100));
+        int diamonds = Item(40002), energy = Item(40003);
+        GameObject brute = Creep("201", 5000, 4, UnitCreepBase.TYPE.Normal, 400), wall = Creep("101", 3000, 2), runner = Creep("101", 100, 4);
+        BattleUIHUD hud = Level(2, Wave(12, Sub(brute, 1)), Wave(12, Sub(wall, 2)), Wave(30, Sub(runner, 2, false)));
+        PlayerController mecha = PlayerController.Instance;
+        Fixture.Click(hud.nextWave);
+        RunUntil(() => mecha.isDie, 10);
+        Assert.Equal(1, LocalModel.Instance.MechaDieCount);
+        RunUntil(() => GameControl.GetPlayerLife() == 1, 10);
+        Fixture.Click(hud.mechaDie.gameObject);
+        Engine.Run(0.1f);
+        Fixture.Click(UIManager.Instance.GetCurrentUI().transform.Find("Active/Buy").gameObject);
+        RunUntil(() => !mecha.isDie, 3);
+        Assert.Equal(diamonds - 100, Item(40002));
+        Assert.Equal(mecha.data.MaxHP, mecha.data.HP);
+        RunUntil(() => Creeps().Count(c => c.IsStop) == 2, 20);
+        float[] hp = Creeps().Select(c => c.HP).ToArray();
+        Fixture.Click(hud.skillButton.transform.Find("Button").gameObject);
+        RunUntil(() => mecha.IsSkill, 5);
+        RunUntil(() => !mecha.IsSkill, 10);
+        Assert.Equal(hp.Select(h => h - 900), Creeps().Select(c => c.HP));
+        RunUntil(() => GameControl.IsGameOver(), 40);
+        Assert.Equal(0, GameControl.GetPlayerLife());
+        Assert.False(LocalModel.Instance.IsGameWin);
+        RunUntil(() => hud.loseOver.gameObject.activeSelf, 5);
+        Engine.Run(1);
+        Assert.Equal(energy + 5, Item(40003));
+        Assert.Null(Record(1002));
+        Assert.Equal(1001u, SaveDataManager.Instance.GetLockLevel(LocalModel.DifficultyMode.Easy));
+        Fixture.Click(UITools.RecursiveSearch(hud.loseOver.transform, "ReturnGame").gameObject);
+        RunUntil(() => hud == null, 3);
+        Assert.Equal(energy, Item(40003));
+        Assert.Equal(1, Time.timeScale);
+        Scene();
+        Level(2, Wave(12, Sub(Creep("101", 100, 2), 1)));
+        Assert.Equal(0, LocalModel.Instance.MechaDieCount);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void WavesCountAndTheCountdownSpawnsTheNext()
+    {
+        Boot();
+        GameObject dash = Creep("101", 100, 8);
+        BattleUIHUD hud = Level(5, Wave(30, Sub(dash, 1, false)), Wave(30, Sub(dash, 1, false)), Wave(30, Sub(dash, 1, false)));
+        int[] rsc = Object.FindObjectOfType<ResourceManager>().rscList.ToArray();
+        Assert.Equal(-1, SpawnManager.GetCurrentWaveID());
+        Assert.False(GameControl.IsGameStarted());
+        Fixture.Click(hud.nextWave);
+        Assert.Equal(0, SpawnManager.GetCurrentWaveID());
+        Assert.Equal(30, SpawnManager.GetTimeToNextSpawn(), 1);
+        Assert.Equal(rsc, Object.FindObjectOfType<ResourceManager>().rscList);
+        Engine.Run(0.5f);
+        Assert.False(hud.nextWave.activeSelf);
+        RunUntil(() => SpawnManager.instance.waveClearedCount == 1, 3);
+        Assert.Equal(20, SpawnManager.GetTimeToNextSpawn(), 0);
+        Engine.Run(0.2f);
+        Assert.True(hud.nextWave.activeSelf);
+        Fixture.Click(hud.nextWave);
+        Assert.Equal(1, SpawnManager.GetCurrentWaveID());
+        Assert.InRange(Object.FindObjectOfType<ResourceManager>().rscList[0] - rsc[0], 200, 250);
+        float start = Time.time;
+        RunUntil(() => SpawnManager.GetCurrentWaveID() == 2, 30);
+        Assert.InRange(Time.time - start, 20, 22);
+        Assert.Equal(0, SpawnManager.GetTimeToNextSpawn());
+        RunUntil(() => GameControl.IsGameOver(), 3);
+        Assert.Equal(2, SpawnManager.GetCurrentWaveID());
+        Assert.Equal(2, GameControl.GetPlayerLife());
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Theory]
+    [InlineData(3, true)]
+    [InlineData(1, false)]
+    public void ACreepDiesOnceAndTheGameIsWonOnlyWithEveryWaveClearedAndLifeLeft(int life, bool win)
+    {
+        Boot();
+        GameObject slow = Creep("101", 100, 0.5f), dash = Creep("101", 100, 8);
+        slow.GetComponent<UnitCreep>().killRsc.Add(7);
+        BattleUIHUD hud = Level(life, Wave(30, Sub(slow, 1, false)), Wave(30, Sub(dash, 1, false)));
+        int deaths = 0;
+        System.Action<Unit> die = u => deaths++;
+        GlobalEvent.CreepDie += die;
+        Fixture.Click(hud.nextWave);
+        Engine.Run(0.1f);
+        UnitCreep creep = Creeps().Single();
+        for (int i = 0; i < 3; i++) creep.ApplyDamage(60);
+        Engine.Run(0.1f);
+        GlobalEvent.CreepDie -= die;
+        Assert.Equal(1, deaths);
+        Assert.Equal(1, hud.totalCreepCount);
+        Assert.Equal(1, SpawnManager.instance.waveClearedCount);
+        Assert.Equal(7, Object.FindObjectOfType<ResourceManager>().rscList[0]);
+        Assert.False(GameControl.IsGameOver());
+        RunUntil(() => GameControl.IsGameOver(), 25);
+        Assert.Equal(life - 1, GameControl.GetPlayerLife());
+        Assert.Equal(win, LocalModel.Instance.IsGameWin);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Theory]
+    [InlineData(true, 10, 0, 30, new[] { 2700, 1000, 0, 1000, 500, 500 }, 8)]
+    [InlineData(true, 10, 0, 110, new[] { 1900, 1000, 0, 1000, 500, 500 }, 9)]
+    [InlineData(true, 10, 1, 140, new[] { 1600, 1000, -100, 1000, 500, 0 }, 10)]
+    [InlineData(true, 3, 1, 100, new[] { 2000, 300, -100, 1000, 0, 0 }, 11)]
+    [InlineData(false, 0, 0, 60, new[] { 2400, 0, 0, 0, 0, 500 }, 11)]
+    [InlineData(true, 5, 0, 400, new[] { 0, 500, 0, 1000, 0, 500 }, 12)]
+    public void SettlementScoresStarsAndGrade(bool win, int life, int deaths, int seconds, int[] scores, uint grade)
+    {
+        Fixture.Boot();
+        LocalModel.Instance.LevelID = 1002;
+        LocalModel.Instance.IsGameWin = win;
+        var data = new VictorySettlementController.Data(Time.realtimeSinceStartup - seconds - 0.5f, life, deaths, true, life == 10);
+        Assert.Equal(scores, data.ListData.Select(int.Parse));
+        Assert.Equal(grade, data.GetEvaluate().ID);
+    }
+
+    /// <summary>A scene obstacle (a creep without a path, its model on the Obstacle layer) with its drop and its tile.</summary>
+    static UnitCreep Obstacle(uint id, Vector3 at)
+    {
+        GameObject prefab = Creep("Stone" + id, 50, 0);
+        prefab.transform.Find("Mode").gameObject.layer = LayerMask.NameToLayer("Obstacle");
+        prefab.AddComponent<DropManager>().ID = id;
+        prefab.GetComponent<DropManager>().GoldNumber = 30;
+        Add<PlatformTD>(prefab, "Tile");
+        var go = (GameObject)Object.Instantiate(prefab, at, Quaternion.identity);
+        return go.GetComponent<UnitCreep>();
+    }
+
+    [Fact]
+    public void BrokenObstaclesLeaveATowerThatShootsCreepsAndGold()
+    {
+        Boot();
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(103, 1));
+        var tower = Fixture.Prefab("Tower/0");
+        tower.layer = LayerMask.NameToLayer("Tower");
+        UnitStat stat = tower.AddComponent<UnitTower>().stats[0];
+        stat.range = 6;
+        stat.damageMax = 50;
+        stat.cooldown = 0.5f;
+        BattleUIHUD hud = Level(3, Wave(30, Sub(Creep("101", 600, 1), 1, false)));
+        BuildManager.GetInstance().towerList.Add(tower.GetComponent<UnitTower>());
+        UnitCreep stone = Obstacle(1, new Vector3(-8, 0, 27));
+        Obstacle(4, new Vector3(8, 0, 20));
+        int gold = Item(40001);
+        Fixture.Click(hud.nextWave);
+        Engine.Run(0.2f);
+        Fixture.Click(PropController.Instance.grid.Find("103").gameObject);
+        RunUntil(() => stone == null, 2);
+        UnitTower built = Object.FindObjectOfType<UnitTower>();
+        Assert.Equal(new Vector3(-8, 0, 27), built.transform.position);
+        Assert.Equal(gold + 30, Item(40001));
+        Assert.Equal(100, Creeps().Single().HP);
+        RunUntil(() => GameControl.IsGameOver(), 5);
+        Assert.Equal(3, hud.totalCreepCount);
+        Assert.Equal(3, GameControl.GetPlayerLife());
+        Assert.Empty(Engine.exceptions);
+    }
+}
