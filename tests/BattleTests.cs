@@ -59,6 +59,7 @@ public class BattleTests
         unit.stats[0].damageMax = damage;
         go.AddComponent<UnitAnimation>().animator = model.AddComponent<Animator>();
         go.AddComponent<LoadEffect>();
+        go.AddComponent<RendererList>().list = new List<Renderer> { model.AddComponent<MeshRenderer>() };
         return go;
     }
 
@@ -278,6 +279,8 @@ public class BattleTests
         Go("EventSystem", ui.transform).AddComponent<EventSystem>();
         var hudT = Go("HUD", canvasMain.transform).AddComponent<UIHUD>();
         hudT.playerSlider = Add<Slider>(hudT.gameObject, "PlayerSlider");
+        hudT.power = Add<ParticleSystem>(hudT.gameObject, "Power/Fx").transform.parent;
+        Pick(Go("TouchWarning_Skill", canvasMain.transform, false), "Finger");
         Go("MonsterCoin", canvasMain.transform);
         var plot = Go("Plot", canvasMain.transform);
         Pick(plot, "Active", "Button", "MechaPoint", "MonsterPoint", "Video1", "Video2/Skip", "ClickOn", "Tag");
@@ -295,6 +298,9 @@ public class BattleTests
         var pc = props.AddComponent<PropController>();
         pc.propPreview = Go("PropPreview", props.transform, false);
         pc.allAOEAttackEffect = Add<ParticleSystem>(props, "AOE");
+        pc.Props_bingtianxuandi = Add<ParticleSystem>(props, "Ice");
+        pc.powerStart = Add<ParticleSystem>(props, "PowerStart").gameObject;
+        pc.timeEffect = Add<CanvasGroup>(props, "TimeEffect");
         var tips = Go("MonsterTipsManager", canvasMain.transform);
         Pick(tips, "MonsterTipsBtn", "MonsterTips/Model", "MonsterTips/Hand");
         Add<Text>(tips, "MonsterTips/MonsterName");
@@ -520,7 +526,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void BrokenObstaclesLeaveATowerThatShootsCreepsAndGold()
+    public void BrokenObstaclesLeaveATowerThatShootsTheLockedCreepFirstAndGold()
     {
         Boot();
         SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(103, 1));
@@ -530,22 +536,55 @@ public class BattleTests
         stat.range = 6;
         stat.damageMax = 50;
         stat.cooldown = 0.5f;
-        BattleUIHUD hud = Level(3, Wave(30, Sub(Creep("101", 600, 1), 1, false)));
+        BattleUIHUD hud = Level(3, Wave(30, Sub(Creep("101", 600, 1), 2, false)));
         BuildManager.GetInstance().towerList.Add(tower.GetComponent<UnitTower>());
         UnitCreep stone = Obstacle(1, new Vector3(-8, 0, 27));
         Obstacle(4, new Vector3(8, 0, 20));
         int gold = Item(40001);
         Fixture.Click(hud.nextWave);
-        Engine.Run(0.2f);
+        Engine.Run(1.2f);
         Fixture.Click(PropController.Instance.grid.Find("103").gameObject);
         RunUntil(() => stone == null, 2);
-        UnitTower built = Object.FindObjectOfType<UnitTower>();
-        Assert.Equal(new Vector3(-8, 0, 27), built.transform.position);
+        Assert.Equal(new Vector3(-8, 0, 27), Object.FindObjectOfType<UnitTower>().transform.position);
         Assert.Equal(gold + 30, Item(40001));
-        Assert.Equal(100, Creeps().Single().HP);
+        UnitCreep first = Creeps()[0], last = Creeps()[1];
+        Assert.Equal(new float[] { 100, 100 }, new[] { first.HP, last.HP });
+        Engine.Run(0.1f);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(last.transform.position);
+        Engine.PressMouse(0);
+        RunUntil(() => last == null, 2);
+        Assert.Equal(50, first.HP);
         RunUntil(() => GameControl.IsGameOver(), 5);
-        Assert.Equal(3, hud.totalCreepCount);
+        Assert.Equal(4, hud.totalCreepCount);
         Assert.Equal(3, GameControl.GetPlayerLife());
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void PropsFreezeGiveEnergyAndRewindTheWave()
+    {
+        Boot();
+        foreach (uint id in new uint[] { 101, 102, 104 }) SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(id, 1));
+        BattleUIHUD hud = Level(5, Wave(30, Sub(Creep("101", 100, 1), 2, false)));
+        System.Func<string, GameObject> prop = id => PropController.Instance.grid.Find(id).gameObject;
+        Fixture.Click(hud.nextWave);
+        Engine.Run(1.5f);
+        Fixture.Click(prop("101"));
+        Engine.Run(1);
+        Vector3[] at = Creeps().Select(c => c.transform.position).ToArray();
+        Fixture.Click(prop("104"));
+        Engine.Run(2);
+        Assert.Equal(at, Creeps().Select(c => c.transform.position));
+        Assert.Equal(200, Object.FindObjectOfType<ResourceManager>().rscList[0]);
+        Fixture.Click(prop("102"));
+        Engine.Run(0.1f);
+        Assert.Empty(Creeps());
+        RunUntil(() => Creeps().Length == 2, 6);
+        Assert.Equal(0, SpawnManager.GetCurrentWaveID());
+        RunUntil(() => GameControl.IsGameOver(), 20);
+        Assert.True(LocalModel.Instance.IsGameWin);
+        Assert.Equal(3, GameControl.GetPlayerLife());
+        Assert.Equal(new[] { 0, 0, 0 }, new uint[] { 101, 102, 104 }.Select(Item));
         Assert.Empty(Engine.exceptions);
     }
 }
