@@ -11,12 +11,9 @@ namespace TDTK
     {
         public static event Action<Unit> onUnitDamagedE;
         public static event Action<Unit> onTowerDestroyedE;
-        public static event Action<int> onLifeE;
 
-        public static void OnLife(int life)
-        {
-            if (onLifeE != null) onLifeE(life);
-        }
+        // Tells the toolkit's life display, which a battle here does not draw.
+        public static void OnLife(int life) { }
 
         internal static void OnUnitDamaged(Unit unit)
         {
