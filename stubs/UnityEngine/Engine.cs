@@ -126,10 +126,12 @@ namespace UnityEngine
             pendingOps.Clear();
             later.Clear();
             AndroidJavaObject.billingAnswer = "0";
+            Application.quitRequested = false;
             pendingScene = null;
             exceptions.Clear();
             Time.Reset();
             Input.Reset();
+            GUI.focusedField = 0;
             Resources.Reset();
             SceneManager.Activate("Launcher");
         }
