@@ -254,10 +254,6 @@ public class BattleTests
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 20, 0);
         cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-        var audio = Go("Audio", root.transform).AddComponent<AudioManager>();
-        audio.background = audio.gameObject.AddComponent<AudioSource>();
-        audio.sound = Add<AudioSource>(audio.gameObject, "Sound");
-        audio.backgroundClips = audio.soundClips = new AudioClip[0];
         var tdtk = Go("GameControl", root.transform);
         tdtk.AddComponent<GameControl>().playerLifeCap = life;
         var spawn = tdtk.AddComponent<SpawnManager>();
@@ -272,6 +268,7 @@ public class BattleTests
 
         UIManager ui = Fixture.Menu();
         ui.canvas.worldCamera = cam;
+        SignTests.Audio(ui);
         ui.transform.SetParent(root.transform);
         var canvasMain = Go("CanvasMain", ui.transform);
         canvasMain.AddComponent<Canvas>();
@@ -315,33 +312,15 @@ public class BattleTests
         return hud;
     }
 
-    /// <summary>The screens a battle opens through UIManager: the confirm dialog and the package offer.</summary>
+    /// <summary>The screens a battle opens through UIManager: the confirm dialog, the bought tip and the package offer.</summary>
     static void Screens()
     {
-        var dialog = Fixture.Prefab("UIPrefab/Dialog");
-        Add<Text>(dialog, "Active/Content");
-        Pick(dialog, "Active/Buy", "Active/Close");
-        dialog.AddComponent<Dialog>();
-        Add<Image>(Fixture.Prefab("UIPrefab/OkBuyTip"), "Icon").transform.parent.gameObject.AddComponent<OkBuyTip>().icons = new Sprite[0];
-        var pack = Fixture.Prefab("UIPrefab/Package");
-        foreach (string n in new[] { "Title", "Desc", "ButtonImage", "Back", "Luck", "DescPrice/ConsumeType", "Price/ConsumeType", "Grid/Item/Icon" }) Add<Image>(pack, "Body/" + n);
-        Add<Text>(pack, "Body/DescPrice");
-        Add<Text>(pack, "Body/Price").gameObject.AddComponent<CanvasGroup>();
-        Add<Text>(pack, "Body/Grid/Item/Count");
-        Add<Text>(pack, "Body/Grid/Item/Name");
-        pack.transform.Find("Body/Grid/Item").gameObject.AddComponent<PackageItem>();
-        pack.transform.Find("Body/Grid").gameObject.AddComponent<GridLayoutGroup>();
-        Add<ParticleSystem>(pack, "Body/eff_clickLibao");
-        Add<ParticleSystem>(pack, "Body/eff_XZlight_01");
-        Pick(pack, "Body/Button", "Body/Back_Gray_Normal", "Body/Back_Black", "Body/Tip");
-        pack.AddComponent<PackageController>().icons = new Sprite[0];
+        StorePrefabs.Screen("Dialog", "Active/Content:T", "Active/Buy", "Active/Close").AddComponent<Dialog>();
+        StorePrefabs.Screen("OkBuyTip", "Image:I").AddComponent<OkBuyTip>().icons = new Sprite[0];
+        StorePrefabs.Package();
     }
 
-    static int Item(uint id)
-    {
-        var data = SaveDataManager.Instance.GetItemData(id);
-        return data == null ? 0 : data.itemCount;
-    }
+    static int Item(uint id) { return StorePrefabs.Count(id); }
 
     /// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
     static void RunUntil(System.Func<bool> done, float seconds)
@@ -389,6 +368,7 @@ public class BattleTests
         Engine.Frame(Engine.frameTime);
         Assert.Equal("LevelMode", LocalModel.Instance.NavigationUIName);
         Assert.Equal("MainTown", SceneManager.GetActiveScene().name);
+        LocalModel.Instance.NavigationUIName = null;
         Assert.Empty(Engine.exceptions);
     }
 
