@@ -1,0 +1,97 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GuideTests
+{
+    /// <summary>The guide panel with the children GameGuide looks up; its tip text is built from a text template.</summary>
+    static void GuidePrefab()
+    {
+        GameObject g = Fixture.Prefab("UIPrefab/GameGuide");
+        g.AddComponent<Image>();
+        g.AddComponent<GameGuide>();
+        GameObject text = Fixture.Child(g, "GuideText");
+        text.AddComponent<ImageInText>().textPrefab = Fixture.Child(g, "GuideText/Template");
+        Fixture.Add<Text>(g, "GuideText/Template").gameObject.SetActive(false);
+        Fixture.Add<Image>(g, "Bg/Image");
+        Fixture.Child(g, "TouchWarning/Image");
+        Fixture.Child(g, "GuoBao");
+        Fixture.Child(g, "JumpOut");
+    }
+
+    static GameObject Panel() { return UIManager.Instance.GetCurrentUI(); }
+
+    [Fact]
+    public void TheLastPartStepsThroughItsRowsAndTheFinishOpensSign()
+    {
+        Fixture.Child(Hub.Open().gameObject, "Plane");
+        GuidePrefab();
+        PlayerPrefs.SetInt("GuideIndex", 62);
+        GameGuideManager.Instance.OpenGuide(62);
+        Assert.Equal(GuideState.UnFinished, LocalModel.Instance.guideState);
+        Assert.Equal("GameGuide", Panel().name);
+        Assert.False(UITools.RecursiveSearch(Panel().transform, "JumpOut").gameObject.activeSelf);
+        Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
+        Assert.Equal(63, PlayerPrefs.GetInt("GuideIndex"));
+        Engine.Run(1);
+        Assert.Equal("左右切换可以查看不同的机甲。", UITools.RecursiveSearch(Panel().transform, "Template(Clone)").GetComponent<Text>().text);
+        Engine.Run(1);
+        Fixture.Click(Panel());
+        Assert.Equal(64, PlayerPrefs.GetInt("GuideIndex"));
+        Engine.Run(1);
+        Assert.Equal(GuideState.UnFinished, LocalModel.Instance.guideState);
+        BaseSingleton<SDKManager>.Instance.SendMessage("setAuditPackageA2", "1");
+        Fixture.Prefab("UIPrefab/Package").AddComponent<PackageController>().gameObject.SetActive(false); // not under test: kept asleep
+        Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
+        Assert.Equal(65, PlayerPrefs.GetInt("GuideIndex"));
+        Assert.Equal(GuideState.Finished, LocalModel.Instance.guideState);
+        Assert.True(UIManager.Instance.FindUI("Sign"));
+        // The first-landing package offered after it is the one the menu offers for the same flag.
+        Assert.Equal(58u, Panel().GetComponent<UIArgs>().Args[1]);
+        Engine.Run(1);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    // On restart the saved index goes back to its part's first step: below 46 to 0 with the bag wiped, or to 1 if
+    // it stood there, energy 50 either way; then 49, 57, 62; past the rows the guide counts as finished.
+    [Theory]
+    [InlineData(-1, 0, false)]
+    [InlineData(1, 1, false)]
+    [InlineData(30, 0, false)]
+    [InlineData(53, 49, false)]
+    [InlineData(59, 57, false)]
+    [InlineData(64, 62, false)]
+    [InlineData(65, 65, true)]
+    [InlineData(990, 990, true)]
+    public void RestartGoesBackToTheCheckpoint(int saved, int resumed, bool finished)
+    {
+        Fixture.Boot();
+        if (saved >= 0) PlayerPrefs.SetInt("GuideIndex", saved);
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(101, 2));
+        PlayerPrefs.SetInt("Energy", 7);
+        GameGuideManager.Instance.CheakFinish();
+        Assert.Equal(resumed, PlayerPrefs.GetInt("GuideIndex"));
+        Assert.Equal(finished ? GuideState.Finished : GuideState.UnFinished, LocalModel.Instance.guideState);
+        Assert.Equal(saved > 0 && saved < 46 ? 50 : 7, PlayerPrefs.GetInt("Energy"));
+        Assert.Equal(saved == 30, SaveDataManager.Instance.GetItemData(101) == null);
+    }
+
+    // The skip is offered only on the first step; it ends the guide past every row and returns to the town.
+    [Fact]
+    public void TheFirstStepCanSkipTheWholeGuide()
+    {
+        Fixture.Child(Hub.Open().gameObject, "Plane");
+        GuidePrefab();
+        PlayerPrefs.SetInt("GuideIndex", 0);
+        GameGuideManager.Instance.OpenGuide(0);
+        Engine.Run(1.1f);
+        GameObject skip = UITools.RecursiveSearch(Panel().transform, "JumpOut").gameObject;
+        Assert.True(skip.activeSelf);
+        Fixture.Click(skip);
+        Assert.Equal(990, PlayerPrefs.GetInt("GuideIndex"));
+        Assert.Equal(GuideState.Finished, LocalModel.Instance.guideState);
+        Engine.Run(0.1f);
+        Assert.Equal("MainTown", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Empty(Engine.exceptions);
+    }
+}
