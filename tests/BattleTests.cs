@@ -205,8 +205,8 @@ public class BattleTests
         hud.energyAnim.AddComponent<Text>();
         hud.energyAnim.AddComponent<PlayAnimReward>();
         hud.energyAnim.SetActive(false);
-        hud.winOver = Settlement(main, "Win");
-        hud.loseOver = Fail(main);
+        hud.winOver = Settlement(main.parent, "Win");
+        hud.loseOver = Fail(main.parent);
         var drop = Go("DropMessage", main);
         Add<Text>(drop, "Text");
         Add<Text>(drop, "Con/Item").gameObject.AddComponent<Image>();
