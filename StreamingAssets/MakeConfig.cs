@@ -224,12 +224,13 @@ c.DailyTask.Property.AddRange(new (uint, uint, uint, int, string, int, string, s
     (31, 3, 0, 20, "", 0, "40002", "100"), (32, 3, 0, 40, "", 0, "50001", "10"), (33, 3, 0, 70, "", 0, "30002", "2"),
 }.Select(d => new DailyTaskDefine { ID = d.Item1, MissionType = d.Item2, MissionID = d.Item3, TargetValue = d.Item4, Desc = d.Item5, ActivityScore = d.Item6, RewardIDs = d.Item7, RewardCount = d.Item8 }));
 
-// Guide steps by index: "@name" clicks that object, other text is a tip; each step opens the next unless the code opens it
+// Guide steps by index: "@name" clicks that object, other text is a tip; each step opens the next unless the code opens it;
+// a build button is tapped twice (the first tap shows the tower's tooltip, the second builds it)
 // (battle opens 6 and 18, victory 46, defeat 48, the menu resumes at 0/1, 49, 57 or 62); the last one ends the guide.
 string[] guide =
 {
     "指挥官，欢迎来到前线基地！敌人即将来袭。", "@LevelMode", "@1001", "出战前可以选择机甲、援护和地图技能。", "@Start", "每次出战消耗能量，能量会随时间恢复。",
-    "敌人沿着道路进攻，快建造炮台守住基地！", "@Box_B3 (7)", "@21", "炮台会自动攻击射程内的敌人。", "@Box_C1 (3)", "@41", "点击炮台可以查看它的信息。",
+    "敌人沿着道路进攻，快建造炮台守住基地！", "@Box_B3 (7)", "@21", "@21", "@Box_C1 (3)", "@41", "@41",
     "@BLCX_LV1(Clone)", "升级炮台可以提高它的威力。", "@LHS_LV1(Clone)", "机甲是你最强的战力。", "拖动机甲到道路旁，它会自动攻击附近的敌人。",
     "第一波敌人被击退了！下一波马上就到。", "提前召唤下一波可以获得更多奖励。", "@road_00", "机甲移动到了新的位置。", "@SkillButton", "机甲技能威力巨大，冷却后可以再次使用。",
     "@MapSkill", "地图技能可以在任意位置释放。", "@BLCX_LV1(Clone)", "@ButtonUpgrade1", "击败敌人可以获得建造和升级炮台的能量。", "道具可以在关键时刻扭转战局。",
