@@ -1,12 +1,13 @@
 // The start: the engine host's part. It creates the launcher scene's root object with GameMain (the scene itself
 // is an engine asset, not part of the project), runs the frame loop and reads commands from standard input, one a
 // line: "wait N" (N seconds of frames), "key K" (key K down for one frame), "click TEXT" (an IMGUI button),
-// "field N" (focus the N-th text field, 1 by default), "type TEXT" (into the focused text field), "quit" (also at
-// end of input). The log and the IMGUI windows
+// "field N" (focus the N-th text field, 1 by default), "type TEXT" (into the focused text field), "prefs" (print the
+// saved data as the device holds it), "quit" (also at end of input). The log and the IMGUI windows
 // are printed as they change.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -44,6 +45,7 @@ static class Program
                 case "click": GUI.Click(arg); Frame(); break;
                 case "field": GUI.focusedField = int.Parse(arg) - 1; break;
                 case "type": GUI.Type(arg); Frame(); break;
+                case "prefs": Console.WriteLine(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"))); break;
                 case "quit": Application.Quit(); break;
                 case "": break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
