@@ -913,7 +913,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     void LoveOverFunction()
     {
         Debug.Log(LocalModel.Instance.levelType);
-        if (LocalModel.Instance.levelType != LocalModel.LevelType.Wujing)
+        if (LocalModel.Instance.levelType == LocalModel.LevelType.levelIN)
         {
             CameraControl.SetBlur(UIMainControl.Instance.uiBlurEffect, 2, 10, 4);
             loseOver.gameObject.SetActive(true);

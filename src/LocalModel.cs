@@ -524,7 +524,7 @@ public class LocalModel
 
     /// <summary>
     /// These values are not the IDs sent to the Package UI; OpenPackage maps them. PayNewPlayer is
-    /// pinned to 6, so the following members take 7 to 17. ChestDrop, BuyProp and Strengthen are
+    /// pinned to 6, so the following members take 7 to 16. ChestDrop, BuyProp and Strengthen are
     /// package IDs themselves, cast straight to the ID.
     /// </summary>
     public enum EPackageType

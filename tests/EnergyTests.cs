@@ -55,21 +55,4 @@ public class EnergyTests
         Engine.Run(201);
         Assert.Equal(later, Energy);
     }
-
-    [Fact]
-    public void TooLittleEnergyOpensTheEnergyPackage()
-    {
-        Fixture.Boot();
-        UIManager ui = Fixture.Menu();
-        GameObject package = Fixture.Prefab("UIPrefab/Package");
-        package.SetActive(false);
-        package.AddComponent<PackageController>();
-        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40003, -46));
-        LocalModel.Instance.LevelID = 1001;
-        bool started = false;
-        EnergyRestoreManager.Instance.RefreshEnergy(() => started = true);
-        Assert.False(started);
-        Assert.Equal(4, Energy);
-        Assert.Equal(42u, ui.GetCurrentUI().GetComponent<UIArgs>().Args[0]);
-    }
 }

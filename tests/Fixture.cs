@@ -20,6 +20,7 @@ static class Fixture
 
     public static void Fresh()
     {
+        DG.Tweening.DOTween.KillAll();
         Engine.Reset();
         PlayerPrefs.DeleteAll();
     }

@@ -100,7 +100,7 @@ public class HappyPlayTests
             Fixture.Click(Find(dialog, "Buy"));
         }
         Engine.Run(0.1f);
-        Assert.Equal(enters ? "Load" : "Launcher", SceneManager.GetActiveScene().name);
+        Assert.Equal(enters ? "Load" : "GameLauncher", SceneManager.GetActiveScene().name);
         if (enters) Assert.Equal("bossfight", LocalModel.Instance.SceneName);
         else Assert.Equal(41u, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args[0]);
         Assert.Equal(diamonds - (enters && secondsAgo < 3600 ? 20 : 0), Diamonds);

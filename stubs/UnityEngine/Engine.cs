@@ -133,7 +133,7 @@ namespace UnityEngine
             Input.Reset();
             GUI.focusedField = 0;
             Resources.Reset();
-            SceneManager.Activate("Launcher");
+            SceneManager.Activate("GameLauncher");
         }
 
         /// <summary>Calls a lifecycle or named method: the most-derived declaration, any access, as Unity does.</summary>
@@ -217,7 +217,7 @@ namespace UnityEngine
 
         internal bool Ready()
         {
-            if (Time.frameCount <= waitFrame && !(wait is WaitForSeconds)) return false;
+            if (Time.frameCount <= waitFrame) return false;
             switch (wait)
             {
                 case WaitForSeconds w: return Time.time >= waitTime + w.seconds;
@@ -291,7 +291,7 @@ namespace UnityEngine
         internal static float levelLoadTime;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float deltaTime { get { return inFixedStep ? fixedDeltaTime * timeScale : delta; } }
+        public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : delta; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
         public static float time { get { return scaled; } }
         public static float unscaledTime { get { return unscaled; } }

@@ -262,7 +262,7 @@ namespace UnityEngine.SceneManagement
     /// named scene becomes active. Scene contents are engine scenes, not part of the project.</summary>
     public static class SceneManager
     {
-        static Scene active = new Scene { name = "Launcher" };
+        static Scene active = new Scene { name = "GameLauncher" };
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() { return active; }
