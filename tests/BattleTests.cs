@@ -8,11 +8,11 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>A level as its engine scene holds it: the toolkit's managers, the wave and path data, the player's
-/// mecha and the UI pieces that the battle code looks up. Path "near" passes the mecha, "far" leads to the base
-/// out of its reach.</summary>
+/// mecha (the gold mode's three in a PlayerContainer) and the UI pieces that the battle code looks up. Path "near"
+/// passes the mecha, "far" leads to the base out of its reach.</summary>
 public class BattleTests
 {
-    static GameObject root;
+    internal static GameObject root;
     static PathTD near, far;
 
     static GameObject Go(string name, Transform parent = null, bool active = true)
@@ -106,7 +106,7 @@ public class BattleTests
         Fixture.Child(go, "FlyEffct");
     }
 
-    static void Player(Transform parent)
+    static GameObject Player(Transform parent)
     {
         var go = Go("Player", parent);
         go.AddComponent<NavMeshAgent>();
@@ -117,6 +117,7 @@ public class BattleTests
         Add<ParticleSystem>(go, "Range/Circle").gameObject.AddComponent<ParticleSystemRenderer>();
         Add<ParticleSystem>(go, "Arrow");
         go.AddComponent<PlayerController>().lockMove = Fixture.Prefab("Fx/LockMove");
+        return go;
     }
 
     static GameObject Button(GameObject parent, string name)
@@ -167,7 +168,7 @@ public class BattleTests
 
     static BattleUIHUD Hud(GameObject canvasMain)
     {
-        Transform main = canvasMain.transform;
+        Transform main = canvasMain.transform.Find("AllUI"), ui = canvasMain.transform.parent;
         var go = Go("BattleUIHUD", main);
         Pick(go, "Mask", "SkillPreview/Effect");
         Add<Image>(go, "zuanShiPackage");
@@ -185,12 +186,14 @@ public class BattleTests
         hud.nextWaveProgress = Add<Image>(go, "WaveProgress");
         hud.skillPreview = go.transform.Find("SkillPreview").gameObject.AddComponent<CanvasGroup>();
         hud.skillMapPreview = Add<CanvasGroup>(go, "MapPreview");
-        var head = Go("MechaHead", go.transform, false);
+        var head = Go("MechaHead", Fixture.Child(go, "MechaHeadGrid").transform, false);
         Add<RawImage>(head, "Icon");
         Add<Image>(head, "IconImage");
         Add<Image>(head, "CoolingMask");
         foreach (string m in new[] { "BLZB", "PTZB", "CMZB", "XCZB", "XGZB", "MTZB" }) Fixture.Child(head, "Mode/" + m);
+        Add<Camera>(head, "Camera");
         hud.mechaDie = head.AddComponent<BattleMechaHead>();
+        hud.mechaDie.texttureSum = new Texture[] { new RenderTexture(64, 64, 0) };
         hud.bossSlider = Add<Slider>(go, "BossSlider");
         hud.playerBloodSlider = Add<Slider>(go, "HeadSlider");
         hud.creepCount = Add<Text>(go, "CreepCount");
@@ -205,8 +208,9 @@ public class BattleTests
         hud.energyAnim.AddComponent<Text>();
         hud.energyAnim.AddComponent<PlayAnimReward>();
         hud.energyAnim.SetActive(false);
-        hud.winOver = Settlement(main.parent, "Win");
-        hud.loseOver = Fail(main.parent);
+        hud.winOver = Settlement(ui, "Win");
+        hud.loseOver = Fail(ui);
+        hud.happyPlayEnds = Settlement(ui, "HappyPlayEnds");
         var drop = Go("DropMessage", main);
         Add<Text>(drop, "Text");
         Add<Text>(drop, "Con/Item").gameObject.AddComponent<Image>();
@@ -264,7 +268,9 @@ public class BattleTests
         tdtk.AddComponent<UITowerView>();
         Go("BuildManager", root.transform).AddComponent<BuildManager>();
         root.AddComponent<LockAttackController>();
-        Player(root.transform);
+        if (LocalModel.Instance.MorePlayer)
+            for (int i = 0; i < 3; i++) Player(Fixture.Child(root, "PlayerContainer").transform).name += i;
+        else Player(root.transform);
 
         UIManager ui = Fixture.Menu();
         ui.canvas.worldCamera = cam;
@@ -274,11 +280,16 @@ public class BattleTests
         canvasMain.AddComponent<Canvas>();
         canvasMain.AddComponent<CanvasGroup>();
         Go("EventSystem", ui.transform).AddComponent<EventSystem>();
-        var hudT = Go("HUD", canvasMain.transform).AddComponent<UIHUD>();
+        Transform all = Go("AllUI", canvasMain.transform).transform;
+        var hudT = Go("HUD", all).AddComponent<UIHUD>();
         hudT.playerSlider = Add<Slider>(hudT.gameObject, "PlayerSlider");
         hudT.power = Add<ParticleSystem>(hudT.gameObject, "Power/Fx").transform.parent;
-        Pick(Go("TouchWarning_Skill", canvasMain.transform, false), "Finger");
-        Go("MonsterCoin", canvasMain.transform);
+        Pick(hudT.gameObject, "Wave", "KillCount");
+        Pick(ui.gameObject, "MechaLoading", "GoldTimer", "CanvasMain/FunctionUI");
+        Pick(cam.gameObject, "Mask");
+        ui.gameObject.AddComponent<GoldGame>();
+        Pick(Go("TouchWarning_Skill", all, false), "Finger");
+        Go("MonsterCoin", all);
         var plot = Go("Plot", canvasMain.transform);
         Pick(plot, "Active", "Button", "MechaPoint", "MonsterPoint", "Video1", "Video2/Skip", "ClickOn", "Tag");
         Add<Text>(plot, "Name");
@@ -323,18 +334,18 @@ public class BattleTests
     static int Item(uint id) { return StorePrefabs.Count(id); }
 
     /// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
-    static void RunUntil(System.Func<bool> done, float seconds)
+    internal static void RunUntil(System.Func<bool> done, float seconds)
     {
         for (float t = 0; t < seconds && !done(); t += Engine.frameTime) Engine.Frame(Engine.frameTime);
     }
 
-    static int[] Record(uint level)
+    internal static int[] Record(uint level)
     {
         var data = SaveDataManager.Instance.GetLevelData(level, LocalModel.DifficultyMode.Easy);
         return data == null ? null : data.data.ToArray();
     }
 
-    static UnitCreep[] Creeps() { return Object.FindObjectsOfType<UnitCreep>(); }
+    internal static UnitCreep[] Creeps() { return Object.FindObjectsOfType<UnitCreep>(); }
 
     [Fact]
     public void LevelRunsFromSpawnToSettlement()

@@ -254,4 +254,62 @@ public class HappyPlayTests
         Assert.Equal(0, UIManager.Instance.GetUICount());
         Assert.Empty(Engine.exceptions);
     }
+
+    // Endless: past the level's waves come its rounds again, each with the creeps' HP raised, until the life runs
+    // out; the loss shows the happy-play settlement (no level record) whose menu button returns to this screen.
+    [Fact]
+    public void EndlessGoesPastItsWavesAndItsLossShowsTheSettlement()
+    {
+        BattleTests.Boot();
+        LocalModel.Instance.levelType = LocalModel.LevelType.Wujing;
+        BattleUIHUD hud = BattleTests.Level(2, BattleTests.Wave(3, BattleTests.Sub(BattleTests.Creep("101", 100, 8), 1, false)));
+        Fixture.Click(hud.nextWave);
+        BattleTests.RunUntil(() => SpawnManager.GetCurrentWaveID() == 1 && BattleTests.Creeps().Length == 1, 5);
+        Assert.Equal(200, BattleTests.Creeps()[0].HP);
+        BattleTests.RunUntil(() => GameControl.IsGameOver(), 5);
+        Assert.Equal(0, GameControl.GetPlayerLife());
+        BattleTests.RunUntil(() => hud.happyPlayEnds.gameObject.activeSelf, 5);
+        Assert.False(hud.loseOver.gameObject.activeSelf);
+        Engine.Run(4);
+        Assert.Null(BattleTests.Record(1002));
+        Fixture.Click(Find(hud.happyPlayEnds.gameObject, "MainMenu"));
+        Engine.Frame(Engine.frameTime);
+        Assert.Equal("HappyPlay", LocalModel.Instance.NavigationUIName);
+        Assert.Equal("MainTown", SceneManager.GetActiveScene().name);
+        LocalModel.Instance.NavigationUIName = null;
+        Assert.Empty(Engine.exceptions);
+    }
+
+    // Gold: the chosen mechas are brought in, the countdown starts the waves; when the base falls the tally pays
+    // GoldValue (10) a kill, and the settlement saves the battle's gold and the level's drop (1000 gold).
+    [Fact]
+    public void GoldLevelPaysItsKillsAndEndsInItsSettlement()
+    {
+        BattleTests.Boot();
+        LocalModel m = LocalModel.Instance;
+        m.levelType = LocalModel.LevelType.GoldLevel;
+        m.LevelID = 8001;
+        m.MechaArray = new uint[] { 0, 0, 6030 };
+        Fixture.Add<Text>(BattleTests.root, "Countdown/Number").transform.parent.gameObject.AddComponent<HeartBeatAnimation>();
+        GameObject grunt = BattleTests.Creep("101", 100, 2), runner = BattleTests.Creep("101", 100, 4);
+        BattleUIHUD hud = BattleTests.Level(1, BattleTests.Wave(8, BattleTests.Sub(grunt, 2)), BattleTests.Wave(8, BattleTests.Sub(runner, 1, false)));
+        GameObject tally = hud.getGoldAnim = new GameObject("GetGold");
+        tally.SetActive(false);
+        tally.transform.SetParent(hud.transform.parent, false);
+        foreach (string n in new[] { "KillCount", "TotalCount", "GoldValue" }) Fixture.Add<Text>(tally, n);
+        for (int i = 1; i <= 5; i++) Fixture.Child(tally, i.ToString());
+        tally.AddComponent<GetGoldAnimation>();
+        int gold = SaveDataManager.Instance.GetItemData(40001).itemCount;
+        BattleTests.RunUntil(() => GameControl.IsGameStarted(), 15);
+        Assert.Same(m.PlayerList[2], PlayerController.Instance);
+        Assert.Equal(6030u, hud.mechaDie.mechaDef.ID);
+        BattleTests.RunUntil(() => GameControl.IsGameOver(), 30);
+        Assert.Equal(2, hud.totalCreepCount);
+        BattleTests.RunUntil(() => hud.happyPlayEnds.gameObject.activeSelf, 10);
+        Assert.False(hud.loseOver.gameObject.activeSelf);
+        Engine.Run(4);
+        Assert.Equal(gold + hud.TotalGold + 20 + 1000, SaveDataManager.Instance.GetItemData(40001).itemCount);
+        Assert.Null(BattleTests.Record(8001));
+        Assert.Empty(Engine.exceptions);
+    }
 }
