@@ -16,7 +16,6 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static string pendingScene;
-        internal static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
         static readonly List<Action> later = new List<Action>();
         public static float frameTime = 1f / 30f;
         /// <summary>Exceptions thrown by game code that the engine caught and logged, as Unity does.</summary>
@@ -59,7 +58,7 @@ namespace UnityEngine
                 foreach (Invocation i in b.invokes.ToArray())
                     if (i.due <= Time.time && !b.destroyed && b.invokes.Contains(i))
                     {
-                        if (i.repeat > 0) i.due += i.repeat; else b.invokes.Remove(i);
+                        b.invokes.Remove(i);
                         Call(b, i.method);
                     }
             Resume(c => !(c.wait is WaitForFixedUpdate || c.wait is WaitForEndOfFrame) && c.Ready());
@@ -99,8 +98,6 @@ namespace UnityEngine
                     doomed.Remove(pair);
                     pair.Key.DestroyNow();
                 }
-            foreach (AsyncOperation op in pendingOps.ToArray())
-                if (op.allowSceneActivation) { pendingOps.Remove(op); pendingScene = op.scene; op.Finish(); }
             if (pendingScene != null)
             {
                 string scene = pendingScene;
@@ -123,7 +120,6 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToArray()) g.DestroyNow();
             objects.Clear();
             doomed.Clear();
-            pendingOps.Clear();
             later.Clear();
             AndroidJavaObject.billingAnswer = "0";
             Application.quitRequested = false;
@@ -169,7 +165,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine(owner, routine);
+            var c = new Coroutine(routine);
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
@@ -184,9 +180,8 @@ namespace UnityEngine
         internal sealed class Invocation
         {
             public readonly string method;
-            public float due;
-            public readonly float repeat;
-            public Invocation(string method, float due, float repeat) { this.method = method; this.due = due; this.repeat = repeat; }
+            public readonly float due;
+            public Invocation(string method, float due) { this.method = method; this.due = due; }
         }
 
         // Input the host feeds for the next frame.
@@ -198,22 +193,18 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal readonly string method;
         internal bool done;
         internal object wait;
         int waitFrame;
-        float waitTime, waitReal;
+        float waitTime;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        internal Coroutine(IEnumerator routine)
         {
-            this.owner = owner;
             method = routine == null ? null : routine.GetType().Name.Split('<', '>').ElementAtOrDefault(1);
             if (routine != null) stack.Push(routine); else done = true;
         }
-
-        internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
 
         internal bool Ready()
         {
@@ -221,11 +212,7 @@ namespace UnityEngine
             switch (wait)
             {
                 case WaitForSeconds w: return Time.time >= waitTime + w.seconds;
-                case WaitForSecondsRealtime w: return Time.realtimeSinceStartup >= waitReal + w.seconds;
                 case Coroutine c: return c.done;
-                case AsyncOperation op: return op.isDone;
-                case WWW www: return www.isDone;
-                case CustomYieldInstruction y: return !y.keepWaiting;
                 default: return true;
             }
         }
@@ -248,7 +235,6 @@ namespace UnityEngine
                 wait = top.Current;
                 waitFrame = Time.frameCount;
                 waitTime = Time.time;
-                waitReal = Time.realtimeSinceStartup;
                 return;
             }
         }
@@ -259,27 +245,12 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
-        internal string scene;
         public bool isDone { get; private set; }
-        public float progress { get { return isDone ? 1f : 0.9f; } }
-        public bool allowSceneActivation { get; set; } = true;
         internal void Finish() { isDone = true; }
     }
 
@@ -288,7 +259,6 @@ namespace UnityEngine
         static float scaled, unscaled, delta, unscaledDelta;
         internal static bool inFixedStep;
         internal static float fixedTime;
-        internal static float levelLoadTime;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : delta; } }
@@ -296,7 +266,6 @@ namespace UnityEngine
         public static float time { get { return scaled; } }
         public static float unscaledTime { get { return unscaled; } }
         public static float realtimeSinceStartup { get { return unscaled; } }
-        public static float timeSinceLevelLoad { get { return scaled - levelLoadTime; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
@@ -310,31 +279,13 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            scaled = unscaled = delta = unscaledDelta = fixedTime = levelLoadTime = 0;
+            scaled = unscaled = delta = unscaledDelta = fixedTime = 0;
             frameCount = 0;
             timeScale = 1f;
         }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        Mouse0 = 323, Mouse1, Mouse2
-    }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-    }
+    public enum KeyCode { Escape = 27, Space = 32, S = 115, T = 116, F5 = 286, F6 = 287 }
 
     public static class Input
     {
@@ -346,15 +297,11 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetMouseButtonDown(int button) { return buttonsDown.Contains(button); }
         public static bool GetMouseButton(int button) { return buttonsDown.Contains(button); }
         public static bool GetMouseButtonUp(int button) { return buttonsUp.Contains(button); }
-        public static float GetAxis(string axisName) { return 0f; }
 
         internal static void BeginFrame()
         {

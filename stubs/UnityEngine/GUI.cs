@@ -13,8 +13,6 @@ namespace UnityEngine
     {
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }
-        public TextAnchor alignment { get; set; }
-        public bool wordWrap { get; set; }
         public GUIStyleState normal { get; set; } = new GUIStyleState();
     }
 
@@ -23,8 +21,6 @@ namespace UnityEngine
         public GUIStyle label { get; set; } = new GUIStyle();
         public GUIStyle button { get; set; } = new GUIStyle();
         public GUIStyle box { get; set; } = new GUIStyle();
-        public GUIStyle textField { get; set; } = new GUIStyle();
-        public GUIStyle window { get; set; } = new GUIStyle();
     }
 
     public sealed class GUILayoutOption { }
@@ -38,7 +34,6 @@ namespace UnityEngine
         static int field;
 
         public static GUISkin skin { get; set; } = new GUISkin();
-        public static Color color { get; set; } = Color.white;
 
         /// <summary>The lines drawn in the last frame.</summary>
         public static IReadOnlyList<string> drawn { get; private set; } = new List<string>();
@@ -91,9 +86,6 @@ namespace UnityEngine
         }
 
         public static void DragWindow() { }
-        public static void Label(Rect position, string text) { Add(text); }
-        public static void Box(Rect position, string text) { Add(text); }
-        public static bool Button(Rect position, string text) { return Button(text); }
     }
 
     public static class GUILayout
@@ -101,20 +93,13 @@ namespace UnityEngine
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return GUI.Window(id, screenRect, func, text); }
         public static void BeginHorizontal(params GUILayoutOption[] options) { GUI.BeginRow(); }
         public static void EndHorizontal() { GUI.EndRow(); }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static void Space(float pixels) { }
-        public static void FlexibleSpace() { }
         public static void Label(string text, params GUILayoutOption[] options) { GUI.Add(text); }
         public static void Box(string text, params GUILayoutOption[] options) { GUI.Add(text); }
         public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Button(text); }
-        public static string TextField(string text, params GUILayoutOption[] options) { return GUI.TextField(text); }
         public static string TextField(string text, int maxLength, params GUILayoutOption[] options)
         {
             string s = GUI.TextField(text);
             return s.Length > maxLength ? s.Substring(0, maxLength) : s;
         }
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
     }
 }

@@ -8,7 +8,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log = 3, Exception }
 
     public static class Debug
     {
@@ -19,18 +19,9 @@ namespace UnityEngine
             Application.Raise(text, type);
         }
         public static void Log(object message) { Write(message, LogType.Log); }
-        public static void Log(object message, Object context) { Write(message, LogType.Log); }
-        public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Log); }
-        public static void LogWarning(object message) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
-        public static void LogError(object message, Object context) { Write(message, LogType.Error); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Error); }
         public static void LogException(Exception exception) { Write(exception, LogType.Exception); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
-
-    public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
@@ -42,9 +33,6 @@ namespace UnityEngine
         public static bool quitRequested { get; internal set; }
         public static void Quit() { quitRequested = true; }
         public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static int targetFrameRate { get; set; }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
         /// <summary>The shipped StreamingAssets/ folder: the nearest one above the program.</summary>
         public static string streamingAssetsPath
@@ -57,7 +45,6 @@ namespace UnityEngine
             }
         }
         public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
     }
 
     /// <summary>Kept in PlayerPrefs.json in the folder named by the PLAYERPREFS_DIR environment variable
@@ -144,12 +131,7 @@ namespace UnityEngine
             Register(path, blank);
             return blank;
         }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return assets.Where(p => p.Key.StartsWith(path + "/")).Select(p => p.Value).OfType<T>().ToArray();
-        }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load<T>(path)); }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
     }
 
     public sealed class ResourceRequest : AsyncOperation
@@ -159,7 +141,7 @@ namespace UnityEngine
     }
 
     /// <summary>Reads a local file (a path or a file:// URL); done at once, a yield on it waits one frame.</summary>
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         public WWW(string url)
         {
@@ -171,13 +153,9 @@ namespace UnityEngine
         public string url { get; }
         public byte[] bytes { get; }
         public string error { get; }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public void Dispose() { }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
@@ -186,24 +164,11 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    public class TextAsset : Object { public string text { get; set; } = ""; }
-    public class Texture : Object { public int width { get; set; } public int height { get; set; } }
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-    }
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; set; }
-        public Rect rect { get; set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
-    }
-    public class AudioClip : Object { public float length { get; set; } }
+    public class Texture : Object { }
+    public class RenderTexture : Texture { }
+    public class Texture2D : Texture { }
+    public class Sprite : Object { }
+    public class AudioClip : Object { }
     public class Shader : Object
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
@@ -212,16 +177,11 @@ namespace UnityEngine
     {
         public Material() { }
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public void SetFloat(string name, float value) { values[name] = value; }
-        public float GetFloat(string name) { return values.TryGetValue(name, out object v) ? (float)v : 0f; }
         public void SetColor(string name, Color value) { values[name] = value; }
         public Color GetColor(string name) { return values.TryGetValue(name, out object v) ? (Color)v : Color.white; }
-        public void SetTexture(string name, Texture value) { values[name] = value; }
         public void SetTextureOffset(string name, Vector2 value) { values[name + "_ST"] = value; }
     }
     /// <summary>An animator controller asset. Its graph, as far as the stand-in plays it, is the host's to give:
@@ -235,16 +195,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 }
 
 namespace UnityEngine.SceneManagement
@@ -252,11 +202,9 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get { return -1; } }
-        public bool isLoaded { get { return true; } }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     /// <summary>A load takes effect at the end of the frame: what is not DontDestroyOnLoad is destroyed and the
     /// named scene becomes active. Scene contents are engine scenes, not part of the project.</summary>
@@ -267,18 +215,10 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return active; }
         public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex.ToString()); }
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            var op = new AsyncOperation { scene = sceneName };
-            Engine.pendingOps.Add(op);
-            return op;
-        }
 
         internal static void Activate(string name)
         {
             active = new Scene { name = name };
-            Time.levelLoadTime = Time.time;
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
     }
