@@ -41,7 +41,10 @@ static class Program
                     float seconds = float.Parse(arg, CultureInfo.InvariantCulture);
                     for (float t = 0; t < seconds - 1e-4f; t += Engine.frameTime) Frame();
                     break;
-                case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Frame(); break;
+                case "key":
+                    if (Enum.TryParse(arg, true, out KeyCode key)) Engine.PressKey(key); else Console.WriteLine("no such key: " + arg);
+                    Frame();
+                    break;
                 case "click": GUI.Click(arg); Frame(); break;
                 case "field": GUI.focusedField = int.Parse(arg) - 1; break;
                 case "type": GUI.Type(arg); Frame(); break;

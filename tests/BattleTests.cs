@@ -193,7 +193,7 @@ public class BattleTests
         foreach (string m in new[] { "BLZB", "PTZB", "CMZB", "XCZB", "XGZB", "MTZB" }) Fixture.Child(head, "Mode/" + m);
         Add<Camera>(head, "Camera");
         hud.mechaDie = head.AddComponent<BattleMechaHead>();
-        hud.mechaDie.texttureSum = new Texture[] { new RenderTexture(64, 64, 0) };
+        hud.mechaDie.texttureSum = new Texture[] { new RenderTexture() };
         hud.bossSlider = Add<Slider>(go, "BossSlider");
         hud.playerBloodSlider = Add<Slider>(go, "HeadSlider");
         hud.creepCount = Add<Text>(go, "CreepCount");
