@@ -274,7 +274,7 @@ public class BattleTests
 
         UIManager ui = Fixture.Menu();
         ui.canvas.worldCamera = cam;
-        SignTests.Audio(ui);
+        StorePrefabs.Audio(ui);
         ui.transform.SetParent(root.transform);
         var canvasMain = Go("CanvasMain", ui.transform);
         canvasMain.AddComponent<Canvas>();

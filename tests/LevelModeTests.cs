@@ -14,7 +14,7 @@ public class LevelModeTests
         Fixture.Boot();
         UIManager ui = Fixture.Menu();
         ui.gameObject.name = "Canvas";
-        SignTests.Audio(ui);
+        StorePrefabs.Audio(ui);
         GameObject tip = Fixture.Prefab("UIPrefab/OkBuyTip");
         tip.AddComponent<OkBuyTip>().icons = new[] { new Sprite { name = "Level" } };
         Fixture.Add<Image>(tip, "Image");
@@ -78,7 +78,7 @@ public class LevelModeTests
     public void LevelSelectShowsStarsAndLocksAndClaimsEachStarChestOnce()
     {
         Menu();
-        SignTests.RewardDialogPrefab();
+        StorePrefabs.RewardDialogPrefab();
         Save.InitLevel(1001, Mode.Easy);
         Save.InitLockLevel();
         for (uint id = 1001; id <= 1010; id++) Win(id, 3, id == 1010 ? 2001 : id + 1);

@@ -10,7 +10,7 @@ public class RaffleBoxTests
     {
         StorePrefabs.Menu();
         TimeController.Instance.CheckTime(TimeController.TimeType.TaskTime, null, null);
-        SignTests.RewardDialogPrefab();
+        StorePrefabs.RewardDialogPrefab();
         StorePrefabs.BuyItem();
         GameObject box = StorePrefabs.Screen("RaffleBox", "Left/BackGround/Buy:I", "Left/BackGround/Buy/OpenKey:I", "Left/BackGround/Buy/key",
             "Right/BackGround/Buy:I", "Right/BackGround/Buy/OpenKey:I", "Right/BackGround/Buy/key", "FreeKey/Text:T", "MechaKey/Text:T",

@@ -19,7 +19,7 @@ public class SettingTests
     {
         Engine.PressKey(KeyCode.Escape);
         Engine.Run(0.1f);
-        SignTests.Audio(Fixture.Menu());
+        StorePrefabs.Audio(Fixture.Menu());
         GameObject button = new GameObject("SettingButton");
         button.AddComponent<SettingButtonEvent>();
         Engine.Run(0.1f);

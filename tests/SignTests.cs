@@ -6,49 +6,12 @@ using Xunit;
 
 public class SignTests
 {
-    /// <summary>The menu's AudioManager, with its two players and no clips.</summary>
-    public static void Audio(UIManager ui)
-    {
-        var audio = ui.gameObject.AddComponent<AudioManager>();
-        audio.background = ui.gameObject.AddComponent<AudioSource>();
-        audio.sound = ui.gameObject.AddComponent<AudioSource>();
-        audio.soundClips = audio.backgroundClips = new AudioClip[0];
-    }
-
-    /// <summary>The reward popup: the children RewardDialogManager and its entries look up.</summary>
-    public static void RewardDialogPrefab()
-    {
-        GameObject p = Fixture.Prefab("UIPrefab/RewardDialog");
-        var rd = p.AddComponent<RewardDialogManager>();
-        rd.titleIcon = new List<Sprite>();
-        rd.pointIcon = rd.btnIcon = new List<Sprite> { null, null };
-        foreach (string name in new[] { "Close", "Body/Title", "Point", "GetReward/Image", "HasGet", "NewBody/newGrid", "Bg", "Tips", "MechaImage" })
-            Fixture.Add<Image>(p, name);
-        p.transform.Find("GetReward").gameObject.AddComponent<Image>();
-        Fixture.Add<ParticleSystem>(p, "eff_clickLibao");
-        var scroll = Fixture.Add<ScrollRect>(p, "Body/Scroll View");
-        scroll.content = (RectTransform)Fixture.Child(p, "Body/Scroll View/Grid/0").transform.parent;
-        scroll.gameObject.AddComponent<ScrollPage>();
-        Entry(p, "Body/Scroll View/Grid/0/0", false);
-        Entry(p, "NewBody/newGrid/0", true);
-    }
-
-    static void Entry(GameObject p, string path, bool newGrid)
-    {
-        var e = Fixture.Add<RewardItemInfor>(p, path);
-        e.itemIcon = new List<Sprite>();
-        e.isNewGrid = newGrid;
-        Fixture.Add<Image>(e.gameObject, "Icon");
-        Fixture.Add<Text>(e.gameObject, "Count");
-        Fixture.Add<Text>(e.gameObject, "Des");
-    }
-
     /// <summary>The sign-in board: grid cell template, back, day-seven OK, the paid pack.</summary>
     public static UIManager Board()
     {
         UIManager ui = PayTests.Menu(0, 0);
-        Audio(ui);
-        RewardDialogPrefab();
+        StorePrefabs.Audio(ui);
+        StorePrefabs.RewardDialogPrefab();
         GameObject p = Fixture.Prefab("UIPrefab/Sign");
         p.AddComponent<SignController>().icon = new List<Sprite>();
         foreach (string name in new[] { "Icon", "Get", "Tag", "eff_UIxuanzhuan", "TouchWarning/fig" })

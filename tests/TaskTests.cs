@@ -9,7 +9,7 @@ public class TaskTests
 {
     static GameObject OpenTasks()
     {
-        SignTests.RewardDialogPrefab();
+        StorePrefabs.RewardDialogPrefab();
         const string row = "Body/Scroll/View/Grid/Row/";
         GameObject t = StorePrefabs.Screen("Task", "Back", "Body/Activity/Bar:I", "Body/Activity/Desc:T", "Body/Reward:G",
             "Body/Reward/Chest/Icon:I", "Body/Reward/Chest/Count:T", "Body/Reward/Chest/baoxiang_light01:P", "Body/Scroll:S",
