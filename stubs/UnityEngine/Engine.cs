@@ -84,10 +84,11 @@ namespace UnityEngine
 
         static void Resume(Func<Coroutine, bool> ready)
         {
-            foreach (MonoBehaviour b in Behaviours())
+            List<MonoBehaviour> all = Behaviours();
+            foreach (MonoBehaviour b in all)
                 foreach (Coroutine c in b.routines.ToArray())
                     if (!c.done && !b.destroyed && b.gameObject.activeInHierarchy && ready(c)) c.Step();
-            foreach (MonoBehaviour b in Behaviours()) b.routines.RemoveAll(c => c.done);
+            foreach (MonoBehaviour b in all) b.routines.RemoveAll(c => c.done);
         }
 
         static void EndFrame()
