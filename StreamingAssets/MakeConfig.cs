@@ -78,8 +78,9 @@ for (uint t = 1; t <= 6; t++)
         NameIcon = m.Code + "_N", BigIcon = m.Code + "_B", Radar = "0.8/0.6/0.5/0.7/0.6/0.5",
         ATK = 40 + 10 * l, MaxHP = 400 + 50 * l, AttackRate = 0.8f, Crit = 0.1f, AttackRadius = 3, AttackInterval = 0.5f, ResurrectionTime = 10, StopCount = 2,
         LinkSkillID = t * 10000 + 1, LinkSupportSkillID = 200000 + t * 10000 + 1, PassiveSkillID = 100000 + t * 10000 + (uint)Math.Min(3, 1 + l / 10),
-        // Levels 10 and 20 need a star-up (TargetStar) with the materials; to-max gives DefaultStar+2 = 3.
-        Consume = Cost(200 * l, Gold), DefaultStar = 1, TargetStar = Math.Min(3, 1 + l / 10),
+        // Levels 10 and 20 need a star-up with the materials: a mecha levelled there keeps its stars, below the row's TargetStar
+        // and DefaultStar (the stars of a mecha given at the row), and evolves; to-max gives the level-1 row's DefaultStar+2 = 3.
+        Consume = Cost(200 * l, Gold), DefaultStar = Math.Min(3, 1 + l / 10), TargetStar = Math.Min(3, 1 + l / 10),
         UpStarType = "50001/50002", UpStarCount = l < 20 ? "5/5" : "10/10", LinkPackageID = 100 + t,
     }));
     c.Skill.Property.Add(new() { ID = t * 10000 + 1, Name = m.Name + "必杀", Desc = "对范围内敌人造成巨大伤害", ATK = 300, Radius = 5, SkillTime = 3, CoolingTime = 20,
@@ -216,10 +217,10 @@ c.Mission.Property.AddRange(new[] { "累计获得金币", "累计升级机甲", 
 c.DailyTask.Property.AddRange(new (uint, uint, uint, int, string, int, string, string)[]
 {
     (1, 0, 1006, 3, "通关{0}次关卡", 20, "40001", "1000"), (2, 0, 1002, 2, "升级机甲{0}次", 20, "40001", "1000"), (3, 0, 1013, 3, "使用道具{0}次", 20, "40002", "10"),
-    (4, 0, 1015, 2, "获得{0}场胜利", 20, "40003", "10"), (5, 0, 1017, 1, "购买道具或开启宝箱{0}次", 20, "30001", "1"),
+    (4, 0, 1004, 2, "升级炮台{0}次", 20, "40003", "10"), (5, 0, 1017, 1, "购买道具或开启宝箱{0}次", 20, "30001", "1"),
     (11, 1, 1001, 10000, "累计获得{0}金币", 10, "40002", "50"), (12, 1, 1003, 15, "将机甲升到{0}级", 10, "40002", "100"), (13, 1, 1019, 3, "拥有{0}台机甲", 10, "30002", "1"),
     (14, 1, 1022, 6, "解锁{0}座炮台", 10, "40001", "5000"), (15, 1, 1025, 1, "将{0}个地图技能升到满级", 10, "50002", "5"), (16, 1, 1021, 30, "累计获得{0}颗星", 10, "50001", "5"),
-    (17, 1, 1011, 50000, "持有{0}金币", 10, "40002", "50"),
+    (17, 1, 1026, 200, "累计消耗{0}钻石", 10, "40002", "50"),
     (21, 2, 0, 25, "", 0, "40001", "2000"), (22, 2, 0, 50, "", 0, "40002", "20"), (23, 2, 0, 75, "", 0, "30001/40001", "1/3000"), (24, 2, 0, 100, "", 0, "30002", "1"),
     (31, 3, 0, 20, "", 0, "40002", "100"), (32, 3, 0, 40, "", 0, "50001", "10"), (33, 3, 0, 70, "", 0, "30002", "2"),
 }.Select(d => new DailyTaskDefine { ID = d.Item1, MissionType = d.Item2, MissionID = d.Item3, TargetValue = d.Item4, Desc = d.Item5, ActivityScore = d.Item6, RewardIDs = d.Item7, RewardCount = d.Item8 }));

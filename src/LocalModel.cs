@@ -271,7 +271,7 @@ public class LocalModel
     /// <summary>
     /// Gold and Diamond prices are taken from the counts of items 40001 and 40002. The count is
     /// reduced before buySaveCall runs, so buySaveCall must not be null on those paths. On a
-    /// shortfall the "Package" UI opens, and neither buySaveCall nor failCall runs.
+    /// shortfall the "Package" UI opens and failCall runs.
     /// </summary>
     public void CheckBuy(float price,ConsumeType type,Action buySaveCall,bool isOpenTips = true, int shopPoint = 0, System.Action failCall = null)
     {
@@ -294,6 +294,8 @@ public class LocalModel
             {
                 gamedef.ShopDefine shandle = ShopConfigHelper.Instance.Get(800001);
                 BaseSingleton<UIManager>.Instance.OpenUI("Package",new object[]{(uint)40},false,false);
+                if (failCall != null)
+                    failCall();
             }
         }
         else if (type == ConsumeType.Diamond)
@@ -315,6 +317,8 @@ public class LocalModel
             {
                 gamedef.ShopDefine shandle = ShopConfigHelper.Instance.Get(800002);
                 BaseSingleton<UIManager>.Instance.OpenUI("Package", new object[] { (uint)41 }, false, false);
+                if (failCall != null)
+                    failCall();
             }
         }
         else

@@ -1127,9 +1127,12 @@ public class MainUIController : BaseSingleton<MainUIController>
         if (state)
         {
             upgradeEff.Play();
-            // Star-up saves the same level ID with TargetStar. Materials are checked here, not
-            // deducted.
+            // Star-up saves the same level ID with TargetStar, then spends each required count.
             BaseSingleton<SaveDataManager>.Instance.SaveMechaData(new SaveDataManager.MechaData(SelectData.selectMecha.ID, SelectData.selectMecha.TargetStar));
+            foreach (MaterailData item in SelectData.mData)
+            {
+                BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData(item.def.ID, -item.consumeCount));
+            }
             Refresh();
         }
         else

@@ -58,11 +58,16 @@ public class UIManager : BaseSingleton<UIManager>
     /// <summary>
     /// Dialog calls ok without a null check, and the callers' ok closes the dialog, so a dialog
     /// without one closes on OK. It does not pause: the one caller in battle pauses and resumes
-    /// itself, and the menu's callers never resume.
+    /// itself, and the menu's callers never resume. Dialog runs cancel on X, and on OK just before
+    /// ok: the dialog leaves the list there and is put back for ok, so that the callers' CloseUI
+    /// on a successful OK closes it; what ok opens instead (a shortfall's package) stays.
     /// </summary>
     public void OpenDialog(string msg, Action ok = null, Action cancel = null)
     {
         OpenUI("Dialog");
-        GetCurrentUI().GetComponent<Dialog>().Show(msg, ok ?? CloseUI, cancel, false);
+        GameObject dialog = GetCurrentUI();
+        Action leave = () => { if (uiList.Remove(dialog)) Destroy(dialog); };
+        dialog.GetComponent<Dialog>().Show(msg, () => { uiList.Add(dialog); (ok ?? CloseUI)(); leave(); },
+            () => { if (cancel != null) cancel(); leave(); }, false);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,7 +8,7 @@ public class DialogTests
 {
     static UIManager Menu()
     {
-        UIManager ui = PayTests.Menu(0, 0);
+        UIManager ui = StorePrefabs.Menu();
         GameObject p = Fixture.Prefab("UIPrefab/Dialog");
         p.AddComponent<Dialog>();
         Fixture.Add<Text>(p, "Active/Content");
@@ -16,21 +17,29 @@ public class DialogTests
         return ui;
     }
 
-    static GameObject Find(UIManager ui, string path) { return ui.GetUIInstance("Dialog").transform.Find(path).gameObject; }
+    /// <summary>Opens the dialog, runs a frame (its Start wires the buttons) and returns it.</summary>
+    static GameObject Open(UIManager ui, string msg, Action ok = null, Action cancel = null)
+    {
+        ui.OpenDialog(msg, ok, cancel);
+        GameObject dialog = ui.GetCurrentUI();
+        Engine.Run(0.1f);
+        return dialog;
+    }
+
+    static GameObject Find(GameObject dialog, string path) { return dialog.transform.Find(path).gameObject; }
 
     [Fact]
     public void TheMessageShowsAndOkRunsItsCallback()
     {
         UIManager ui = Menu();
         var calls = new List<string>();
-        ui.OpenDialog("花费100钻石提前修复机甲?", () => calls.Add("ok"), () => calls.Add("cancel"));
-        Engine.Run(0.1f);
-        Assert.Equal("花费100钻石提前修复机甲?", Find(ui, "Active/Content").GetComponent<Text>().text);
-        Assert.True(Find(ui, "Active").activeSelf);
+        GameObject dialog = Open(ui, "花费100钻石提前修复机甲?", () => calls.Add("ok"), () => calls.Add("cancel"));
+        Assert.Equal("花费100钻石提前修复机甲?", Find(dialog, "Active/Content").GetComponent<Text>().text);
+        Assert.True(Find(dialog, "Active").activeSelf);
 
-        Fixture.Click(Find(ui, "Active/Buy"));
+        Fixture.Click(Find(dialog, "Active/Buy"));
         Assert.Equal(new[] { "cancel", "ok" }, calls);
-        Assert.False(Find(ui, "Active").activeSelf);
+        Assert.False(Find(dialog, "Active").activeSelf);
 
         BaseSingleton<TipController>.Instance.OpenTips(TipController.ImageType.UnLockTower, "解锁");
         GameObject tip = GameObject.Find("Canvas").transform.Find("OkBuyTip(Clone)").gameObject;
@@ -41,23 +50,37 @@ public class DialogTests
         Assert.Empty(Engine.exceptions);
     }
 
+    // The happy-play cooldown dialog over a screen: X, or an OK that falls short of diamonds, leaves the screen below
+    // as the current UI (its Back closes it); a paid OK closes just the dialog, and so does OK on a dialog without ok.
     [Fact]
-    public void CloseRunsOnlyCancelAndADialogWithoutOkClosesOnOk()
+    public void CloseOrAShortfallLeavesTheScreenBelowCurrentAndOkClosesJustTheDialog()
     {
         UIManager ui = Menu();
+        StorePrefabs.BuyItem();
+        StorePrefabs.Package();
+        GameObject below = StorePrefabs.Open("BuyItem", new BuyItem.ToCommitData("30002", BuyItem.DataType.ItemType));
         var calls = new List<string>();
-        ui.OpenDialog("不能取消主机甲", () => calls.Add("ok"), () => calls.Add("cancel"));
-        Engine.Run(0.1f);
-        Fixture.Click(Find(ui, "Active/Close"));
+        Action ok = () => LocalModel.Instance.CheckBuy(20, ConsumeType.Diamond, () => { calls.Add("ok"); ui.CloseUI(); }, false);
+        Fixture.Click(Find(Open(ui, "是否花费20钻石立即进入？", ok, () => calls.Add("cancel")), "Active/Close"));
         Assert.Equal(new[] { "cancel" }, calls);
-        Assert.False(Find(ui, "Active").activeSelf);
+        Assert.Same(below, ui.GetCurrentUI());
 
+        Fixture.Click(Find(Open(ui, "是否花费20钻石立即进入？", ok), "Active/Buy"));
+        Assert.Equal("Package", ui.GetCurrentUI().name);
         ui.CloseUI();
-        ui.OpenDialog("通过第四关后将自动解锁趣味玩法");
-        Engine.Run(0.1f);
-        Fixture.Click(Find(ui, "Active/Buy"));
+        Assert.Same(below, ui.GetCurrentUI());
+
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40002, 20));
+        Fixture.Click(Find(Open(ui, "是否花费20钻石立即进入？", ok), "Active/Buy"));
+        Assert.Equal(new[] { "cancel", "ok" }, calls);
+        Assert.Same(below, ui.GetCurrentUI());
+        Fixture.Click(StorePrefabs.Find(below, "Back"));
+        Assert.Equal(0, ui.GetUICount());
+
+        Fixture.Click(Find(Open(ui, "通过第四关后将自动解锁趣味玩法"), "Active/Buy"));
         Engine.Run(0.1f);
         Assert.False(ui.FindUI("Dialog"));
         Assert.Equal(0, ui.GetUICount());
+        Assert.Empty(Engine.exceptions);
     }
 }

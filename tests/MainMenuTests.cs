@@ -121,6 +121,7 @@ public class MainMenuTests
         Assert.False(Shown(main, "LevelUp"));
         Fixture.Click(Hub.Find(main, "LevelStar"));
         Assert.Equal("4010/2", PlayerPrefs.GetString("MechaData"));
+        Assert.Equal("50001|0/50002|0", PlayerPrefs.GetString("BagData"));
         Assert.True(Shown(main, "LevelUp"));
 
         Fixture.Click(Hub.Find(main, "RightArrow"));
@@ -146,10 +147,14 @@ public class MainMenuTests
     public void RedDotsFollowTheSavedGoldAndAPendingScreenOpensOnReturn()
     {
         LocalModel.Instance.NavigationUIName = "LevelMode";
-        MainUIController main = Hub.Open();
+        MainUIController main = Hub.Open(mechas: "4010/1");
         Assert.Equal("LevelMode", UIManager.Instance.GetCurrentUI().name);
         Assert.Null(LocalModel.Instance.NavigationUIName);
         foreach (string n in new[] { "Mecha/Red", "Tower/Red", "Skill/Red" }) Assert.False(main.transform.Find(n).gameObject.activeSelf);
+
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(50001, 5));
+        UIManager.Instance.CloseUI();
+        Assert.True(main.transform.Find("Mecha/Red").gameObject.activeSelf); // the level-10 1-star mecha's star-up
 
         SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40001, 1000));
         foreach (string n in new[] { "Mecha/Red", "Tower/Red", "Skill/Red" }) Assert.True(main.transform.Find(n).gameObject.activeSelf);

@@ -42,7 +42,8 @@ public class MapSkillTests
     [Fact]
     public void SkillsAreUnlockedUpgradedToMaxAndSelected()
     {
-        MapSkillViewController ui = Open(gold: 5000, diamond: 1000);
+        MapSkillViewController ui = Open(gold: 400, diamond: 1000);
+        StorePrefabs.Package();
         Assert.Empty(Engine.exceptions);
         Assert.True(Cell(ui, "700001", "Select").activeSelf);
         Assert.Equal("1000", Cell(ui, "700001", "Price").GetComponent<Text>().text);
@@ -53,6 +54,11 @@ public class MapSkillTests
         Assert.Equal("800001", PlayerPrefs.GetString("SelectMapSkill"));
         Assert.False(Cell(ui, "700001", "Select").activeSelf);
 
+        // A shortfall opens the gold package; once the gold is there, the same button buys.
+        Fixture.Click(Cell(ui, "700001", "Upgrade"));
+        Assert.Equal(new object[] { 40u }, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args);
+        UIManager.Instance.CloseUI();
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40001, 4600));
         Fixture.Click(Cell(ui, "700001", "Upgrade"));
         Assert.Equal(4000, Hub.Gold());
         Assert.Equal("700002|800001", PlayerPrefs.GetString("MapSkill"));

@@ -76,15 +76,21 @@ public class MechaTests
     [Fact]
     public void EvolveSpendsTheMaterialsAndUpgradeToMaxBuysTheLastLevel()
     {
-        MechaController ui = Open(3, diamond: 1000, mechas: "4020/2");
-        PlayerPrefs.SetString("BagData", "50001|12/50002|10");
+        // A 1-star mecha is asked to star up at level 10 and again at 20.
+        MechaController ui = Open(3, gold: 29000, diamond: 1000, mechas: "4010/1");
+        PlayerPrefs.SetString("BagData", "50001|17/50002|15");
         MechaController.DispatchRefreshMechaView();
-        Assert.True(Hub.Find(ui, "Evolute").activeSelf);
-        Assert.False(Hub.Find(ui, "One").activeSelf);
-        Fixture.Click(Hub.Find(ui, "Evolution"));
-        Assert.Equal("4020/3", PlayerPrefs.GetString("MechaData"));
+        for (int level = 10; level <= 20; level += 10)
+        {
+            Assert.True(Hub.Find(ui, "Evolute").activeSelf);
+            Assert.False(Hub.Find(ui, "One").activeSelf);
+            Fixture.Click(Hub.Find(ui, "Evolution"));
+            Assert.Equal("40" + level + "/" + (level / 10 + 1), PlayerPrefs.GetString("MechaData"));
+            Assert.True(Hub.Find(ui, "One").activeSelf);
+            for (int i = 0; i < 10 && level == 10; i++) Fixture.Click(Hub.Find(ui, "UpOne"));
+        }
+        Assert.Equal(0, Hub.Gold());
         Assert.Equal("50001|2/50002|0", PlayerPrefs.GetString("BagData"));
-        Assert.True(Hub.Find(ui, "One").activeSelf);
 
         Fixture.Click(Hub.Find(ui, "UpMax"));
         Assert.Equal(0, Hub.Diamond());

@@ -67,9 +67,14 @@ public class PackageTests
     {
         StorePrefabs.Menu();
         StorePrefabs.Package();
-        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40002, 150));
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40002, 50));
         StorePrefabs.Open("Package", 40u);
-        Fixture.Click(Button());
+        GameObject button = Button();
+        Fixture.Click(button);
+        Assert.Equal(new object[] { 41u }, Args());
+        UIManager.Instance.CloseUI();
+        SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40002, 100));
+        Fixture.Click(button);
         Assert.Equal(50, StorePrefabs.Count(40002));
         Assert.Equal(10000, StorePrefabs.Count(40001));
         Assert.False(PlayerPrefs.HasKey("FirstPackage"));

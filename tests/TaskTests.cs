@@ -65,6 +65,16 @@ public class TaskTests
         Assert.Equal(gold + 4000, StorePrefabs.Count(40001));
         Assert.Equal(1, SaveDataManager.Instance.GetDailyData(21).claim);
         Assert.Empty(Engine.exceptions);
+
+        // Each strip's tasks count missions a player's actions count (nothing counts a win, a build or the power,
+        // and GoldMore stays at 1), and their activity reaches the strip's last chest.
+        var never = new[] { Category.BuildTowerCount, Category.WinGameCount, Category.GetPowerPointCount, Category.GoldMore };
+        for (int strip = 0; strip < 2; strip++)
+        {
+            var tasks = DailyTaskConfigHelper.Instance.GetDailyTaskCount(strip);
+            Assert.DoesNotContain(tasks, t => never.Contains((Category)t.MissionID));
+            Assert.Equal(DailyTaskConfigHelper.Instance.GetDailyTaskCount(strip + 2).Max(c => c.TargetValue), tasks.Sum(t => t.ActivityScore));
+        }
     }
 
     [Theory]
