@@ -9,11 +9,7 @@ public class DialogTests
     static UIManager Menu()
     {
         UIManager ui = StorePrefabs.Menu();
-        GameObject p = Fixture.Prefab("UIPrefab/Dialog");
-        p.AddComponent<Dialog>();
-        Fixture.Add<Text>(p, "Active/Content");
-        Fixture.Child(p, "Active/Buy");
-        Fixture.Child(p, "Active/Close");
+        StorePrefabs.DialogPrefab();
         return ui;
     }
 

@@ -11,20 +11,10 @@ public class HappyPlayTests
 
     static GameObject Find(GameObject ui, string name) { return UITools.RecursiveSearch(ui.transform, name).gameObject; }
 
-    /// <summary>The confirm dialog with the children Dialog looks up.</summary>
-    static void DialogPrefab()
-    {
-        GameObject d = Fixture.Prefab("UIPrefab/Dialog");
-        d.AddComponent<Dialog>();
-        Fixture.Add<Text>(d, "Active/Content");
-        Fixture.Child(d, "Active/Buy");
-        Fixture.Child(d, "Active/Close");
-    }
-
     /// <summary>Opens the happy-play screen built from the children it looks up (and the dialog it may open).</summary>
     static GameObject OpenHappyPlay()
     {
-        DialogPrefab();
+        StorePrefabs.DialogPrefab();
         GameObject p = Fixture.Prefab("UIPrefab/HappyPlay");
         p.AddComponent<HappyPlayUIController>().icon = new Sprite[2];
         Fixture.Child(p, "Left/Bar/Back");
@@ -66,7 +56,7 @@ public class HappyPlayTests
     {
         MainUIController menu = Hub.Open();
         for (uint id = 1002; id <= passed + 1; id++) SaveDataManager.Instance.InitLevel(id, LocalModel.DifficultyMode.Easy);
-        DialogPrefab();
+        StorePrefabs.DialogPrefab();
         Fixture.Click(Find(menu.gameObject, "HappyPlay"));
         GameObject ui = UIManager.Instance.GetCurrentUI();
         Assert.Equal(open ? "HappyPlay" : "Dialog", ui.name);
@@ -239,7 +229,7 @@ public class HappyPlayTests
     {
         Fixture.Boot();
         Fixture.Menu();
-        DialogPrefab();
+        StorePrefabs.DialogPrefab();
         LocalModel.Instance.levelType = LocalModel.LevelType.Wujing;
         SaveDataManager.Instance.Save(DateTime.Now.AddMinutes(-5).ToString(), "WujingModeTime");
         SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40002, 25 - Diamonds));

@@ -87,7 +87,7 @@ public class MechaTests
             Fixture.Click(Hub.Find(ui, "Evolution"));
             Assert.Equal("40" + level + "/" + (level / 10 + 1), PlayerPrefs.GetString("MechaData"));
             Assert.True(Hub.Find(ui, "One").activeSelf);
-            for (int i = 0; i < 10 && level == 10; i++) Fixture.Click(Hub.Find(ui, "UpOne"));
+            if (level == 10) for (int i = 0; i < 10; i++) Fixture.Click(Hub.Find(ui, "UpOne"));
         }
         Assert.Equal(0, Hub.Gold());
         Assert.Equal("50001|2/50002|0", PlayerPrefs.GetString("BagData"));

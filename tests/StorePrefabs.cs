@@ -15,6 +15,16 @@ static class StorePrefabs
         audio.soundClips = audio.backgroundClips = new AudioClip[0];
     }
 
+    /// <summary>The confirm dialog with the children Dialog looks up.</summary>
+    public static void DialogPrefab()
+    {
+        GameObject d = Fixture.Prefab("UIPrefab/Dialog");
+        d.AddComponent<Dialog>();
+        Fixture.Add<Text>(d, "Active/Content");
+        Fixture.Child(d, "Active/Buy");
+        Fixture.Child(d, "Active/Close");
+    }
+
     /// <summary>The reward popup: the children RewardDialogManager and its entries look up.</summary>
     public static void RewardDialogPrefab()
     {
