@@ -48,7 +48,7 @@ static class Program
                 case "click": GUI.Click(arg); Frame(); break;
                 case "field": GUI.focusedField = int.Parse(arg) - 1; break;
                 case "type": GUI.Type(arg); Frame(); break;
-                case "prefs": Console.WriteLine(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"))); break;
+                case "prefs": PlayerPrefs.Save(); Console.WriteLine(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"))); break;
                 case "quit": Application.Quit(); break;
                 case "": break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;

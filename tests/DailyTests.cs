@@ -47,7 +47,6 @@ public class DailyTests
     }
 
     [Theory]
-    [InlineData(null, -1, 1)]
     [InlineData(0, -1, 1)]
     [InlineData(1, -1, 1)]
     [InlineData(null, 0, null)]

@@ -2,17 +2,14 @@
 // view), building and upgrading from them, the HUD, and the blur, indicator and damage-text hooks. The
 // drawing is the scene's: show, hide, blur and indicators keep no picture here.
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace TDTK
 {
     public static class UI
     {
-        public static bool IsCursorOnUI()
-        {
-            return EventSystem.current != null && EventSystem.current.IsPointerOverGameObject();
-        }
+        // The host taps the UI through EventSystem.Click, never through Input, so no Input tap is on the UI.
+        public static bool IsCursorOnUI() { return false; }
     }
 
     public class UIMainControl : MonoBehaviour

@@ -59,9 +59,6 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        public static EventSystem current { get; set; }
-        public bool IsPointerOverGameObject() { return false; }
-
         /// <summary>The host's tap on a GameObject: enter, down, up, click, select and exit go to its handlers,
         /// and its Button or Toggle is pressed, as a touch on it would. A tap misses an inactive object, a graphic
         /// that is no raycast target and anything under a CanvasGroup that blocks no raycasts.</summary>
@@ -70,7 +67,7 @@ namespace UnityEngine.EventSystems
             if (!target.activeInHierarchy || target.GetComponent<UnityEngine.UI.Graphic>() is UnityEngine.UI.Graphic g && !g.raycastTarget) return;
             for (Transform t = target.transform; t != null; t = t.parent)
                 if (t.GetComponent<CanvasGroup>() is CanvasGroup cg && !cg.blocksRaycasts) return;
-            var data = new PointerEventData(current);
+            var data = new PointerEventData(null);
             foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
             foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
             foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
@@ -106,10 +103,7 @@ namespace UnityEngine.UI
         public TextAnchor alignment { get; set; }
     }
 
-    public class Selectable : UIBehaviour
-    {
-        public bool interactable { get; set; } = true;
-    }
+    public class Selectable : UIBehaviour { }
 
     public class Button : Selectable, IPointerClickHandler
     {
@@ -117,7 +111,7 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
+            if (isActiveAndEnabled) onClick.Invoke();
         }
     }
 
@@ -133,7 +127,7 @@ namespace UnityEngine.UI
         }
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && interactable) isOn = !isOn;
+            if (isActiveAndEnabled) isOn = !isOn;
         }
     }
 
@@ -142,16 +136,12 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         float current;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-        public bool wholeNumbers { get; set; }
         public float value
         {
             get { return current; }
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
+                float v = Mathf.Clamp01(value);
                 if (v == current) return;
                 current = v;
                 onValueChanged.Invoke(v);

@@ -143,15 +143,13 @@ namespace UnityEngine
         Vector3 target;
         bool hasPath;
         public float speed { get; set; } = 3.5f;
-        public bool isStopped { get; set; }
-        public bool updateRotation { get; set; } = true;
-        public bool SetDestination(Vector3 target) { this.target = target; hasPath = true; isStopped = false; return true; }
+        public bool SetDestination(Vector3 target) { this.target = target; hasPath = true; return true; }
         internal void Move()
         {
-            if (!hasPath || isStopped) return;
+            if (!hasPath) return;
             Vector3 from = transform.position;
             Vector3 to = Vector3.MoveTowards(from, target, speed * Time.deltaTime);
-            if (updateRotation && to != from) transform.rotation = Quaternion.LookRotation(to - from);
+            if (to != from) transform.rotation = Quaternion.LookRotation(to - from);
             transform.position = to;
         }
     }
@@ -186,13 +184,6 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2 * transform.lossyScale.x); } }
-    }
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(new Vector3(radius * 2, height, radius * 2), transform.lossyScale)); } }
     }
 
     /// <summary>Queries over the live colliders' world bounds; triggers are raised on the fixed step.</summary>
