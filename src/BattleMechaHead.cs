@@ -182,8 +182,7 @@ public class BattleMechaHead : MonoBehaviour {
             mask.fillAmount = 1 - (timer / player.data.ResurrectionTime);
 
             yield return new WaitForFixedUpdate();
-            // Float steps may never give exactly 0, so revival here happens only if the fill lands
-            // on zero exactly.
+            // The fill is clamped to 0..1, so it lands on 0 at the step that reaches ResurrectionTime.
             if (mask.fillAmount == 0) {
                 player.Resurrection();
                 yield break;

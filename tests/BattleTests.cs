@@ -427,6 +427,25 @@ public class BattleTests
     }
 
     [Fact]
+    public void ADeadMechaRevivesForFreeAfterItsResurrectionTime()
+    {
+        Boot();
+        int diamonds = Item(40002);
+        GameObject brute = Creep("201", 5000, 4, UnitCreepBase.TYPE.Normal, 400), crawler = Creep("101", 100, 0.2f);
+        BattleUIHUD hud = Level(5, Wave(60, Sub(brute, 1), Sub(crawler, 1, false)));
+        PlayerController mecha = PlayerController.Instance;
+        Fixture.Click(hud.nextWave);
+        RunUntil(() => mecha.isDie, 10);
+        float died = Time.time;
+        RunUntil(() => !mecha.isDie, 25);
+        Assert.False(mecha.isDie);
+        // ResurrectionTime 10 counts 0.01 a fixed step (0.02 s): 20 s, then the 1 s revival clip.
+        Assert.InRange(Time.time - died, 20.5f, 21.5f);
+        Assert.Equal(diamonds, Item(40002));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void WavesCountAndTheCountdownSpawnsTheNext()
     {
         Boot();

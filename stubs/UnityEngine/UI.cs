@@ -90,7 +90,9 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
+        float fill = 1f;
+        /// <summary>Clamped to 0..1, as the engine's is.</summary>
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
         public void SetNativeSize() { }
     }
 
