@@ -201,6 +201,10 @@ public class BattleTests
         hud.chestUI.gameObject.SetActive(false);
         hud.startGameBuildEffect = Fixture.Prefab("Fx/Build");
         hud.startGameBuildEffect.AddComponent<ParticleSystem>();
+        hud.chestPrefab = Fixture.Prefab("Drop/Chest");
+        Pick(hud.chestPrefab, "Effect");
+        hud.chestPrefab.AddComponent<Animator>();
+        hud.chestPrefab.AddComponent<ChestController>().type = ChestController.Type.Chest;
         hud.goldPrefab = Fixture.Prefab("Drop/Gold");
         hud.goldPrefab.AddComponent<ChestController>().type = ChestController.Type.Gold;
         hud.energyAnim = Fixture.Prefab("Fx/Energy");
@@ -309,8 +313,10 @@ public class BattleTests
         pc.Props_bingtianxuandi = Add<ParticleSystem>(props, "Ice");
         pc.powerStart = Add<ParticleSystem>(props, "PowerStart").gameObject;
         pc.timeEffect = Add<CanvasGroup>(props, "TimeEffect");
-        var tips = Go("MonsterTipsManager", canvasMain.transform);
+        // Outside CanvasMain, whose raycasts the tip turns off while it waits for a tap.
+        var tips = Go("MonsterTipsManager", ui.transform);
         Pick(tips, "MonsterTipsBtn", "MonsterTips/Model", "MonsterTips/Hand");
+        Fixture.Child(tips, "MonsterTipsBtn/Item").SetActive(false);
         Add<Text>(tips, "MonsterTips/MonsterName");
         Add<Text>(tips, "MonsterTips/Desc");
         tips.transform.Find("MonsterTips").gameObject.AddComponent<MonsterAddTips>();
@@ -442,6 +448,32 @@ public class BattleTests
         // ResurrectionTime 10 counts 0.01 a fixed step (0.02 s): 20 s, then the 1 s revival clip.
         Assert.InRange(Time.time - died, 20.5f, 21.5f);
         Assert.Equal(diamonds, Item(40002));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AChestDropShowsTheChestScreenAndItsPackage()
+    {
+        Boot();
+        BattleUIHUD hud = Level(5, Wave(30, Sub(Creep("9901", 100, 0.5f), 1, false), Sub(Creep("101", 100, 0.3f), 1, false)));
+        Fixture.Click(hud.nextWave);
+        Engine.Run(0.1f);
+        Fixture.Click(Object.FindObjectOfType<MonsterAddTips>().gameObject);
+        Creeps().Single(c => c.unitName == "9901").ApplyDamage(100);
+        RunUntil(() => hud.chestUI.gameObject.activeSelf, 3);
+        Assert.True(hud.chestUI.gameObject.activeSelf);
+        // The chest screen's clip sends its animation event.
+        hud.chestUI.gameObject.SendMessage("ShowBlack", null);
+        GameObject package = UIManager.Instance.GetCurrentUI();
+        Assert.Equal(new object[] { 7u }, package.GetComponent<UIArgs>().Args);
+        Engine.Run(0.05f);
+        AndroidJavaObject.billingAnswer = "1";
+        Fixture.Click(StorePrefabs.Find(package, "Button"));
+        Engine.Run(0.1f);
+        Assert.Equal(3, Item(101));
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(LocalModel.Instance.isDroping);
+        Assert.False(hud.chestUI.gameObject.activeSelf);
         Assert.Empty(Engine.exceptions);
     }
 
