@@ -603,6 +603,41 @@ public class BattleTests
     }
 
     [Fact]
+    public void ACreepWithARangeHurtsAndDestroysTheTowersItPasses()
+    {
+        Boot();
+        var effects = Go("GameInterface", root.transform).AddComponent<GameInterface>();
+        effects.towerHurtEffectPrefab = Fixture.Prefab("Fx/TowerHurt");
+        effects.towerDestoryEffectPrefab = Fixture.Prefab("Fx/TowerDestroy");
+        var tower = Fixture.Prefab("Tower/0");
+        tower.layer = LayerMask.NameToLayer("Tower");
+        tower.AddComponent<BoxCollider>();
+        tower.AddComponent<UnitTower>().defaultHP = 100;
+        GameObject brute = Creep("201", 5000, 1, UnitCreepBase.TYPE.Normal, 40);
+        brute.GetComponent<UnitCreep>().stats[0].range = 4;
+        BattleUIHUD hud = Level(5, Wave(30, Sub(brute, 1, false)));
+        BuildManager.GetInstance().towerList.Add(tower.GetComponent<UnitTower>());
+        UnitCreep stone = Obstacle(1, new Vector3(-8, 0, 27));
+        stone.transform.Find("Tile").gameObject.AddComponent<BoxCollider>();
+        Engine.Run(0.1f);
+        stone.ApplyDamage(50);
+        Engine.Run(0.1f);
+        UnitTower built = Object.FindObjectOfType<UnitTower>();
+        bool destroyEffect = false;
+        System.Action<Unit> destroyed = u => destroyEffect = u == built && u.transform.Find("TowerDestroy(Clone)") != null;
+        TDTK.TDTK.onTowerDestroyedE += destroyed;
+        Fixture.Click(hud.nextWave);
+        RunUntil(() => built.transform.Find("eff") != null, 10);
+        Assert.Equal(20, built.HP);
+        RunUntil(() => built == null, 3);
+        TDTK.TDTK.onTowerDestroyedE -= destroyed;
+        Assert.True(destroyEffect);
+        Vector3 tile = Camera.main.WorldToScreenPoint(new Vector3(-8, 0, 27));
+        Assert.Equal(_TileStatus.Available, BuildManager.CheckBuildPoint(tile, -1).status);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void PropsFreezeGiveEnergyAndRewindTheWave()
     {
         Boot();

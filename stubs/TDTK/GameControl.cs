@@ -19,6 +19,11 @@ namespace TDTK
         {
             if (onUnitDamagedE != null) onUnitDamagedE(unit);
         }
+
+        internal static void OnTowerDestroyed(Unit unit)
+        {
+            if (onTowerDestroyedE != null) onTowerDestroyedE(unit);
+        }
     }
 
     public class GameControl : MonoBehaviour

@@ -1,5 +1,5 @@
-// Replaces the TDTK toolkit's units: creeps that walk their path to the base, towers that shoot the
-// creeps in range, their stats, and the slow, stun and damage-over-time effects.
+// Replaces the TDTK toolkit's units: creeps that walk their path to the base (hitting towers in their range),
+// towers that shoot the creeps in range, their stats, and the slow, stun and damage-over-time effects.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -153,6 +153,7 @@ namespace TDTK
         internal PathTD path;
         internal Wave wave;
         int wpIndex;
+        float attackCooldown;
 
         protected override void Awake()
         {
@@ -175,9 +176,22 @@ namespace TDTK
         {
             base.Update();
             if (dead || path == null || IsStop || stunTime > 0 || status == CreepStatus.Ice) return;
+            if (type == TYPE.Normal && stats[0].range > 0 && (attackCooldown -= Time.deltaTime) <= 0) AttackTowers();
             Vector3 target = path.wpList[wpIndex].position;
             thisT.position = Vector3.MoveTowards(thisT.position, target, moveSpeed * slowMultiplier * Time.deltaTime);
             if (thisT.position == target && ++wpIndex == path.wpList.Count) ReachDestination();
+        }
+
+        // A Normal creep with a range hits the towers in it as it walks, once per cooldown.
+        void AttackTowers()
+        {
+            foreach (Collider c in Physics.OverlapSphere(thisT.position, stats[0].range))
+            {
+                UnitTower tower = c.GetComponent<UnitTower>();
+                if (tower == null) continue;
+                tower.ApplyDamage(GetDamageMax());
+                attackCooldown = GetCooldown();
+            }
         }
 
         void ReachDestination()
@@ -235,6 +249,14 @@ namespace TDTK
             if (target == null) return;
             target.ApplyDamage(GetDamageMax());
             cooldown = GetCooldown();
+        }
+
+        // A destroyed tower is told to the toolkit's listeners before it goes, and frees its tile.
+        protected override void Dead()
+        {
+            TDTK.OnTowerDestroyed(this);
+            if (platform != null) platform.tower = null;
+            Destroy(gameObject);
         }
 
         // The cost of upgrading to next tower i; empty at the top level.
