@@ -75,7 +75,7 @@ public class BattleTests
         return new SubWave { unit = creep, count = count, interval = interval, path = onNear ? near : far };
     }
 
-    static void Skill(string path, System.Type skill, bool map)
+    static GameObject Skill(string path, System.Type skill, bool map)
     {
         var go = Fixture.Prefab(path);
         var holder = map ? Fixture.Child(go, "Skill") : go;
@@ -88,6 +88,7 @@ public class BattleTests
             mask.AddComponent<BoxCollider>();
         }
         holder.AddComponent(skill);
+        return holder;
     }
 
     /// <summary>The mecha's model: its animator graph (attack swings on layer 2, the end pose on layer 5, the
@@ -116,6 +117,7 @@ public class BattleTests
         Add<Camera>(go, "Camera").gameObject.AddComponent<WinCameraToMecha>();
         Add<ParticleSystem>(go, "Range/Circle").gameObject.AddComponent<ParticleSystemRenderer>();
         Add<ParticleSystem>(go, "Arrow");
+        for (int i = 0; i < 2; i++) Add<ParticleSystemRenderer>(go, "Arrow/" + i);
         go.AddComponent<PlayerController>().lockMove = Fixture.Prefab("Fx/LockMove");
         return go;
     }
@@ -172,6 +174,7 @@ public class BattleTests
         var go = Go("BattleUIHUD", main);
         Pick(go, "Mask", "SkillPreview/Effect");
         Add<Image>(go, "zuanShiPackage");
+        Add<Image>(go, "MapRed");
         Add<Image>(go, "guoBaoPackage");
         Add<Image>(go, "SkillPreview/MechaIcon");
         Add<Image>(go, "SkillPreview/Image");
@@ -474,6 +477,37 @@ public class BattleTests
         Assert.Equal(1, Time.timeScale);
         Assert.False(LocalModel.Instance.isDroping);
         Assert.False(hud.chestUI.gameObject.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void ThePTZBSkillsTriggerHitsTheCreepInItsBoxEachPulse()
+    {
+        Boot();
+        LocalModel.Instance.SelectMechaID = 2030;
+        Mecha("PTZB");
+        GameObject ptzb = Skill("MechaSkill/PTZBSkill", typeof(PTZBSkill), false);
+        Add<ParticleSystem>(ptzb, "Effect/Wave");
+        // The plane the player aims on, and the skill's trigger box that its pulses turn on and off.
+        var aim = Go("SkillMask", ptzb.transform, false);
+        aim.layer = LayerMask.NameToLayer("SkillMask");
+        aim.AddComponent<BoxCollider>().size = new Vector3(30, 0, 30);
+        var box = ptzb.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.enabled = false;
+        box.size = new Vector3(30, 2, 30);
+        BattleUIHUD hud = Level(5, Wave(30, Sub(Creep("101", 10000, 2), 1)));
+        PlayerController mecha = PlayerController.Instance;
+        Fixture.Click(hud.nextWave);
+        RunUntil(() => Creeps().Any(c => c.IsStop), 10);
+        float hp = Creeps().Single().HP;
+        Fixture.Click(hud.skillButton.transform.Find("Button").gameObject);
+        Engine.Run(0.1f);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(0, 0, 3));
+        Engine.PressMouse(0);
+        RunUntil(() => !mecha.IsSkill, 10);
+        // SkillTime 3 in pulses of 0.35 s: nine hits of ATK 300.
+        Assert.Equal(hp - 2700, Creeps().Single().HP);
         Assert.Empty(Engine.exceptions);
     }
 

@@ -164,7 +164,9 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
+        bool on = true;
+        /// <summary>Turning a collider off ends its trigger contacts, so one turned back on enters again.</summary>
+        public bool enabled { get { return on; } set { on = value; if (!value) Physics.Forget(this); } }
         public bool isTrigger { get; set; }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         public Vector3 ClosestPoint(Vector3 p)
@@ -241,6 +243,8 @@ namespace UnityEngine
             for (int i = 0; i < 3; i++) if (a.max[i] < b.min[i] || b.max[i] < a.min[i]) return false;
             return true;
         }
+
+        internal static void Forget(Collider c) { touching.RemoveWhere(p => p.Item1 == c || p.Item2 == c); }
 
         internal static void Step()
         {
