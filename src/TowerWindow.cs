@@ -17,7 +17,8 @@ public class TowerWindow : MonoBehaviour
     {
         level = UITools.RecursiveSearch(transform, "Level").GetComponent<Text>();
         price = UITools.RecursiveSearch(transform, "Price").GetComponent<Text>();
-        upLevel = UITools.RecursiveSearch(transform, "UpLevel").gameObject;
+        // Not "UpLevel": the guide's step of that name looks for a tower slot.
+        upLevel = UITools.RecursiveSearch(transform, "Buy").gameObject;
         UIEventListenerForUGUI.Get(UITools.RecursiveSearch(transform, "Close").gameObject).onClick = (go) => gameObject.SetActive(false);
         UIEventListenerForUGUI.Get(upLevel).onClick = OnClickUpLevel;
     }

@@ -52,6 +52,35 @@ public class GuideTests
         Assert.Empty(Engine.exceptions);
     }
 
+    // The tower steps: the menu's Tower entrance, a tower slot named "UpLevel" (not the upgrade window's buy button),
+    // then the screen's Back.
+    [Fact]
+    public void TheTowerStepsOpenTheScreenAndASlotsUpgradeWindowThenGoBack()
+    {
+        Fixture.Child(Hub.Open().gameObject, "Plane");
+        GuidePrefab();
+        TowerTests.Screen().transform.Find("List/Scroll/View/Grid/Row/LevelUp/0").name = "UpLevel";
+        PlayerPrefs.SetInt("GuideIndex", 57);
+        GameGuideManager.Instance.OpenGuide(57);
+        Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
+        Assert.Equal(58, PlayerPrefs.GetInt("GuideIndex"));
+        Engine.Run(0.1f);
+        // The window is open on tower 2's first slot (upgrade 300 gold) when the next step looks for "UpLevel".
+        TowerController tower = TowerController.Instance;
+        Fixture.Click(tower.transform.Find("List/Scroll/View/Grid/2/LevelUp/UpLevel/Button").gameObject);
+        Engine.Run(1);
+        Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
+        Assert.Equal(59, PlayerPrefs.GetInt("GuideIndex"));
+        Assert.True(tower.window.gameObject.activeSelf);
+        Assert.Equal("200", UITools.RecursiveSearch(tower.window.transform, "Price").GetComponent<Text>().text);
+        Engine.Run(1);
+        Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
+        Assert.Equal(60, PlayerPrefs.GetInt("GuideIndex"));
+        Engine.Run(0.1f);
+        Assert.True(tower == null);
+        Assert.Empty(Engine.exceptions);
+    }
+
     // On restart the saved index goes back to its part's first step: below 46 to 0 with the bag wiped, or to 1 if
     // it stood there, energy 50 either way; then 49, 57, 62; past the rows the guide counts as finished.
     [Theory]
