@@ -72,7 +72,7 @@ public class GuideTests
         Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
         Assert.Equal(59, PlayerPrefs.GetInt("GuideIndex"));
         Assert.True(tower.window.gameObject.activeSelf);
-        Assert.Equal("200", UITools.RecursiveSearch(tower.window.transform, "Price").GetComponent<Text>().text);
+        Assert.Equal("200", TowerTests.Shown(tower, "Price"));
         Engine.Run(1);
         Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
         Assert.Equal(60, PlayerPrefs.GetInt("GuideIndex"));

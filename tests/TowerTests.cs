@@ -51,7 +51,7 @@ public class TowerTests
         return ui.transform.Find("List/Scroll/View/Grid/" + row + "/LevelUp/" + slot + "/" + child).gameObject;
     }
 
-    static string Shown(TowerController ui, string name) { return Hub.Find(ui.window, name).GetComponent<Text>().text; }
+    internal static string Shown(TowerController ui, string name) { return Hub.Find(ui.window, name).GetComponent<Text>().text; }
 
     [Fact]
     public void AnUpgradeBoughtInTheWindowIsSavedInTowerData()
