@@ -93,9 +93,7 @@ public class TimeController : BaseSingleton<TimeController>
         else
         {
             var time = Convert.ToDateTime(PlayerPrefs.GetString("LastSignData"));
-            // Compares only day of month, so the same day number in a different month counts as
-            // unchanged.
-            if (time.Day != DateTime.Now.Day)
+            if (time.Date != DateTime.Today)
             {
                 // Grants item 30001 once per new day, but with a Freekey entry present only when
                 // the count is already zero.
@@ -109,20 +107,6 @@ public class TimeController : BaseSingleton<TimeController>
                 }
                 PlayerPrefs.SetString("LastSignData", DateTime.Today.ToString("yyyy-MM-dd HH:mm:ss"));
             }
-        }
-
-        // Sets the box timestamps to now on every refresh when present, which restarts those box
-        // timers.
-        if (PlayerPrefs.HasKey("BuykeyTime"))
-        {
-            var time = System.DateTime.Now.ToString();
-            PlayerPrefs.SetString("BuykeyTime", time);
-        }
-
-        if (PlayerPrefs.HasKey("MechaKeyTime"))
-        {
-            var time = System.DateTime.Now.ToString();
-            PlayerPrefs.SetString("MechaKeyTime", time);
         }
 
     }

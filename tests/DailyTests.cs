@@ -47,14 +47,15 @@ public class DailyTests
     }
 
     [Theory]
-    [InlineData(0, -1, 1)]
-    [InlineData(1, -1, 1)]
-    [InlineData(null, 0, null)]
-    public void TheFreeKeyComesOnceADayAndOnlyWhenNoneIsLeft(int? keys, int lastDay, int? after)
+    [InlineData(0, 0, -1, 1)]
+    [InlineData(0, -1, 0, 1)]
+    [InlineData(1, 0, -1, 1)]
+    [InlineData(null, 0, 0, null)]
+    public void TheFreeKeyComesOnceADayAndOnlyWhenNoneIsLeft(int? keys, int lastMonth, int lastDay, int? after)
     {
         Fixture.Fresh();
         if (keys != null) PlayerPrefs.SetInt("Freekey", keys.Value);
-        PlayerPrefs.SetString("LastSignData", DateTime.Today.AddDays(lastDay).ToString("yyyy-MM-dd HH:mm:ss"));
+        PlayerPrefs.SetString("LastSignData", DateTime.Today.AddMonths(lastMonth).AddDays(lastDay).ToString("yyyy-MM-dd HH:mm:ss"));
         new GameObject("GameMain").AddComponent<GameMain>();
         Engine.Run(0.2f);
         Assert.Equal(after, PlayerPrefs.HasKey("Freekey") ? PlayerPrefs.GetInt("Freekey") : (int?)null);
@@ -62,7 +63,7 @@ public class DailyTests
     }
 
     [Fact]
-    public void TimersCallRefreshOnceTheirTimeIsOut()
+    public void TimersCallRefreshOnceTheirTimeIsOutAcrossARestart()
     {
         Fixture.Boot();
         TimeController time = TimeController.Instance;
@@ -75,6 +76,8 @@ public class DailyTests
         PlayerPrefs.SetString("BuykeyTime", DateTime.Now.AddSeconds(-601).ToString());
         PlayerPrefs.SetString("MechaKeyTime", DateTime.Now.AddSeconds(-100).ToString());
         PlayerPrefs.SetString("WujingModeTime", DateTime.Now.AddSeconds(-3601).ToString());
+        Restart();
+        time = TimeController.Instance;
         check(TimeController.TimeType.BoxTime, null);
         check(TimeController.TimeType.BoxTime, null);
         check(TimeController.TimeType.MechaBoxTime, null);
