@@ -405,7 +405,7 @@ public class LocalModel
         return currentValue >= targetValue;
     }
 
-    public void ReceiveEvent(TaskCompleteFunction func,int currentValue,int value)
+    public void ReceiveEvent(TaskCompleteFunction func,ref int currentValue,int value)
     {
         switch (func)
         {

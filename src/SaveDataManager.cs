@@ -455,8 +455,10 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
     /// </summary>
     public int GetAllMaxLevelMecha()
     {
-        // A missing key gives an empty string. Split then yields one empty entry, and uint.Parse
-        // fails on it.
+        if (!PlayerPrefs.HasKey("MechaData"))
+        {
+            return 0;
+        }
         string mechaStr = this.Get<string>("MechaData");
         int MaxLevelCount = 0;
         string[] mechaArr = mechaStr.Split('|');
@@ -774,6 +776,10 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
     /// </summary>
     public int GetAllMaxLevelTower()
     {
+        if (!PlayerPrefs.HasKey("TowerData"))
+        {
+            return 0;
+        }
         string towerStr = this.Get<string>("TowerData");
         int MaxLevelCount = 0;
         string[] towerArr = towerStr.Split('|');
@@ -1246,8 +1252,8 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                 {
                     levelFlag = true;
                     // level[4] is the StarCount field, because level[0] holds the ID and is offset
-                    // by one from data[3].
-                    int starCount = int.Parse(level[4]);
+                    // by one from data[3]. A shorter record has none yet.
+                    int starCount = level.Length > 4 ? int.Parse(level[4]) : 0;
                     for (int j = 1; j < level.Length; j++)
                     {
                         int newStars = 0;
@@ -1281,7 +1287,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                     }
                     // Fields the stored record lacks are copied from the new data, which lets
                     // older, shorter records grow.
-                    for (int j = level.Length; j < data.data.Count; j++)
+                    for (int j = level.Length - 1; j < data.data.Count; j++)
                     {
                         newLevelValue += "/";
                         newLevelValue += data.data[j];

@@ -158,15 +158,18 @@ public class LevelModeTests
     }
 
     [Fact]
-    public void StarRecordsKeepTheBest()
+    public void StarRecordsKeepTheBestAndShortOnesGrow()
     {
         Fixture.Boot();
         Win(1001, 3, 1002);
         Save.SaveLevelData(Mode.Easy, new SaveDataManager.LevelData(1001, new List<int> { 1, 0, 0, 1, 1 }));
         Save.SaveLevelData(Mode.Easy, new SaveDataManager.LevelData(1002, new List<int> { 1, 0, 1, 2, 1 }));
         Save.SaveLevelData(Mode.Easy, new SaveDataManager.LevelData(1002, new List<int> { 0, 1, 0, 1, 1 }));
+        PlayerPrefs.SetString("LevelEasyData", PlayerPrefs.GetString("LevelEasyData") + "|1003/1/0/0");
+        Save.SaveLevelData(Mode.Easy, new SaveDataManager.LevelData(1003, new List<int> { 0, 1, 0, 2, 1 }));
         Assert.Equal(new List<int> { 1, 1, 1, 3, 1 }, Save.GetLevelData(1001, Mode.Easy).data);
         Assert.Equal(new List<int> { 1, 1, 1, 2, 1 }, Save.GetLevelData(1002, Mode.Easy).data);
+        Assert.Equal(new List<int> { 1, 1, 0, 2, 1 }, Save.GetLevelData(1003, Mode.Easy).data);
         Assert.Null(Save.GetLevelData(1001, Mode.Normal));
     }
 }
