@@ -113,7 +113,7 @@ public class PackageController : MonoBehaviour
         }
     }
 
-    private PackageData data_Package;
+    private PackageData data_Package = new PackageData();
 
     void Awake()
     {
@@ -165,7 +165,8 @@ public class PackageController : MonoBehaviour
     /// <summary>
     /// Works out the shape of UIArgs by trying casts in turn: (ViewType, PackageData), then
     /// (ViewType, uint ID), then (uint ID[, PackageType]). With no UIArgs, viewType stays at
-    /// default 0, which matches no member, so SetPackage takes the final else branch.
+    /// default 0, which matches no member, so SetPackage takes the final else branch and the
+    /// empty data_Package shows no rewards.
     /// </summary>
     void GetPackage()
     {
@@ -297,6 +298,8 @@ public class PackageController : MonoBehaviour
                 {
                     button.GetComponent<RectTransform>().sizeDelta = new Vector2(335, 121);
                 }
+                // This view has sized its button; the sizes below are for the other views.
+                return;
 
             }
         }

@@ -136,19 +136,22 @@ public class RewardDialogManager : MonoBehaviour
 
        
 
-        // For these types the flat grid is shown at once and a tap on the background both claims
-        // and closes, so the claim button under Body is never reached.
+        // For these types the flat grid is shown at once and a tap on the background closes, and
+        // claims when the reward can be got, so the claim button under Body is never reached.
         if (rewardType == RewardType.Achievement || rewardType == RewardType.DailyTask || rewardType == RewardType.Sign || rewardType == RewardType.Box)
         {
             body.gameObject.SetActive(false);
             transform.FindChild("NewBody").gameObject.SetActive(true);
             UIEventListenerForUGUI.Get(transform.FindChild("Bg").gameObject).onClick = delegate(GameObject go)
             {
-                SavePackage(def);
-                SaveData(infor);
-                BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.GetReward);
-                if (okCall != null)
-                    okCall();
+                if (rewardState == RewardState.CanGet)
+                {
+                    SavePackage(def);
+                    SaveData(infor);
+                    BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.GetReward);
+                    if (okCall != null)
+                        okCall();
+                }
                 BaseSingleton<UIManager>.Instance.CloseUI();
             };
         }
@@ -318,14 +321,14 @@ public class RewardDialogManager : MonoBehaviour
 
     }
     /// <summary>
-    /// Puts one entry into the page at index. A page holds 4 entries; when the page is full, index
-    /// moves on and a new page and a new page dot are added, and the content is widened by one
-    /// cell. For example, 9 entries give 3 pages with 4, 4 and 1 entries.
+    /// Puts entry i into slot i % 4 of the page at index. A page holds 4 entries; when i is past
+    /// the page, index moves on and a new page and a new page dot are added, and the content is
+    /// widened by one cell. For example, 9 entries give 3 pages with 4, 4 and 1 entries.
     /// </summary>
     private void InitItem(ref int index,int i,string[] data,ModelType model)
     {
         Transform childTransform;
-        if (grid.GetChild(index).childCount >= 4)
+        if (i / 4 > index)
         {
             index++;
             childTransform = UITools.GetChildInstantiate(index, grid);
@@ -346,7 +349,7 @@ public class RewardDialogManager : MonoBehaviour
             }
         }
         childTransform = grid.GetChild(index);
-        Transform childInstantiate = UITools.GetChildInstantiate(i,childTransform);
+        Transform childInstantiate = UITools.GetChildInstantiate(i % 4,childTransform);
 
         UITools.AddChild(childInstantiate.gameObject, childTransform);
 
@@ -382,13 +385,15 @@ public class RewardDialogManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Package form: each of LinkPropID, LinkItemID and LinkMechaID is "id=count/id=count…". Props
-    /// and items share the running page index.
+    /// Package form: each of LinkPropID, LinkItemID and LinkMechaID is "id=count/id=count…". All
+    /// three share the running entry count and page index; ids missing from their config are
+    /// skipped, as SavePackage skips them.
     /// </summary>
     private void SetItemInfor(PackageDefine def)
     {
         if (def == null) return;
         int index = 0;
+        int count = 0;
         if (!string.IsNullOrEmpty(def.LinkPropID))
         {
             string[] propItems = def.LinkPropID.Split('/');
@@ -396,9 +401,11 @@ public class RewardDialogManager : MonoBehaviour
             {
                 string[] propItem = propItems[i].Split('=');
                 PropDefine prop = PropConfigHelper.Instance.Get(uint.Parse(propItem[0]));
+                if (prop == null) continue;
                 this.prop = prop;
-                InitItem(ref index,i, propItem,ModelType.Prop);
-                InitNewItem(i,propItem,ModelType.Prop);
+                InitItem(ref index,count, propItem,ModelType.Prop);
+                InitNewItem(count,propItem,ModelType.Prop);
+                count++;
             }
         }
         if (!string.IsNullOrEmpty(def.LinkItemID))
@@ -408,9 +415,11 @@ public class RewardDialogManager : MonoBehaviour
             {
                 string[] itemItem = itemItems[i].Split('=');
                 ItemDefine itemDef = ItemConfigHelper.Instance.Get(uint.Parse(itemItem[0]));
+                if (itemDef == null) continue;
                 this.item = itemDef;
-                InitItem(ref index,i, itemItem,ModelType.Item);
-                InitNewItem(i, itemItem, ModelType.Item);
+                InitItem(ref index,count, itemItem,ModelType.Item);
+                InitNewItem(count, itemItem, ModelType.Item);
+                count++;
             }
         }
         if (!string.IsNullOrEmpty(def.LinkMechaID))
@@ -422,9 +431,11 @@ public class RewardDialogManager : MonoBehaviour
                 // Mecha ids are parsed from the whole "/"-separated token, so mecha entries must
                 // not carry "=count".
                 MechaDefine mechaDef = MechaConfigHelper.Instance.Get(uint.Parse(mechaItems[i]));
+                if (mechaDef == null) continue;
                 this.mecha = mechaDef;
-                InitItem(ref index,i, mechaItem,ModelType.Mecha);
-                InitNewItem(i, mechaItem, ModelType.Mecha);
+                InitItem(ref index,count, mechaItem,ModelType.Mecha);
+                InitNewItem(count, mechaItem, ModelType.Mecha);
+                count++;
             }
         }
         if (grid.childCount > 1)

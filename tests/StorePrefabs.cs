@@ -32,12 +32,13 @@ static class StorePrefabs
         var rd = p.AddComponent<RewardDialogManager>();
         rd.titleIcon = new List<Sprite>();
         rd.pointIcon = rd.btnIcon = new List<Sprite> { null, null };
-        foreach (string name in new[] { "Close", "Body/Title", "Point", "GetReward/Image", "HasGet", "NewBody/newGrid", "Bg", "Tips", "MechaImage" })
+        foreach (string name in new[] { "Close", "Body/Title", "Point/0", "GetReward/Image", "HasGet", "NewBody/newGrid", "Bg", "Tips", "MechaImage" })
             Fixture.Add<Image>(p, name);
         p.transform.Find("GetReward").gameObject.AddComponent<Image>();
         Fixture.Add<ParticleSystem>(p, "eff_clickLibao");
         var scroll = Fixture.Add<ScrollRect>(p, "Body/Scroll View");
         scroll.content = (RectTransform)Fixture.Child(p, "Body/Scroll View/Grid/0").transform.parent;
+        scroll.content.gameObject.AddComponent<GridLayoutGroup>();
         scroll.gameObject.AddComponent<ScrollPage>();
         Entry(p, "Body/Scroll View/Grid/0/0", false);
         Entry(p, "NewBody/newGrid/0", true);
