@@ -441,6 +441,7 @@ public class RaffleBoxManager : MonoBehaviour
 		{
 			FreeOpenKeyUI.sprite = GetSprite("LJKQ");
 			FreeOpenKeyUI.transform.parent.FindChild("key").gameObject.SetActive(false);
+			yinBox.SetBool("CloudOpen",false);
 		}
 		else if(FreeKeyState == KeyState.OpenKey)
 		{
@@ -472,6 +473,7 @@ public class RaffleBoxManager : MonoBehaviour
 		{
 			MechaOpenKeyUI.sprite = GetSprite("LJKQ");
 			MechaOpenKeyUI.transform.parent.FindChild("key").gameObject.SetActive(false);
+			jinBox.SetBool("CloudOpen",false);
 		}
 
 		if (MechaKeyState == KeyState.OpenKey)

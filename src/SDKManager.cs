@@ -397,10 +397,12 @@ public class SDKManager : BaseSingleton<SDKManager>
 
     private T CallToAndroid<T>(string functionName, params object[] args)
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");  //很容易忽断此句
-        T result = jo.Call<T>(functionName, args);
-        return result;
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))  //很容易忽断此句
+        {
+            T result = jo.Call<T>(functionName, args);
+            return result;
+        }
     }
 
     /// <summary>
@@ -410,9 +412,11 @@ public class SDKManager : BaseSingleton<SDKManager>
     /// <param name="args">参数列表</param>
     private void CallToAndroid(string functionName, params object[] args)
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");  //很容易忽断此句
-        jo.Call(functionName, args);
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))  //很容易忽断此句
+        {
+            jo.Call(functionName, args);
+        }
     }
     #endregion
 

@@ -268,7 +268,7 @@ namespace UnityEngine
     /// <summary>Stands in for the Android activity that hosts the game. Its billing is a service, not rebuilt:
     /// "Pay" answers on the next frame through UnitySendMessage(..., "OnPayFinish", billingAnswer), and the answer
     /// is "0" (unpaid) unless a test sets it itself. Other calls are logged and do nothing.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         public static string billingAnswer = "0";
         readonly string className;
@@ -282,6 +282,7 @@ namespace UnityEngine
         }
         public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
         public T GetStatic<T>(string fieldName) { return (T)(object)new AndroidJavaObject(className + "." + fieldName); }
+        public void Dispose() { }
 
         static void UnitySendMessage(string method, string message)
         {
