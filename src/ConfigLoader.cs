@@ -6,7 +6,7 @@ using ProtoBuf;
 using System;
 
 /// <summary>
-/// Holds the single deserialized ClientConfig and raises ConfigLoadFinish once loading ends.
+/// Holds the single deserialized ClientConfig and raises ConfigLoadFinish once it has been read.
 /// </summary>
 public class ConfigLoader
 {
@@ -36,11 +36,12 @@ public class ConfigLoader
         string final = Path.Combine(GetAppDataPath(), filename);
         WWW w = new WWW(final);
         yield return w;
-        // The error is only logged, and deserialization still goes ahead on whatever bytes
-        // arrived.
+        // A failed load is logged and ends here, so ConfigLoadFinish is raised only for a config
+        // that was read.
         if(w.error != null)
         {
             Debug.LogError("加载失败" + w.url + "\n错误信息:"+ w.error);
+            yield break;
         }
         MemoryStream stream = new MemoryStream(w.bytes);
         config = Serializer.Deserialize<ClientConfig>(stream);

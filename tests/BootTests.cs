@@ -26,4 +26,22 @@ public class BootTests
         }
         finally { Application.logMessageReceived -= hear; }
     }
+
+    // A config file that cannot be read is not reported as loaded, and the config read before stays.
+    [Fact]
+    public void AConfigThatCannotBeReadIsNotReportedAsLoaded()
+    {
+        GameMain main = Fixture.Boot();
+        int finished = 0;
+        System.Action hear = () => finished++;
+        ConfigLoader.ConfigLoadFinish += hear;
+        try
+        {
+            main.StartCoroutine(ConfigLoader.LoadConfig("missing.pbb"));
+            Engine.Run(0.2f);
+        }
+        finally { ConfigLoader.ConfigLoadFinish -= hear; }
+        Assert.Equal(0, finished);
+        Assert.NotNull(ConfigLoader.Config.GameConfig);
+    }
 }

@@ -48,6 +48,15 @@ public class DevPanelTests
         Frame();
         Assert.Equal(0.5f, LocalModel.Instance.config_PACKAGE.descAlpha);
         Assert.Contains("礼包描述价格透明度:0.5", GUI.drawn);
+        // Each close-button position button sets the position its label then names.
+        GUI.Click("全屏右上角");
+        Frame();
+        Frame();
+        Assert.Contains("关闭按钮位置:全屏左上角", GUI.drawn);
+        GUI.Click("礼包窗口右上角");
+        Frame();
+        Frame();
+        Assert.Contains("关闭按钮位置:礼包窗口左上角", GUI.drawn);
         Engine.PressKey(KeyCode.F6);
         Frame();
         Assert.Empty(GUI.drawn);
