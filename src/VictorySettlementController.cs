@@ -140,8 +140,7 @@ public class VictorySettlementController : MonoBehaviour
                 t.FindChild("Desc").GetComponent<Text>().text = data.GetDefine((Type)i + 1).Type;
 				t.FindChild("Value").GetComponent<Text>().text = "0";
 
-                // A star score is earned when its ListData entry is non-zero; index 3 is driven by
-                // IsGameWin, not by ClearAllEnemyScore, so the star and the total can disagree.
+                // A star score is earned when its ListData entry is non-zero.
                 t.FindChild("Star/Enable").gameObject.SetActive(int.Parse(data.ListData[i]) != 0);
                 if (int.Parse(data.ListData[i]) != 0) starCount++;
             }
@@ -480,7 +479,7 @@ public class VictorySettlementController : MonoBehaviour
             r.itemID = uint.Parse(strs[i].Split('=')[0]);
             string[] rate = strs[i].Split(':');
             r.count = int.Parse(rate[1].Split('|')[1]);
-            r.rate = float.Parse(rate[1].Split('|')[0]);
+            r.rate = float.Parse(rate[1].Split('|')[0], System.Globalization.CultureInfo.InvariantCulture);
             r.type = (RewardItem.Type)(int.Parse(strs[i].Split('=')[1].Substring(0, 1)));
 
             // Rolls 0-10 against rate*10, so a rate of 1 always drops and 0.5 drops about half the
@@ -577,8 +576,8 @@ public class VictorySettlementController : MonoBehaviour
             ListData.Add(TimeScore.ToString());
             ListData.Add(BaseHPScore.ToString());
             ListData.Add(MechaScore.ToString());
-            // ListData index 3 records the win as 1000 or 0 instead of ClearAllEnemyScore.
-            ListData.Add(LocalModel.Instance.IsGameWin ? "1000" : "0");
+            // ListData index 3 holds ClearAllEnemyScore on a win and 0 on a loss.
+            ListData.Add(LocalModel.Instance.IsGameWin ? ClearAllEnemyScore.ToString() : "0");
             ListData.Add(BaseMaxHPScore.ToString());
             ListData.Add(MechaNoDieScore.ToString());
         }

@@ -380,7 +380,7 @@ public class BattleTests
         Assert.Equal(0, Item(103));
         Assert.True(hud.TotalGold > 0);
         Assert.Equal(gold + hud.TotalGold + 250, Item(40001));
-        Assert.Equal(new[] { 1000, 0, 500, 2, 1 }, Record(1002));
+        Assert.Equal(new[] { 500, 0, 500, 2, 1 }, Record(1002));
         Assert.Equal(1003u, SaveDataManager.Instance.GetLockLevel(LocalModel.DifficultyMode.Easy));
         Assert.Equal(new[] { 0, 0, 0, 0, 1 }, Record(1003));
         Assert.Equal("Package", UIManager.Instance.GetCurrentUI().name);
@@ -572,21 +572,42 @@ public class BattleTests
         Assert.Empty(Engine.exceptions);
     }
 
+    // The clear-all row holds the score the total counts: none for a win that left enemies.
     [Theory]
-    [InlineData(true, 10, 0, 30, new[] { 2700, 1000, 0, 1000, 500, 500 }, 8)]
-    [InlineData(true, 10, 0, 110, new[] { 1900, 1000, 0, 1000, 500, 500 }, 9)]
-    [InlineData(true, 10, 1, 140, new[] { 1600, 1000, -100, 1000, 500, 0 }, 10)]
-    [InlineData(true, 3, 1, 100, new[] { 2000, 300, -100, 1000, 0, 0 }, 11)]
-    [InlineData(false, 0, 0, 60, new[] { 2400, 0, 0, 0, 0, 500 }, 11)]
-    [InlineData(true, 5, 0, 400, new[] { 0, 500, 0, 1000, 0, 500 }, 12)]
-    public void SettlementScoresStarsAndGrade(bool win, int life, int deaths, int seconds, int[] scores, uint grade)
+    [InlineData(true, true, 10, 0, 30, new[] { 2700, 1000, 0, 500, 500, 500 }, 8)]
+    [InlineData(true, false, 10, 0, 30, new[] { 2700, 1000, 0, 0, 500, 500 }, 9)]
+    [InlineData(true, true, 10, 0, 110, new[] { 1900, 1000, 0, 500, 500, 500 }, 9)]
+    [InlineData(true, true, 10, 1, 140, new[] { 1600, 1000, -100, 500, 500, 0 }, 10)]
+    [InlineData(true, true, 3, 1, 100, new[] { 2000, 300, -100, 500, 0, 0 }, 11)]
+    [InlineData(false, true, 0, 0, 60, new[] { 2400, 0, 0, 0, 0, 500 }, 11)]
+    [InlineData(true, true, 5, 0, 400, new[] { 0, 500, 0, 500, 0, 500 }, 12)]
+    public void SettlementScoresStarsAndGrade(bool win, bool cleared, int life, int deaths, int seconds, int[] scores, uint grade)
     {
         Fixture.Boot();
         LocalModel.Instance.LevelID = 1002;
         LocalModel.Instance.IsGameWin = win;
-        var data = new VictorySettlementController.Data(Time.realtimeSinceStartup - seconds - 0.5f, life, deaths, true, life == 10);
+        var data = new VictorySettlementController.Data(Time.realtimeSinceStartup - seconds - 0.5f, life, deaths, cleared, life == 10);
         Assert.Equal(scores, data.ListData.Select(int.Parse));
         Assert.Equal(grade, data.GetEvaluate().ID);
+    }
+
+    // Level 1002's prop drops at a rate of 0.3 also where the device writes decimals with a comma (not at 3, always).
+    [Fact]
+    public void ADropRateReadsAlikeWhereDecimalsTakeAComma()
+    {
+        Boot();
+        BattleUIHUD hud = Level(3, Wave(8, Sub(Creep("101", 100, 2), 1)));
+        int prop = Item(102);
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Random.InitState(4);
+            hud.winOver.gameObject.SetActive(true);
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(prop, Item(102));
+        Assert.Empty(Engine.exceptions);
     }
 
     /// <summary>A scene obstacle (a creep without a path, its model on the Obstacle layer) with its drop and its tile.</summary>
