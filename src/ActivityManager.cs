@@ -14,15 +14,14 @@ public class ActivityManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Subscribes on enable but unsubscribes only on destroy, so each disable and enable cycle adds
-	/// another handler.
+	/// Subscribes on enable and unsubscribes on disable, so it listens once while shown.
 	/// </summary>
 	void OnEnable()
 	{
 		TaskController.ChangeTaskState += ShowActivityChange;
 	}
 
-	void OnDestroy()
+	void OnDisable()
 	{
 		TaskController.ChangeTaskState -= ShowActivityChange;
 	}

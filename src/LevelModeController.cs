@@ -498,6 +498,8 @@ public class LevelModeController : BaseSingleton<LevelModeController>
         UIEventListenerForUGUI.Get(left).onClick = ChangeLeftChapter;
         UIEventListenerForUGUI.Get(right).onClick = ChangeRightChapter;
 
+        // Removed first, so the Start and each difficulty switch leave one handler.
+        selectPage.OnPageChanged -= SetChapterName;
         selectPage.OnPageChanged += SetChapterName;
 
         RefreshStarBox();

@@ -117,7 +117,7 @@ public class TaskController : BaseSingleton<TaskController>
         ChangeTaskState += Refresh;
     }
 
-    void OnDestroy()
+    void OnDisable()
     {
         ChangeTaskState -= Refresh;
     }

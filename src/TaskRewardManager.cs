@@ -19,12 +19,12 @@ public class TaskRewardManager : MonoBehaviour
 
     void OnEnable()
     {
-        // Subscribes in OnEnable but unsubscribes only in OnDestroy, so enabling the strip again
-        // adds a second handler.
+        // Subscribes in OnEnable and unsubscribes in OnDisable, so the strip listens once while
+        // shown.
         TaskController.ChangeTaskState += Init;
     }
 
-    void OnDestroy()
+    void OnDisable()
     {
         TaskController.ChangeTaskState -= Init;
     }

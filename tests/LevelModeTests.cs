@@ -129,6 +129,7 @@ public class LevelModeTests
         Assert.Equal(Color.white, level.Find("1001/LevelNormal(Clone)/BG").GetComponent<Image>().color);
         Assert.Equal(Color.black, level.Find("1002/LevelNormal(Clone)/BG").GetComponent<Image>().color);
         Assert.Equal("0/60", Find("StarCollect/Desc").GetComponent<Text>().text);
+        Assert.Single(Find("SelectChapter").GetComponent<ScrollPage>().OnPageChanged.GetInvocationList());
 
         Fixture.Click(Find("Other/Atlas").gameObject);
         Assert.Equal("PictureGuide", UIManager.Instance.GetCurrentUI().name);

@@ -77,6 +77,29 @@ public class TaskTests
         }
     }
 
+    // The panel, its chest strip and the activity bar, hidden and shown again (their menu closed and reopened), each
+    // listen to the tab broadcasts once, and follow them again.
+    [Fact]
+    public void APanelShownAgainListensOnce()
+    {
+        StorePrefabs.Menu();
+        GameObject task = OpenTasks();
+        GameObject activity = new GameObject("Activity");
+        Fixture.Add<Text>(activity, "Desc");
+        Fixture.Add<Slider>(activity, "Bar");
+        activity.AddComponent<ActivityManager>();
+        int listening = TaskController.ChangeTaskState.GetInvocationList().Length;
+        task.SetActive(false);
+        activity.SetActive(false);
+        task.SetActive(true);
+        activity.SetActive(true);
+        Assert.Equal(listening, TaskController.ChangeTaskState.GetInvocationList().Length);
+        Fixture.Click(StorePrefabs.Find(task, "AchievementChange"));
+        Assert.Equal("11", Rows(task)[0]);
+        Assert.Equal("<size=30>0/</size><size=25>20</size>", activity.transform.Find("Desc").GetComponent<Text>().text);
+        Assert.Empty(Engine.exceptions);
+    }
+
     [Theory]
     [InlineData(Category.UpLevelMechaCount, 8)] // Add
     [InlineData(Category.UpToLevelMecha, 5)] // OverTop
