@@ -68,20 +68,22 @@ public class GameGuide : MonoBehaviour
         if (text == string.Empty)
         {
             this.button = button;
-            // These names are scene objects rather than UI. Their parent is taken as the root so
-            // that restoring the parent on click has a valid target.
+            // These names are scene objects rather than UI. Their own parent, which may be none,
+            // is kept so that restoring the parent on click leaves them where they are.
             if (button.name == "BLCX_LV1(Clone)" || button.name == "LHS_LV1(Clone)")
             {
-                buttonParent = transform.root;
+                buttonParent = button.transform.parent;
                 finger.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
 
             }
             else if (button.name == "Box_B3 (7)" || button.name == "Box_C1 (3)")
             {
+                buttonParent = button.transform.parent;
                 finger.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 200);
             }
             else if (button.name == "road_00")
             {
+                buttonParent = button.transform.parent;
                 finger.GetComponent<RectTransform>().sizeDelta = new Vector2(10, 10);
             }
             else

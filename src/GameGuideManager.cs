@@ -360,10 +360,11 @@ public class GameGuideManager : BaseSingleton<GameGuideManager>
             Time.timeScale = 0.0f;
         }
 
+        GameObject finished = plane;
         OpenGuide(index, isInBattle);
-        // This runs after OpenGuide has returned, so it hides the input blocker that the completed
-        // step turned on.
-        plane.SetActive(false);
+        // This runs after OpenGuide has returned, and hides the input blocker that the completed
+        // step turned on, not the one OpenGuide looked up for the next step.
+        finished.SetActive(false);
     }
 
 

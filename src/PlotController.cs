@@ -27,7 +27,7 @@ public class PlotController : BaseSingleton<PlotController> {
     private Transform monsterPoint;
 
     /// <summary>
-    /// Set true as soon as OpenPlot runs, even when no dialogue follows.
+    /// Set true when OpenPlot shows a dialogue, and false again when it closes.
     /// </summary>
     public bool IsPlaying; //是否正在播放动画中
 
@@ -110,8 +110,8 @@ public class PlotController : BaseSingleton<PlotController> {
         //锁UI
         BaseSingleton<BattleUIHUD>.Instance.canvasMain.blocksRaycasts = !hasPlot;
 
-        IsPlaying = true;
         if (hasPlot) {
+            IsPlaying = true;
             ShowPlot();
         }
         else {

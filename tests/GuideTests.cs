@@ -81,6 +81,28 @@ public class GuideTests
         Assert.Empty(Engine.exceptions);
     }
 
+    // A battle step pointing at a scene object (step 7's build box): a tap on the finger leaves the box under its own
+    // parent.
+    [Fact]
+    public void ATappedSceneBoxStaysUnderItsParent()
+    {
+        BattleTests.Boot();
+        GuidePrefab();
+        BattleUIHUD hud = BattleTests.Level(3, BattleTests.Wave(8, BattleTests.Sub(BattleTests.Creep("101", 100, 2), 1)));
+        // The canvas and camera the guide maps scene points with, and the mecha's selection box its battle steps turn off.
+        Fixture.Add<Canvas>(hud.canvasMain.transform.parent.gameObject, "CanvasWin");
+        Fixture.Add<Camera>(BattleTests.root, "UICameraWin");
+        UITools.RecursiveSearch(PlayerController.Instance.transform, "Select").gameObject.AddComponent<BoxCollider>();
+        GameObject box = Fixture.Child(BattleTests.root, "Boxes/Box_B3 (7)");
+        PlayerPrefs.SetInt("GuideIndex", 7);
+        GameGuideManager.Instance.OpenGuide(7, true);
+        Fixture.Click(UITools.RecursiveSearch(Panel().transform, "TouchWarning").gameObject);
+        Assert.Equal(8, PlayerPrefs.GetInt("GuideIndex"));
+        Assert.Equal("Boxes", box.transform.parent.name);
+        Engine.Run(1);
+        Assert.Empty(Engine.exceptions);
+    }
+
     // On restart the saved index goes back to its part's first step: below 46 to 0 with the bag wiped, or to 1 if
     // it stood there, energy 50 either way; then 49, 57, 62; past the rows the guide counts as finished.
     [Theory]

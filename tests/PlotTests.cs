@@ -84,7 +84,7 @@ public class PlotTests
         Assert.Empty(Engine.exceptions);
     }
 
-    // Only story levels have plots, and only those their row names; otherwise the start goes on at once.
+    // Only story levels have plots, and only those their row names; otherwise the start goes on at once, no dialogue playing.
     [Theory]
     [InlineData(LocalModel.LevelType.Wujing, 1001u)]
     [InlineData(LocalModel.LevelType.levelIN, 1002u)]
@@ -96,6 +96,7 @@ public class PlotTests
         LocalModel.Instance.LevelID = level;
         plot.DispatchGameInitOverEvent();
         Assert.Equal(new[] { "over" }, over);
+        Assert.False(plot.IsPlaying);
         Assert.Equal(1, Time.timeScale);
         Assert.True(BattleUIHUD.Instance.canvasMain.blocksRaycasts);
         Assert.Empty(Engine.exceptions);
