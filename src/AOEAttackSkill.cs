@@ -81,6 +81,7 @@ public class AOEAttackSkill : BaseSkill
             if (_CloseSkill)
             {
                 yield return new WaitForEndOfFrame();
+                continue;
             }
 
             foreach (var item in cols)

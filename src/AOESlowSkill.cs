@@ -45,7 +45,7 @@ public class AOESlowSkill : BaseSkill
                 if (LayerMask.LayerToName(item.gameObject.layer) == "Creep" || LayerMask.LayerToName(item.gameObject.layer) == "Creep_Flying")
                 {
                     UnitCreep creep = item.GetComponent<UnitCreep>();
-                    if (LayerMask.LayerToName(item.transform.FindChild("Mode").gameObject.layer) != "Obstacle")
+                    if (!jp && LayerMask.LayerToName(item.transform.FindChild("Mode").gameObject.layer) != "Obstacle")
                     {
                         // The slow is built as 1 - value[0], so value[0] is stored as the amount
                         // of reduction. It is reapplied every frame while the creep is in range.
@@ -55,8 +55,6 @@ public class AOESlowSkill : BaseSkill
                     }
                 }
             }
-            // This loop does not check jp, so closing the skill hides only the effect and the slow
-            // keeps applying.
             yield return new WaitForEndOfFrame();
         }
     }

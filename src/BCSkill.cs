@@ -160,8 +160,8 @@ public class BCSkill : BaseSkill
         {
             if (!LocalModel.Instance.isUseMapSkill)
             {
-                // The flag is set before the raycast, so this loop fires only once per activation
-                // even when the raycast misses.
+                // The flag is set before the raycast, so this loop fires only once per activation;
+                // a miss clears it and stops this poller, so the skill can be cast again.
                 LocalModel.Instance.isUseMapSkill = true;
                 ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hit))
@@ -172,6 +172,11 @@ public class BCSkill : BaseSkill
                     startEff.SetActive(true);
                     BattleUIHUD.Instance.canvasMain.blocksRaycasts = true;
                     StartCoroutine(Attack(pos));
+                }
+                else
+                {
+                    LocalModel.Instance.isUseMapSkill = false;
+                    StopCoroutine(c);
                 }
                 AudioManager.Instance.PlayOneKeyShot((AudioManager.Type)System.Enum.Parse(typeof(AudioManager.Type), data.IconName.ToUpper()));
             }

@@ -142,14 +142,15 @@ public class BLZBSkill : BaseSkill
     private void Attack()
     {
         // Over skillSpeed seconds the box slides moveDistance forward and grows to (3,1,2). When
-        // the move finishes, it is disabled, recentred and shrunk to zero for the next use.
+        // the move finishes, it is disabled, recentred and shrunk to zero for the next use. The
+        // scale tween starts first, so it takes its last step before that reset.
+        attackBox.DOScale(new Vector3(3, 1, 2), skillSpeed).SetEase(Ease.Linear);
         attackBox.DOLocalMove(Vector3.forward * moveDistance, skillSpeed,false).SetEase(Ease.Linear).OnComplete(() => 
         {
             attackBox.GetComponent<BoxCollider>().enabled = false;
             attackBox.localPosition = Vector3.zero;
             attackBox.localScale = Vector3.zero;
         });
-        attackBox.DOScale(new Vector3(3, 1, 2), skillSpeed).SetEase(Ease.Linear);
         // Enabled in the same frame the tweens start.
         attackBox.GetComponent<BoxCollider>().enabled = true;
     }

@@ -35,17 +35,17 @@ public class HPAdd : BaseSkill {
     {
         while (true)
         {
-            // Exact equality is used, so HP that rises past MaxHP keeps healing.
-            if (BaseSingleton<PlayerController>.Instance.data.HP == BaseSingleton<PlayerController>.Instance.data.MaxHP)
+            if (jp || BaseSingleton<PlayerController>.Instance.data.HP == BaseSingleton<PlayerController>.Instance.data.MaxHP)
             {
                 effect1.SetActive(false);
-                // At full HP the check runs once per physics step, and the effect stays hidden.
+                // At full HP, or while the skill is closed, the check runs once per physics step,
+                // and the effect stays hidden.
                 yield return new WaitForFixedUpdate();
             }
             else
             {
                 effect1.SetActive(true);
-                BaseSingleton<PlayerController>.Instance.data.HP += data.value[0];
+                BaseSingleton<PlayerController>.Instance.data.HP = Mathf.Min(BaseSingleton<PlayerController>.Instance.data.HP + data.value[0], BaseSingleton<PlayerController>.Instance.data.MaxHP);
                 yield return new WaitForSeconds(data.value[1]);
             }
         }

@@ -149,8 +149,8 @@ public class HQSkill : BaseSkill
 		{
 			if (!LocalModel.Instance.isUseMapSkill)
 			{
-				// The flag is set before the raycast, so a cast with no hit still counts as in use
-				// and still plays its sound.
+				// The flag is set before the raycast. A cast with no hit still plays its sound, and
+				// clears the flag and stops this poller, so the skill can be cast again.
 				LocalModel.Instance.isUseMapSkill = true;
 				ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 				if (Physics.Raycast(ray, out hit))
@@ -161,6 +161,11 @@ public class HQSkill : BaseSkill
 					startEff.SetActive(true);
 					BaseSingleton<BattleUIHUD>.Instance.canvasMain.blocksRaycasts = true;
 					StartCoroutine(Attack(pos));
+				}
+				else
+				{
+					LocalModel.Instance.isUseMapSkill = false;
+					StopCoroutine(c);
 				}
 				// IconName, upper-cased, must match an AudioManager.Type member name, or
 				// Enum.Parse throws.

@@ -8,6 +8,7 @@ public class MoveEffect : MonoBehaviour
 {
     Animator anim;
     Vector3 orinal;
+    float lastTime;
 
     PlayerController player;
     void Start()
@@ -28,9 +29,9 @@ public class MoveEffect : MonoBehaviour
         if (anim != null)
         {
             AnimatorStateInfo info = anim.GetCurrentAnimatorStateInfo(2);
-            // Layer 2 is read; this holds on every frame after the halfway point of the attack
-            // state, so a new tween starts each such frame.
-            if (info.IsName("Attack.Attack") && info.normalizedTime >= 0.5f)
+            // Layer 2 is read; this holds on the frame the attack state passes its halfway point,
+            // so one tween starts each attack.
+            if (info.IsName("Attack.Attack") && info.normalizedTime >= 0.5f && lastTime < 0.5f)
             {
                 player.attackEffect.gameObject.SetActive(true);
                 player.attackEffect.Play();
@@ -42,6 +43,7 @@ public class MoveEffect : MonoBehaviour
                     transform.localPosition = orinal;
                 });
             }
+            lastTime = info.normalizedTime;
         }
     }
 }

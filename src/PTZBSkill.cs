@@ -112,7 +112,7 @@ public class PTZBSkill : BaseSkill
             UnitCreep monster = other.GetComponent<UnitCreep>();
             // When obstacles are excluded, an enemy whose "Mode" child sits on the Obstacle layer
             // takes no damage; that child must exist.
-            if (!data.IsAttackObstacle)
+            if (data.IsAttackObstacle)
             {
                 monster.ApplyDamage(data.ATK);
             }

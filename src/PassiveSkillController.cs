@@ -55,15 +55,13 @@ public class PassiveSkillController : MonoBehaviour {
     }
     private IEnumerator RecoveryHP(PlayerController player, float hp, float dur) {
         while (true) {
-            // Exact equality: HP is not clamped here, so an overshoot past MaxHP keeps the effect
-            // on and keeps adding HP.
             if (player.data.HP == player.data.MaxHP) {
                 effect1.SetActive(false);
                 yield return new WaitForFixedUpdate();
             }
             else {
                 effect1.SetActive(true);
-                player.data.HP += hp;
+                player.data.HP = Mathf.Min(player.data.HP + hp, player.data.MaxHP);
                 yield return new WaitForSeconds(dur);
             }
         }

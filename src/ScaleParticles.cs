@@ -38,14 +38,12 @@ public class ScaleParticles : MonoBehaviour {
             var parSys = gameObject.GetComponentsInChildren<ParticleSystem>();
             foreach (var ps in parSys)
             {
-                // The multiplier is the scale vector's magnitude, so ScaleSize 1 gives about
-                // 1.732, not 1.
-                ps.startSize = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+                ps.startSize = initialSizes[i++] * ScaleSize;
                 var parRenderer = ps.GetComponent<ParticleSystemRenderer>();
                 if (parRenderer)
                 { 
-                    parRenderer.lengthScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
-                    parRenderer.velocityScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+                    parRenderer.lengthScale = initialSizes[i++] * ScaleSize;
+                    parRenderer.velocityScale = initialSizes[i++] * ScaleSize;
                 }
             }
     }

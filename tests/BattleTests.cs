@@ -185,6 +185,7 @@ public class BattleTests
         hud.skillButton = Button(go, "SkillButton");
         hud.mapskillButton = Button(go, "MapSkillButton");
         hud.supportSkill = Pick(Fixture.Child(go, "SupportSkill"), "Button", "CoolingMask", "Effect").gameObject;
+        Add<Image>(hud.supportSkill, "Button");
         hud.nextWave = Pick(Fixture.Child(go, "NextWave"), "Eff", "TouchWarning/Finger").gameObject;
         hud.nextWaveProgress = Add<Image>(go, "WaveProgress");
         hud.skillPreview = go.transform.Find("SkillPreview").gameObject.AddComponent<CanvasGroup>();
@@ -498,17 +499,179 @@ public class BattleTests
         box.size = new Vector3(30, 2, 30);
         BattleUIHUD hud = Level(5, Wave(30, Sub(Creep("101", 10000, 2), 1)));
         PlayerController mecha = PlayerController.Instance;
+        // The skill's config does not attack obstacles, so a scene obstacle in the box stands.
+        UnitCreep stone = Obstacle(1, new Vector3(8, 0, 8));
         Fixture.Click(hud.nextWave);
         RunUntil(() => Creeps().Any(c => c.IsStop), 10);
-        float hp = Creeps().Single().HP;
+        float hp = Creeps().Single(c => c != stone).HP;
         Fixture.Click(hud.skillButton.transform.Find("Button").gameObject);
         Engine.Run(0.1f);
         Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(0, 0, 3));
         Engine.PressMouse(0);
         RunUntil(() => !mecha.IsSkill, 10);
         // SkillTime 3 in pulses of 0.35 s: nine hits of ATK 300.
-        Assert.Equal(hp - 2700, Creeps().Single().HP);
+        Assert.Equal(hp - 2700, Creeps().Single(c => c != stone).HP);
+        Assert.Equal(50, stone.HP);
         Assert.Empty(Engine.exceptions);
+    }
+
+    // Skills and their effects: support auras and heals, map skills, BLZB's strike box, the ranged attack's
+    // lunge and the particle scaler.
+
+    /// <summary>Equips a support mecha and registers its support skill's prefab.</summary>
+    static void Support(uint mecha, string skill, System.Type type)
+    {
+        LocalModel.Instance.EquipSupportMechaID = mecha;
+        Skill("SupportSkill/" + skill, type, false);
+    }
+
+    [Theory]
+    [InlineData(1001u, "AOEAttackSkill", typeof(AOEAttackSkill))]
+    [InlineData(2001u, "AOESlowSkill", typeof(AOESlowSkill))]
+    [InlineData(4001u, "HPAdd", typeof(HPAdd))]
+    public void ASupportSkillIsClosedWhileTheMechaIsDead(uint support, string skill, System.Type type)
+    {
+        Boot();
+        Support(support, skill, type);
+        BattleUIHUD hud = Level(5, Wave(60, Sub(Creep("201", 50000, 1, UnitCreepBase.TYPE.Normal, 400), 1)));
+        PlayerController mecha = PlayerController.Instance;
+        Fixture.Click(hud.nextWave);
+        RunUntil(() => mecha.isDie, 20);
+        UnitCreep creep = Creeps().Single();
+        float hp = creep.HP, mechaHP = mecha.data.HP;
+        Engine.Run(2.5f);
+        Assert.True(Vector3.Distance(creep.transform.position, mecha.transform.position) < 4);
+        Assert.Equal(hp, creep.HP);
+        Assert.Equal(1, creep.slowMultiplier);
+        Assert.Equal(mechaHP, mecha.data.HP);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void HealingStopsAtMaxHP(bool passive)
+    {
+        Boot();
+        // The support heal gives 5 every 2 s; the passive recovery (type 6) 10 every second.
+        gamedef.SkillDefine recovery = SkillConfigHelper.Instance.Get(160003);
+        string values = recovery.Values;
+        if (passive) recovery.Values = "6/10/1";
+        else Support(4001, "HPAdd", typeof(HPAdd));
+        try
+        {
+            BattleUIHUD hud = Level(5, Wave(60, Sub(Creep("101", 100, 0.2f), 1, false)));
+            PlayerController mecha = PlayerController.Instance;
+            Fixture.Click(hud.nextWave);
+            Engine.Run(0.5f);
+            mecha.data.HP = mecha.data.MaxHP - 8;
+            Engine.Run(1);
+            Assert.True(mecha.recoveryHPEff.activeSelf);
+            Engine.Run(5);
+            Assert.Equal(mecha.data.MaxHP, mecha.data.HP);
+            Assert.False(mecha.recoveryHPEff.activeSelf);
+        }
+        finally
+        {
+            recovery.Values = values;
+        }
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Theory]
+    [InlineData(700001u, typeof(HQSkill))]
+    [InlineData(900001u, typeof(BCSkill))]
+    public void AMapSkillLetGoOverNothingCanBeCastAgain(uint id, System.Type type)
+    {
+        Boot();
+        LocalModel.Instance.MapSkillID = id;
+        GameObject skill = Skill("MapSkill/" + type.Name, type, true);
+        foreach (string e in new[] { "Start", "Loop", "End" }) Add<ParticleSystem>(skill, "Effect/" + e);
+        BattleUIHUD hud = Level(5, Wave(60, Sub(Creep("101", 10000, 0.3f), 1, false)));
+        Fixture.Click(hud.nextWave);
+        Engine.Run(1);
+        UnitCreep creep = Creeps().Single();
+        GameObject button = hud.mapskillButton.transform.Find("Button").gameObject;
+        foreach (Vector3 at in new[] { new Vector3(10, 0, -10), creep.transform.position })
+        {
+            Fixture.Click(button);
+            Engine.Run(0.1f);
+            Input.mousePosition = Camera.main.WorldToScreenPoint(at);
+            Engine.PressMouse(0);
+            Engine.Run(0.5f);
+        }
+        Assert.True(LocalModel.Instance.isUseMapSkill);
+        RunUntil(() => !LocalModel.Instance.isUseMapSkill, 8);
+        // ATK 120 a tick of 1 s, over SkillTime 5.
+        Assert.InRange(creep.HP, 10000 - 120 * 6, 10000 - 120 * 4);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void BLZBsStrikeBoxIsBackToNothingForTheNextStrike()
+    {
+        Boot();
+        LocalModel.Instance.SelectMechaID = 1030;
+        Mecha("BLZB");
+        GameObject blzb = Skill("MechaSkill/BLZBSkill", typeof(BLZBSkill), false);
+        blzb.GetComponent<BLZBSkill>().skillSpeed = 0.3f;
+        blzb.GetComponent<BLZBSkill>().moveDistance = 6;
+        Add<BoxCollider>(blzb, "AttackBox").enabled = false;
+        blzb.transform.Find("AttackBox").localScale = Vector3.zero;
+        var aim = Go("SkillMask", blzb.transform, false);
+        aim.layer = LayerMask.NameToLayer("SkillMask");
+        aim.AddComponent<BoxCollider>().size = new Vector3(30, 0, 30);
+        BattleUIHUD hud = Level(5, Wave(30, Sub(Creep("101", 100, 0.2f), 1, false)));
+        PlayerController mecha = PlayerController.Instance;
+        Fixture.Click(hud.nextWave);
+        Engine.Run(0.5f);
+        Fixture.Click(hud.skillButton.transform.Find("Button").gameObject);
+        Engine.Run(0.1f);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(0, 0, 3));
+        Engine.PressMouse(0);
+        Transform box = mecha.Skill.transform.Find("AttackBox");
+        RunUntil(() => box.localPosition.z > 0, 5);
+        Assert.True(box.GetComponent<BoxCollider>().enabled);
+        RunUntil(() => !mecha.IsSkill, 5);
+        Assert.False(box.GetComponent<BoxCollider>().enabled);
+        Assert.Equal(Vector3.zero, box.localPosition);
+        Assert.Equal(Vector3.zero, box.localScale);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheRangedLungePlaysOnceAnAttack()
+    {
+        Boot();
+        GameObject bullet = Fixture.Child(Resources.Load<GameObject>("MechaPlayer/MTZB"), "Bullet");
+        bullet.AddComponent<MoveEffect>();
+        Level(5, Wave(30, Sub(Creep("101", 100, 0.2f), 1, false)));
+        PlayerController mecha = PlayerController.Instance;
+        Transform lunge = mecha.transform.Find("Mode/MTZB/Bullet");
+        mecha.anim.SetTrigger("Attack0");
+        Engine.Run(0.6f);
+        Assert.True(mecha.attackEffect.gameObject.activeSelf);
+        Assert.True(lunge.localPosition.z > 0);
+        // The lunge takes 0.2 s from the swing's halfway point; the swing lasts 1 s.
+        Engine.Run(0.25f);
+        Assert.False(mecha.attackEffect.gameObject.activeSelf);
+        Assert.Equal(Vector3.zero, lunge.localPosition);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AParticleScalerScalesItsSystemsByItsSize()
+    {
+        Fixture.Fresh();
+        var fx = new GameObject("Fx");
+        var spark = Add<ParticleSystem>(fx, "Spark");
+        spark.startSize = 2;
+        var trail = spark.gameObject.AddComponent<ParticleSystemRenderer>();
+        trail.lengthScale = 2;
+        trail.velocityScale = 0.5f;
+        fx.AddComponent<ScaleParticles>().ScaleSize = 1.5f;
+        Engine.Frame(Engine.frameTime);
+        Assert.Equal(new[] { 3, 3, 0.75f }, new[] { spark.startSize, trail.lengthScale, trail.velocityScale });
     }
 
     [Fact]
