@@ -197,9 +197,9 @@ public class AGZDDSkill : BaseSkill
             if (LayerMask.LayerToName(item.gameObject.layer) == "Creep" || LayerMask.LayerToName(item.gameObject.layer) == "Creep_Flying")
             {
                 UnitCreep creep = item.GetComponent<UnitCreep>();
-                // When IsAttackObstacle is false every creep takes damage; when true, creeps whose
+                // When IsAttackObstacle is true every creep takes damage; when false, creeps whose
                 // "Mode" child sits on the Obstacle layer are skipped.
-                if (!data.IsAttackObstacle)
+                if (data.IsAttackObstacle)
                     creep.ApplyDamage(data.ATK);
                 else
                 {

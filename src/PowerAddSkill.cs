@@ -36,7 +36,7 @@ public class PowerAddSkill : BaseSkill {
         // Obstacle units give nothing; each unit needs a "Mode" child, which decides this through
         // its layer.
         if (LayerMask.LayerToName(obj.transform.FindChild("Mode").gameObject.layer) != "Obstacle") {
-            if (obj.isBeAttackByMecha == true) {
+            if (obj.isBeAttackByMecha == true && !jp) {
                 List<int> tmp = new List<int>();
                 // The value is truncated to an int, so 2.9 grants 2.
                 tmp.Add((int)data.value[0]);
