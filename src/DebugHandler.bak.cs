@@ -8,6 +8,7 @@ public class MainUITimeRefresh : MonoBehaviour
 {
     private Text boxTimeText;
     private GameObject eff;
+    private Coroutine countdown;
 
     private void Start()
     {
@@ -16,7 +17,12 @@ public class MainUITimeRefresh : MonoBehaviour
     private void OnRefreshBoxTime(TimeController.TimeData timer)
     {
         this.RefreshEff();
-        base.StartCoroutine(this.RefreshTimeText(timer));
+        // One countdown at a time: a refresh restarts it.
+        if (this.countdown != null)
+        {
+            base.StopCoroutine(this.countdown);
+        }
+        this.countdown = base.StartCoroutine(this.RefreshTimeText(timer));
     }
 
     private void OnEnable()

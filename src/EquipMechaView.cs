@@ -16,6 +16,7 @@ public class EquipMechaView : MonoBehaviour
     private GameObject equipMecha;
     private GameObject equipMechaMask;
     private GameObject currentSelect;
+    private Tweener selectTween;
     private MechaDeployView mechaDeploy;
 
     private uint initMecha;
@@ -106,8 +107,8 @@ public class EquipMechaView : MonoBehaviour
         }
         else
         {
-            // defaultSelectTrans is used here even when the find returned nothing.
-            OnClickEmpty(defaultSelectTrans.gameObject);
+            // No support, or one with no slot here (a level since changed): the empty slot "0".
+            OnClickEmpty(mechaContainer.FindChild("0").gameObject);
         }
         isFirstRefresh = false;
     }
@@ -177,12 +178,14 @@ public class EquipMechaView : MonoBehaviour
         uint mechaID = uint.Parse(go.name);
         if (currentSelect != null)
         {
+            selectTween.Kill();
+            currentSelect.transform.localScale = Vector3.one;
             currentSelect.SetActive(false);
         }
         currentSelect = go.transform.FindChild("Select").gameObject;
         currentSelect.SetActive(true);
-        // A new looping tween starts on each click and is never killed here.
-        var tweener = currentSelect.transform.DOScale(0.9f, 1f).SetLoops(-1, LoopType.Yoyo);
+        // One looping tween at a time: the previous slot's is killed above.
+        selectTween = currentSelect.transform.DOScale(0.9f, 1f).SetLoops(-1, LoopType.Yoyo);
 
         
 
@@ -225,6 +228,8 @@ public class EquipMechaView : MonoBehaviour
     {
         if (currentSelect != null)
         {
+            selectTween.Kill();
+            currentSelect.transform.localScale = Vector3.one;
             currentSelect.SetActive(false);
         }
         currentSelect = go.transform.FindChild("Select").gameObject;

@@ -72,11 +72,11 @@ public class MapSkillCell : MonoBehaviour
         if (name == "900010")
         {
             buy.GetComponent<Image>().sprite = buttonImage[0];
-            buy.transform.GetComponent<RectTransform>().TransformVector(new Vector3(0.2f, 62.5f, 0));
+            buy.transform.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0.2f, 62.5f, 0);
             buy.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(248, 95);
             buy.transform.GetChild(0).GetComponent<Image>().sprite = buttonImage[1];
             buy.transform.GetChild(0).GetComponent<Image>().SetNativeSize();
-            buy.transform.GetChild(0).GetComponent<RectTransform>().TransformVector(new Vector3(0, 3, 0));
+            buy.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 3, 0);
         }
     }
 

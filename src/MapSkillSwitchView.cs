@@ -22,8 +22,8 @@ public class MapSkillSwitchView : MonoBehaviour {
         skillGrid = UITools.RecursiveSearch(transform, "SkillGrid");
         equipSkill = UITools.RecursiveSearch(transform, "EquipSkill").gameObject;
         equipSkillMask = UITools.RecursiveSearch(transform, "EquipSkillMask").gameObject;
-        // Null when the parent is not a deploy view; the equip handler then falls back to
-        // MPReadyController.
+        // Null when the parent is not a deploy view; the back and equip handlers then leave the
+        // deploy view alone, and equip falls back to MPReadyController.
         mechaDeploy = transform.parent.GetComponent<MechaDeployView>();
     }
     void OnEnable()
@@ -34,7 +34,10 @@ public class MapSkillSwitchView : MonoBehaviour {
     void Start () {
         UIEventListenerForUGUI.Get(back).onClick = (GameObject g) =>
           {
-              transform.parent.GetComponent<MechaDeployView>().eff.SetActive(true);
+              if (mechaDeploy != null)
+              {
+                  mechaDeploy.eff.SetActive(true);
+              }
               gameObject.SetActive(false);
           };
         UIEventListenerForUGUI.Get(equipSkill).onClick = (GameObject go) =>

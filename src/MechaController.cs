@@ -300,9 +300,9 @@ public class MechaController : BaseSingleton<MechaController>
         // The shared model's parent and world position are captured so that Back and OnDestroy can
         // return it to where it was.
         oldParent = BaseSingleton<MainUIController>.Instance.select.parent;
+        mechaPos = BaseSingleton<MainUIController>.Instance.select.position;
         InitHeadIcon();
         Show(BaseSingleton<MainUIController>.Instance.SelectData.selectMecha);
-        mechaPos = BaseSingleton<MainUIController>.Instance.select.position;
     }
 
     private void OnDestroy()
@@ -802,9 +802,9 @@ public class MechaController : BaseSingleton<MechaController>
         int index = 0;
         foreach (var item in BaseSingleton<MainUIController>.Instance.MechaDefList)
         {
-            // Head icons are matched to MechaDefList by position. InitHeadIcon moves unowned icons
-            // to the end, so the child order and the list order can differ.
-            headIcon.GetChild(index).FindChild("red").gameObject.SetActive(false);
+            // Head icons are matched to MechaDefList by name, the list index, since InitHeadIcon
+            // moves unowned icons to the end and the child order can differ from the list order.
+            headIcon.FindChild(index + "/red").gameObject.SetActive(false);
             if (BaseSingleton<SaveDataManager>.Instance.GetMechaData(item.ID) != null)
             {
                 SaveDataManager.MechaData saveData = BaseSingleton<SaveDataManager>.Instance.GetMechaData(item.ID);

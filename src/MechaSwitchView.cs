@@ -19,6 +19,7 @@ public class MechaSwitchView : MonoBehaviour
     private GameObject equipMechaMask;
 
     private GameObject currentSelect;
+    private Tweener selectTween;
 
     private MechaDeployView mechaDeploy;
     private uint initMechaModel;
@@ -45,6 +46,7 @@ public class MechaSwitchView : MonoBehaviour
         UIEventListenerForUGUI.Get(back).onClick = (GameObject g) =>
         {
             BaseSingleton<MainUIController>.Instance.SelectMecha(initMechaModel);
+            BaseSingleton<MainUIController>.Instance.SelectSupportMechaID = initSupportMecha;
             mechaDeploy.Show();
             transform.parent.GetComponent<MechaDeployView>().eff.SetActive(true);
             gameObject.SetActive(false);
@@ -102,13 +104,14 @@ public class MechaSwitchView : MonoBehaviour
         bool hasMecha = CheckHasMecha(mID);
         if (currentSelect != null)
         {
+            selectTween.Kill();
+            currentSelect.transform.localScale = Vector3.one;
             currentSelect.SetActive(false);
         }
         currentSelect = go.transform.FindChild("Select").gameObject;
         currentSelect.SetActive(true);
-        // A new looping tween starts on every click. The earlier one is not killed, only its
-        // target is hidden.
-        Tweener tweener = currentSelect.transform.DOScale(0.9f, 1f).SetLoops(-1, LoopType.Yoyo);
+        // One looping tween at a time: the previous slot's is killed above.
+        selectTween = currentSelect.transform.DOScale(0.9f, 1f).SetLoops(-1, LoopType.Yoyo);
         equipMechaMask.SetActive(!hasMecha);
         MechaDefine def = MechaConfigHelper.Instance.Get(mID);
         if (hasMecha == false)

@@ -43,7 +43,6 @@ public class PlayAnimReward : MonoBehaviour {
         {
             t2.Kill(false);
         }
-        transform.localPosition = Vector3.zero;
         transform.GetComponent<CanvasGroup>().alpha = 0;
     }
 
@@ -58,12 +57,11 @@ public class PlayAnimReward : MonoBehaviour {
         }
         else
         {
-            // The unscaled wait counts 0.02 per frame, not real time. It lasts about 26 frames,
-            // which is about 0.43 s at 60 fps.
+            // The unscaled wait counts real time, so it lasts 0.5 s at any frame rate.
             float timer = 0;
             while (timer <= 0.5f)
             {
-                timer += 0.02f;
+                timer += Time.unscaledDeltaTime;
                 yield return null;
             }
         }

@@ -165,11 +165,13 @@ public class PlayerInfoBar : MonoBehaviour {
     }
 
     /// <summary>
-    /// PlayerInfo is stored as "energy|gold|diamond"; value is added to the matching field and the
-    /// string is written back. For example, "5|100|3" with Gold and 20 becomes "5|120|3".
+    /// The saved amounts are read as "energy|gold|diamond"; value is added to the matching field
+    /// and each field is saved back under its own key, the keys GetData reads. For example, "5|100|3"
+    /// with Gold and 20 saves Gold 120.
     /// </summary>
     public void SaveData(ConsumeType type, float value) {
-        string dataStr = BaseSingleton<SaveDataManager>.Instance.Get<string>("PlayerInfo");
+        Data saved = GetData();
+        string dataStr = saved.Energy + "|" + saved.Gold + "|" + saved.Diamond;
         string[] valueStr = dataStr.Split('|');
         switch (type) {
             case ConsumeType.Energy:
@@ -185,17 +187,9 @@ public class PlayerInfoBar : MonoBehaviour {
             default:
                 break;
         }
-        string saveStr = string.Empty;
-        for (int i = 0; i < valueStr.Length; i++) {
-            if (i < valueStr.Length - 1) {
-                saveStr += valueStr[i] + "|";
-            }
-            else {
-                saveStr += valueStr[i];
-            }
-        }
-
-        BaseSingleton<SaveDataManager>.Instance.Save<string>(saveStr, "PlayerInfo");
+        BaseSingleton<SaveDataManager>.Instance.Save<int>(int.Parse(valueStr[0]), "Energy");
+        BaseSingleton<SaveDataManager>.Instance.Save<float>(float.Parse(valueStr[1]), "Gold");
+        BaseSingleton<SaveDataManager>.Instance.Save<float>(float.Parse(valueStr[2]), "Diamond");
     }
 
     private void UpdateViewBar() {

@@ -192,6 +192,8 @@ public class RadarController : MonoBehaviour {
         mesh.RecalculateBounds();
 
         MeshFilter mf = gameObject.GetComponent<MeshFilter>();
+        // The mesh it replaces is destroyed: a mesh is not freed when nothing refers to it.
+        Destroy(mf.sharedMesh);
         mf.sharedMesh = mesh;
     }
 }

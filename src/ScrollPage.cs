@@ -15,9 +15,9 @@ public class ScrollPage : MonoBehaviour,IEventSystemHandler,IEndDragHandler,IBeg
 	public float smooting=4;
 	float delay = 0.1f;
 	/// <summary>
-	/// Static, so every ScrollPage shares one current page and it carries over between screens.
+	/// This pager's current page, an index into its own pages.
 	/// </summary>
-	static int index = 0;
+	int index = 0;
 	public Action<int> OnPageChanged;
 	public Action OnChangePageStop;
 	float startime;
@@ -41,10 +41,11 @@ public class ScrollPage : MonoBehaviour,IEventSystemHandler,IEndDragHandler,IBeg
 		if (!isDrag&&pages.Count>0)
 		{
 			rect.horizontalNormalizedPosition = Mathf.Lerp(rect.horizontalNormalizedPosition, targethorizontal, Time.deltaTime * smooting);
-			// Exact equality may take many frames to reach through Lerp; after that,
-			// OnChangePageStop fires on every frame that stays on target.
-			if(rect.horizontalNormalizedPosition==targethorizontal)
+			// Lerp only nears the target, so the position snaps to it once close; OnChangePageStop
+			// fires on that frame, once a page change.
+			if(rect.horizontalNormalizedPosition!=targethorizontal&&Mathf.Abs(rect.horizontalNormalizedPosition-targethorizontal)<0.001f)
 			{
+				rect.horizontalNormalizedPosition=targethorizontal;
 				if(OnChangePageStop!=null)
 					OnChangePageStop();
 			}
@@ -88,8 +89,8 @@ public class ScrollPage : MonoBehaviour,IEventSystemHandler,IEndDragHandler,IBeg
 		isDrag = false;
 		float behindPercent=rect.horizontalNormalizedPosition;
 		float dis=250;
-		// 1/(3*(pages.Count-index)) is integer division, so it is 0 unless one page is left, when
-		// it is 1/3; either way both checks only test the scroll position.
+		// 1/(3*(pages.Count-index)) is integer division, so it is 0: both checks only ask that the
+		// scroll position be past the start.
 		if(behindPercent>1/(3*(pages.Count-index)))
 		{
 			// A page change needs a swipe of over 250 pixels; a left swipe moves to the next page.

@@ -23,6 +23,8 @@ public class TowerDetails : MonoBehaviour
     private Transform model;
 
     private Dictionary<int, Transform> dic = new Dictionary<int, Transform>();
+    // The looping hint tween of each slot, started once and kept across redraws.
+    private Dictionary<int, Tween> redTween = new Dictionary<int, Tween>();
 
     void Awake()
     {
@@ -158,10 +160,14 @@ public class TowerDetails : MonoBehaviour
                 if (CanAffard((ConsumeType)(int.Parse(cost[1])), int.Parse(cost[0])))
                 {
                     red.gameObject.SetActive(true);
-                    // Starts a new looping tween each time the slot is redrawn; SetUpdate(true)
+                    // A slot's looping tween starts on its first affordable redraw only; SetUpdate(true)
                     // keeps it running when the time scale is 0.
-                    Tween tw = red.DOLocalMoveY(0.1f, 1).SetLoops(-1, LoopType.Restart);
-                    tw.SetUpdate(true);
+                    if (!redTween.ContainsKey(index))
+                    {
+                        Tween tw = red.DOLocalMoveY(0.1f, 1).SetLoops(-1, LoopType.Restart);
+                        tw.SetUpdate(true);
+                        redTween[index] = tw;
+                    }
                 }
                 else
                 {

@@ -75,6 +75,7 @@ public class DeployTests
         main.energyAnim.AddComponent<Text>();
         main.energyAnim.AddComponent<CanvasGroup>();
         main.energyAnim.AddComponent<PlayAnimReward>();
+        main.energyAnim.SetActive(false); // shown by the menu once its unscaled flag is set
         LevelModeTests.Prefabs();
         DeployPrefab();
         for (uint id = 1001; id <= 1004; id++) LevelModeTests.Win(id, 3, id + 1);
@@ -115,6 +116,17 @@ public class DeployTests
             Assert.Equal(3001u, LocalModel.Instance.EquipSupportMechaID);
             Assert.False(ui.Find("Main/Support/Mask").gameObject.activeSelf);
 
+            // Picking the support as main clears it; Back puts both back, and the slot left stops pulsing.
+            Click(ui, "Main/EquipMecha");
+            Engine.Run(0.1f);
+            Click(ui, "MechaSwitch/MechaIconContainer/3001");
+            Assert.Equal("0", Save.Get<string>("SelectSupport"));
+            Engine.Run(0.3f);
+            Assert.Equal(Vector3.one, ui.Find("MechaSwitch/MechaIconContainer/2001/Select").localScale);
+            Click(ui, "MechaSwitch/Back");
+            Assert.Equal("2001", Save.Get<string>("SelectMecha"));
+            Assert.Equal("3001", Save.Get<string>("SelectSupport"));
+
             Save.SaveMapSkill(new SaveDataManager.MapSkillData(800001));
             Click(ui, "Main/MapSkillIcon");
             Engine.Run(0.1f);
@@ -125,7 +137,8 @@ public class DeployTests
 
             Click(ui, "Main/Start");
             Assert.Equal(45, PlayerPrefs.GetInt("Energy"));
-            Engine.Run(1.5f);
+            // The energy animation waits 0.5 s of real time, then fades out in 0.2 s.
+            Engine.Run(0.9f);
             Assert.Equal("Load", SceneManager.GetActiveScene().name);
             Assert.Equal("1001", LocalModel.Instance.SceneName);
             Assert.Equal(1, Save.GetMissionData((uint)SaveDataManager.MissionCategory.GoLevelCount).count);
@@ -151,6 +164,10 @@ public class DeployTests
         Engine.Run(0.1f);
         Click(ui, "EquipMechaSwitch/MechaIconContainer/2001");
         Assert.Equal("2001", Save.Get<string>("SelectSupport"));
+        Engine.Run(0.3f);
+        Click(ui, "EquipMechaSwitch/MechaIconContainer/0");
+        Engine.Run(0.3f);
+        Assert.Equal(Vector3.one, ui.Find("EquipMechaSwitch/MechaIconContainer/2001/Select").localScale);
         Click(ui, "EquipMechaSwitch/Back");
         Assert.Equal("0", Save.Get<string>("SelectSupport"));
         Assert.True(ui.Find("Main/Support/Mask").gameObject.activeSelf);
@@ -161,6 +178,29 @@ public class DeployTests
         Assert.True(UIManager.Instance.GetCurrentUI().activeSelf);
         Assert.True(MainUIController.Instance.transform.GetChild(0).gameObject.activeSelf);
         Assert.Equal(MainUIController.Instance.mechaPoint, MainUIController.Instance.select.parent);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheSupportPanelOpensOnTheEmptySlotOnceTheChosenSupportHasLevelledUp()
+    {
+        Transform ui = Deploy(1005);
+        Click(ui, "Main/Support");
+        Engine.Run(0.1f);
+        Click(ui, "EquipMechaSwitch/MechaIconContainer/3001");
+        Click(ui, "EquipMechaSwitch/EquipMecha");
+        MainUIController main = MainUIController.Instance;
+        main.SwitchMecha(2);
+        Save.SaveItemData(new SaveDataManager.ItemData(40001, 1000));
+        Fixture.Click(Hub.Find(main, "LevelUp"));
+        Assert.Equal(3002u, main.MechaDefList[2].ID);
+        main.SwitchMecha(0);
+
+        Click(ui, "Main/Support");
+        Engine.Run(0.1f);
+        Assert.True(ui.Find("EquipMechaSwitch/Warning").gameObject.activeSelf);
+        Click(ui, "EquipMechaSwitch/Back");
+        Assert.Equal("3001", Save.Get<string>("SelectSupport"));
         Assert.Empty(Engine.exceptions);
     }
 

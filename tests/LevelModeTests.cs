@@ -105,6 +105,10 @@ public class LevelModeTests
         Fixture.Click(Box("0/StarBtn").gameObject);
         Assert.Equal(new object[] { RewardDialogManager.RewardType.GetStarReward, RewardState.CanGet, 60u }, UIManager.Instance.GetCurrentUI().GetComponent<UIArgs>().Args);
         Engine.Run(0.1f);
+        // A swipe on the one-page reward list while the chapter pager is on its second page: each pager has its own page.
+        var swipe = new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(400, 0) };
+        Find("Body/Scroll View").GetComponent<ScrollPage>().OnBeginDrag(swipe);
+        Find("Body/Scroll View").GetComponent<ScrollPage>().OnEndDrag(swipe);
         Fixture.Click(Find("GetReward").gameObject);
         Fixture.Click(Find("Bg").gameObject);
         Engine.Run(0.1f);

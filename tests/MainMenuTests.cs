@@ -159,6 +159,10 @@ public class MainMenuTests
         SaveDataManager.Instance.SaveItemData(new SaveDataManager.ItemData(40001, 1000));
         foreach (string n in new[] { "Mecha/Red", "Tower/Red", "Skill/Red" }) Assert.True(main.transform.Find(n).gameObject.activeSelf);
         Assert.Equal("1000", Hub.Find(main, "GoldValue").GetComponent<Text>().text);
+        // Gold added through the bar's SaveData shows when the bar refreshes.
+        Hub.Find(main, "PlayerInfo").GetComponent<PlayerInfoBar>().SaveData(ConsumeType.Gold, 20);
+        GlobalEvent.DispatchUpdatePlayerInfoUI();
+        Assert.Equal("1020", Hub.Find(main, "GoldValue").GetComponent<Text>().text);
         Assert.Empty(Engine.exceptions);
     }
 

@@ -133,6 +133,9 @@ public class MapSkillTests
 
         Fixture.Click(grid.Find("800001").gameObject);
         Assert.Equal("800001", view.currentSelect);
+        // Over a screen other than the deploy view, as the gold mode's ready screen, Back closes the list.
+        Fixture.Click(view.transform.Find("Back").gameObject);
+        Assert.False(view.gameObject.activeSelf);
         Assert.Empty(Engine.exceptions);
     }
 }

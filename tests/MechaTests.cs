@@ -54,6 +54,12 @@ public class MechaTests
     {
         MechaController ui = Open(3, gold: 1000, diamond: 1000);
         Assert.Empty(Engine.exceptions);
+        // Each mecha whose next step is affordable is marked, the unowned ones that the grid moves to its end too.
+        foreach (string n in new[] { "0", "1", "2", "3", "4" }) Assert.True(ui.transform.Find("HeadIcon/" + n + "/red").gameObject.activeSelf);
+        // The radar redraws each step and destroys the mesh it replaces.
+        Mesh drawn = ui.transform.Find("Radar").GetComponent<MeshFilter>().sharedMesh;
+        Engine.Run(0.1f);
+        Assert.True(drawn == null);
         Assert.Equal("200", Txt(ui, "Buttons/One/Text").text);
         Assert.Equal("1000", Txt(ui, "Buttons/Max/Cost").text);
         Fixture.Click(Hub.Find(ui, "UpOne"));

@@ -59,6 +59,7 @@ public class TowerTests
         TowerController ui = Open(gold: 1000);
         Assert.Equal("100101/1|200101/1|300101/1|400101/1", PlayerPrefs.GetString("TowerData"));
         Assert.True(Slot(ui, 1, 0, "CanUp").activeSelf);
+        Engine.Run(0.5f);
         Fixture.Click(Slot(ui, 1, 0, "Button"));
         Assert.True(ui.window.gameObject.activeSelf);
         Assert.Equal("1", Shown(ui, "Level"));
@@ -72,6 +73,9 @@ public class TowerTests
         Assert.Equal("2", Slot(ui, 1, 0, "Level").GetComponent<Text>().text);
         Assert.Equal("2", Shown(ui, "Level"));
         Assert.Equal("400", Shown(ui, "Price"));
+        // The redraw keeps the slot's one hint tween: a second would hold it above the rest spot its loop restarts from.
+        Engine.Run(0.6f);
+        Assert.True(Slot(ui, 1, 0, "CanUp").transform.localPosition.y < 0.05f);
         Assert.Empty(Engine.exceptions);
     }
 
