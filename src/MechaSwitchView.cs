@@ -131,6 +131,7 @@ public class MechaSwitchView : MonoBehaviour
         if (BaseSingleton<MainUIController>.Instance.SelectSupportMechaID == BaseSingleton<MainUIController>.Instance.SelectData.selectMecha.ID)
         {
             BaseSingleton<MainUIController>.Instance.SelectSupportMechaID = 0;
+            LocalModel.Instance.EquipSupportMechaID = 0;
         }
         else
         {

@@ -121,11 +121,13 @@ public class DeployTests
             Engine.Run(0.1f);
             Click(ui, "MechaSwitch/MechaIconContainer/3001");
             Assert.Equal("0", Save.Get<string>("SelectSupport"));
+            Assert.Equal(0u, LocalModel.Instance.EquipSupportMechaID);
             Engine.Run(0.3f);
             Assert.Equal(Vector3.one, ui.Find("MechaSwitch/MechaIconContainer/2001/Select").localScale);
             Click(ui, "MechaSwitch/Back");
             Assert.Equal("2001", Save.Get<string>("SelectMecha"));
             Assert.Equal("3001", Save.Get<string>("SelectSupport"));
+            Assert.Equal(3001u, LocalModel.Instance.EquipSupportMechaID);
 
             Save.SaveMapSkill(new SaveDataManager.MapSkillData(800001));
             Click(ui, "Main/MapSkillIcon");
