@@ -254,6 +254,7 @@ public class MechaDeployView : MonoBehaviour
         if (BaseSingleton<MainUIController>.Instance.SelectSupportMechaID == BaseSingleton<MainUIController>.Instance.SelectData.selectMecha.ID)
         {
             BaseSingleton<MainUIController>.Instance.SelectSupportMechaID = 0;
+            LocalModel.Instance.EquipSupportMechaID = 0;
         }
         if (BaseSingleton<MainUIController>.Instance.SelectSupportMechaID != 0)
         {

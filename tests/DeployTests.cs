@@ -207,6 +207,21 @@ public class DeployTests
     }
 
     [Fact]
+    public void ASupportMadeTheMainMechaOnTheMenuLeavesTheBattlesSupportToo()
+    {
+        Transform ui = Deploy(1005);
+        Click(ui, "Main/Support");
+        Engine.Run(0.1f);
+        Click(ui, "EquipMechaSwitch/MechaIconContainer/3001");
+        Click(ui, "EquipMechaSwitch/EquipMecha");
+        MainUIController.Instance.SelectMecha(3001);
+        ui.GetComponent<MechaDeployView>().Show();
+        Assert.Equal("0", Save.Get<string>("SelectSupport"));
+        Assert.Equal(0u, LocalModel.Instance.EquipSupportMechaID);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void StartWithTooLittleEnergyOpensTheEnergyPackInstead()
     {
         Transform ui = Deploy(1005);
