@@ -515,6 +515,39 @@ public class BattleTests
         Assert.Empty(Engine.exceptions);
     }
 
+    [Fact]
+    public void AGZDDsMissilesHitTheCreepAndSpareTheObstacleBesideIt()
+    {
+        Boot();
+        LocalModel.Instance.SelectMechaID = 5030;
+        Mecha("XGZB");
+        GameObject agzdd = Skill("MechaSkill/AGZDDSkill", typeof(AGZDDSkill), false);
+        agzdd.GetComponent<AGZDDSkill>().speed = 20;
+        Add<ParticleSystem>(agzdd, "Effect/Hit");
+        // The skill flattens its aim plane to a unit square; the scale spreads it over the field.
+        var aim = Go("SkillMask", agzdd.transform, false);
+        aim.layer = LayerMask.NameToLayer("SkillMask");
+        aim.AddComponent<BoxCollider>();
+        aim.transform.localScale = new Vector3(30, 1, 30);
+        BattleUIHUD hud = Level(5, Wave(30, Sub(Creep("101", 10000, 0), 1)));
+        PlayerController mecha = PlayerController.Instance;
+        Fixture.Click(hud.nextWave);
+        Engine.Run(0.5f);
+        UnitCreep creep = Creeps().Single();
+        // The skill's config does not attack obstacles, so a scene obstacle among the hits stands.
+        UnitCreep stone = Obstacle(1, creep.transform.position + new Vector3(0.3f, 0, 0));
+        Fixture.Click(hud.skillButton.transform.Find("Button").gameObject);
+        Engine.Run(0.1f);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(creep.transform.position);
+        Engine.PressMouse(0);
+        RunUntil(() => !mecha.IsSkill, 10);
+        Engine.Run(1);
+        // Six missiles of ATK 300, each landing within 1 of the aim.
+        Assert.Equal(10000 - 1800, creep.HP);
+        Assert.Equal(50, stone.HP);
+        Assert.Empty(Engine.exceptions);
+    }
+
     // Skills and their effects: support auras and heals, map skills, BLZB's strike box, the ranged attack's
     // lunge and the particle scaler.
 
@@ -529,6 +562,7 @@ public class BattleTests
     [InlineData(1001u, "AOEAttackSkill", typeof(AOEAttackSkill))]
     [InlineData(2001u, "AOESlowSkill", typeof(AOESlowSkill))]
     [InlineData(4001u, "HPAdd", typeof(HPAdd))]
+    [InlineData(5001u, "PowerAddSkill", typeof(PowerAddSkill))]
     public void ASupportSkillIsClosedWhileTheMechaIsDead(uint support, string skill, System.Type type)
     {
         Boot();
@@ -544,6 +578,11 @@ public class BattleTests
         Assert.Equal(hp, creep.HP);
         Assert.Equal(1, creep.slowMultiplier);
         Assert.Equal(mechaHP, mecha.data.HP);
+        // The mecha hit the creep before it died; killing the creep now grants nothing.
+        int[] rsc = Object.FindObjectOfType<ResourceManager>().rscList.ToArray();
+        creep.ApplyDamage(hp);
+        Engine.Run(0.1f);
+        Assert.Equal(rsc, Object.FindObjectOfType<ResourceManager>().rscList);
         Assert.Empty(Engine.exceptions);
     }
 
