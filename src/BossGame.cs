@@ -14,7 +14,9 @@ public class BossGame : MonoBehaviour
 {
    
     private Text timeText;  //计时器
-    
+    // Kept across a freeze, so the countdown resumes where it stopped.
+    private double indexTime;
+    private double totalTime;
     
    
     void Awake()
@@ -80,9 +82,6 @@ public class BossGame : MonoBehaviour
     /// </summary>
     IEnumerator StartTime()
     {
-        double indexTime = 0;
-        double totalTime = 0;
-       
         float lastTime = Time.realtimeSinceStartup;
         float time = ConfigLoader.Config.GameConfig.Property[0].MechaLevelTime;
         TimeSpan nowTime = new TimeSpan(0, 0, 0, 0, 0);
@@ -126,12 +125,18 @@ public class BossGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Each restart begins a fresh StartTime, so elapsed time and the gold timer reset to zero
-    /// after the 3.5 s pause.
+    /// Pauses the countdown and the gold for 3.5 s; the restart goes on from the time already
+    /// run. A freeze during the pause moves the restart on instead of queueing a second one, and
+    /// before the countdown has started there is nothing to pause.
     /// </summary>
     void StopTime()
     {
+        if (!GameControl.IsGameStarted())
+        {
+            return;
+        }
         StopCoroutine("StartTime");
+        CancelInvoke("RestartTime");
         Invoke("RestartTime", 3.5f); 
     }
 

@@ -186,11 +186,13 @@ public class HappyPlayTests
     }
 
     // The countdown starts the boss level; the timer pays 10 build gold a second and wins when MechaLevelTime (180 s)
-    // runs out; the rewind prop stops it and starts it afresh 3.5 s later.
+    // runs out; the rewind prop pauses it for 3.5 s, and a second one within the pause moves the resume on: one timer
+    // runs, goes on from where it stopped, and wins once. Before the timer has started there is nothing to pause.
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void BossLevelStartsAfterTheCountdownPaysEachSecondAndIsWonWhenTheTimeRunsOut(bool rewind)
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void BossLevelStartsAfterTheCountdownPaysEachSecondAndIsWonWhenTheTimeRunsOut(int rewinds)
     {
         Fixture.Boot();
         LocalModel.Instance.levelType = LocalModel.LevelType.MechaLevel;
@@ -200,6 +202,7 @@ public class HappyPlayTests
         Find(ui, "Countdown").AddComponent<HeartBeatAnimation>();
         Engine.Run(9.5f);
         Assert.False(GameControl.IsGameStarted());
+        GlobalEvent.DispatchMechaLevelPropTwo();
         Assert.True(Find(ui, "BossGameTips").activeSelf && Find(ui, "FunctionUI").activeSelf && Find(ui, "GoldTimer").activeSelf);
         Assert.False(Find(ui, "AllUI").activeSelf || BattleUIHUD.Instance.transform.FindChild("MechaHeadGrid").gameObject.activeSelf);
         Assert.False(PlayerController.Instance.transform.FindChild("Mode").gameObject.activeSelf);
@@ -208,18 +211,25 @@ public class HappyPlayTests
         Assert.False(Find(ui, "Countdown").activeSelf);
         Engine.Run(10);
         Assert.InRange(rm[0].rscList[0], 80, 100);
-        if (rewind)
+        int gold = rm[0].rscList[0], wins = 0;
+        Action<bool> over = win => wins++;
+        GlobalEvent.OnGameOver += over;
+        for (int i = 0; i < rewinds; i++)
         {
             GlobalEvent.DispatchMechaLevelPropTwo();
-            Engine.Run(3);
-            Assert.InRange(rm[0].rscList[0], 80, 100);
-            Engine.Run(0.5f);
+            Engine.Run(i + 1 < rewinds ? 1 : 3);
         }
-        Engine.Run(rewind ? 178 : 168);
+        Assert.Equal(gold, rm[0].rscList[0]);
+        if (rewinds > 0) Engine.Run(0.5f);
+        Engine.Run(168);
         Assert.False(GameControl.IsGameOver());
         Assert.StartsWith("00/0", Find(ui, "BossTimer").GetComponent<Text>().text);
         Engine.Run(3);
         Assert.True(GameControl.IsGameOver());
+        Engine.Run(2);
+        GlobalEvent.OnGameOver -= over;
+        Assert.Equal(1, wins);
+        Assert.InRange(rm[0].rscList[0], 1700, 1800);
         Assert.Empty(Engine.exceptions);
     }
 

@@ -335,6 +335,7 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (Coroutine c in routines) c.done = true; routines.Clear(); }
 
         public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation(methodName, Time.time + time)); }
+        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
 
         internal override void DestroyNow()
         {
