@@ -193,6 +193,10 @@ public class BattleMechaHead : MonoBehaviour {
     /// 复活后机甲头像恢复
     /// </summary>
     public void MechaResurrection() {
+        // The event names no mecha and every portrait hears it: a portrait whose own mecha is
+        // still dead keeps its mask and its revive handler.
+        if (targetPlayer != null && targetPlayer.isDie)
+            return;
         //关闭冷却遮罩
         onResurrection = false;
         // Restores the select handler that MechaDie replaced with the revive handler.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
@@ -11,8 +12,6 @@ using TDTK;
 public class GoldGame : MonoBehaviour {
 
     private Transform playList;
-
-    private int tempPlayer;
 
     void Awake()
     {
@@ -118,15 +117,6 @@ public class GoldGame : MonoBehaviour {
             yield return new WaitForFixedUpdate();
         }
        
-        foreach(Transform child in playList)
-        {
-            // Inactive children are the empty slots counted in tempPlayer, which offsets the
-            // portrait lookup below.
-            if (!child.gameObject.activeSelf)
-            {
-                tempPlayer++;
-            }
-        }
         Debug.LogError("Mecha Initialization!!");
        
         yield return new WaitForSeconds(0.7f);
@@ -159,13 +149,16 @@ public class GoldGame : MonoBehaviour {
                 t.GetComponent<BattleMechaHead>().mechaDef = MechaConfigHelper.Instance.Get(LocalModel.Instance.MechaArray[i]);
               
 
-                // Assumes the empty slots come first in the player container, so adding tempPlayer
-                // maps a portrait index to its player.
-                parentTemp.GetChild(t.GetSiblingIndex() + tempPlayer).GetComponent<PlayerController>().headSlider = t.GetComponentInChildren<Slider>();
+                // The player container's children follow the slots, so slot i holds this
+                // portrait's player wherever the empty slots are. The portrait is still hidden
+                // with AllUI here, so its health bar is looked up among inactive children too.
+                parentTemp.GetChild(i).GetComponent<PlayerController>().headSlider = t.gameObject.GetComponentInChildren<Slider>(true);
                 index++;
             }
         }
-        foreach (Transform t in BaseSingleton<BattleUIHUD>.Instance.mechaDie.transform.parent)
+        // The portraits are listed before any moves: moving a child while walking the parent's
+        // children by index would skip one and visit another twice.
+        foreach (Transform t in BaseSingleton<BattleUIHUD>.Instance.mechaDie.transform.parent.Cast<Transform>().ToList())
         {
             BattleMechaHead b = t.GetComponent<BattleMechaHead>();
             int i = 0;

@@ -342,19 +342,23 @@ public class PlayerController : BaseSingleton<PlayerController>
         StartCoroutine(AttackCreep());
         gameObject.AddComponent<PassiveSkillController>();
 
-        foreach (TDTK.Wave waveDef in TDTK.SpawnManager.instance.waveList)
+        // The waves are scaled once a level: with several robots, by the first one only.
+        if (!LocalModel.Instance.MorePlayer || LocalModel.Instance.PlayerList.Find(p => p != null) == this)
         {
-            foreach (TDTK.SubWave waveSub in waveDef.subWaveList)
+            foreach (TDTK.Wave waveDef in TDTK.SpawnManager.instance.waveList)
             {
-                // -1 means the subwave has no HP override. Either way the value is scaled by
-                // ModeType. For example, defaultHP 100 with ModeType 2 gives 200.
-                if (waveSub.overrideHP != -1)
+                foreach (TDTK.SubWave waveSub in waveDef.subWaveList)
                 {
-                    waveSub.overrideHP *= LocalModel.Instance.ModeType;
-                }
-                else
-                {
-                    waveSub.overrideHP = waveSub.unitC.defaultHP * LocalModel.Instance.ModeType;
+                    // -1 means the subwave has no HP override. Either way the value is scaled by
+                    // ModeType. For example, defaultHP 100 with ModeType 2 gives 200.
+                    if (waveSub.overrideHP != -1)
+                    {
+                        waveSub.overrideHP *= LocalModel.Instance.ModeType;
+                    }
+                    else
+                    {
+                        waveSub.overrideHP = waveSub.unitC.defaultHP * LocalModel.Instance.ModeType;
+                    }
                 }
             }
         }
@@ -1007,7 +1011,10 @@ public class PlayerController : BaseSingleton<PlayerController>
                     isDie = false;
                     GlobalEvent.DispatchMechaResurrection();
                 });
-                headSlider.DOValue(1, animationClip.length).SetEase(Ease.Linear);
+                if (headSlider != null)
+                {
+                    headSlider.DOValue(1, animationClip.length).SetEase(Ease.Linear);
+                }
                 break;
             }
         }

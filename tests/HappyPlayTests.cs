@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using TDTK;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -310,6 +311,40 @@ public class HappyPlayTests
         Engine.Run(4);
         Assert.Equal(gold + hud.TotalGold + 20 + 1000, SaveDataManager.Instance.GetItemData(40001).itemCount);
         Assert.Null(BattleTests.Record(8001));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    // Gold with two mechas and an empty slot between them: each mecha gets its own portrait's health bar, the waves'
+    // HP is raised once for the difficulty (Hard, 2x), and one mecha's revival leaves the other's portrait dead:
+    // masked, and its tap offers the paid revive.
+    [Fact]
+    public void GoldLevelsMechasKeepTheirOwnPortraitsAndTheWavesAreRaisedOnce()
+    {
+        BattleTests.Boot();
+        LocalModel m = LocalModel.Instance;
+        m.levelType = LocalModel.LevelType.GoldLevel;
+        m.LevelID = 8001;
+        m.DifficultyModeType = LocalModel.DifficultyMode.Hard;
+        m.MechaArray = new uint[] { 6030, 0, 6010 };
+        Fixture.Add<Text>(BattleTests.root, "Countdown/Number").transform.parent.gameObject.AddComponent<HeartBeatAnimation>();
+        BattleUIHUD hud = BattleTests.Level(5, BattleTests.Wave(30, BattleTests.Sub(BattleTests.Creep("101", 100, 0.1f), 1, false)));
+        hud.mechaDie.texttureSum = new Texture[] { new RenderTexture(), new RenderTexture() };
+        Fixture.Add<Slider>(hud.mechaDie.gameObject, "Health");
+        BattleTests.RunUntil(() => GameControl.IsGameStarted() && BattleTests.Creeps().Length == 1, 20);
+        PlayerController first = m.PlayerList[0], last = m.PlayerList[2];
+        Func<PlayerController, GameObject> head = p => UnityEngine.Object.FindObjectsOfType<BattleMechaHead>().Single(h => h.mechaDef.ID == p.data.def.ID).gameObject;
+        Assert.Same(head(first).GetComponentInChildren<Slider>(), first.headSlider);
+        Assert.Same(head(last).GetComponentInChildren<Slider>(), last.headSlider);
+        Assert.Equal(200, BattleTests.Creeps()[0].HP);
+        first.MechaDie();
+        Engine.Run(5);
+        last.MechaDie();
+        BattleTests.RunUntil(() => !first.isDie, 25);
+        Assert.True(last.isDie);
+        Assert.True(Find(head(last), "CoolingMask").activeSelf);
+        Fixture.Click(head(last));
+        Engine.Run(0.1f);
+        Assert.Equal("Dialog", UIManager.Instance.GetCurrentUI().name);
         Assert.Empty(Engine.exceptions);
     }
 }
