@@ -1291,9 +1291,9 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     float playerPos_Y;
     IEnumerator SkillIndicatorShow(BaseSkill.SkillData data, Action useSkillCall, bool isMapSkill = false)
     {
-        // Kills every running DOTween tween, including the wave button loops; PlayNextWaveAnim
-        // restarts them after aiming.
-        DOTween.KillAll();
+        // Kills the wave button's loops, which PlayNextWaveAnim restarts after aiming; every other
+        // tween (drops, revivals, hints) runs on.
+        nextWave.transform.FindChild("Eff").DOKill();
         LocalModel.Instance.ClearBattleView();
         ClearCoinTips();
         ClearMapRed();

@@ -50,7 +50,9 @@ public class BossPreview : MonoBehaviour
                 {
                     boss.DOFade(0, 0.4f).SetUpdate(true).SetEase(Ease.Linear);
                 });
-                boss.transform.DOScale(1.3f, 0.4f).SetUpdate(true).SetEase(Ease.Linear);
+                // The icon grows with the fade-in and shrinks back with the fade-out, so each
+                // cycle pulses from its own scale.
+                boss.transform.DOScale(1.3f, 0.4f).SetLoops(2, LoopType.Yoyo).SetUpdate(true).SetEase(Ease.Linear);
             }
             // The timer advances a fixed 0.02 per frame, not real time, so one pulse cycle is 50
             // frames, whatever the frame rate.

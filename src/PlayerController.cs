@@ -1031,7 +1031,13 @@ public class PlayerController : BaseSingleton<PlayerController>
         {
             if (instanceID == creepData.InstanceID)
             {
-                creepData.Point.name = "Point";
+                // A boss shares slot 0 without reserving it and is not counted in stemCount (see
+                // MovePoint), so only another creep gives its slot and its count back.
+                if (!creepData.Creep.thisT.name.Contains("Boss"))
+                {
+                    creepData.Point.name = "Point";
+                    stemCount--;
+                }
                 // Removing inside the foreach is only allowed because of the break right after it.
                 // Advancing the enumerator after a removal would throw InvalidOperationException.
                 creepDataArray.Remove(creepData);
@@ -1043,7 +1049,6 @@ public class PlayerController : BaseSingleton<PlayerController>
                     StopCoroutine(cList[instanceID]);
                 }
                 cList.Remove(instanceID);
-                stemCount--;
                 break;
             }
         }
@@ -1202,7 +1207,7 @@ public class PlayerController : BaseSingleton<PlayerController>
             ModeBackToGround();
         }
         UITools.RecursiveSearch(transform, "SliderPoint").SetParent(transform);
-        UITools.RecursiveSearch(transform, "SliderPoint").SetParent(transform);
+        UITools.RecursiveSearch(transform, "Select").SetParent(transform);
     }
 
     /// <summary>

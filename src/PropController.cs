@@ -566,9 +566,16 @@ public class PropController : BaseSingleton<PropController>
 
     /// <summary>
     /// Calls the public method "Use" + button name. A button with no matching method does nothing.
+    /// With none of the prop in stock, the tap offers it to buy, as its Add button does.
     /// </summary>
     private void OnClickProp(GameObject go)
     {
+        SaveDataManager.ItemData data = SaveDataManager.Instance.GetItemData(uint.Parse(go.name));
+        if (data == null || data.itemCount <= 0)
+        {
+            OnClickAdd(go.transform.FindChild("Add").gameObject);
+            return;
+        }
         Type type = typeof(PropController);
 
         MethodInfo mi = type.GetMethod("Use" + go.name);

@@ -94,9 +94,9 @@ public class ToolTipsPannel : MonoBehaviour
 
             if (tower.GetCost(index).Count > 0)
             {
-                // Build shows the base-level cost. Upgrade always shows GetCost(0), even though
-                // the check above used index. Only the first entry of the cost is shown.
-                var cost = (type == ViewType.Build) ? tower.stats[0].cost : tower.GetCost(0);
+                // Build shows the base-level cost, Upgrade the cost of next tower index. Only the
+                // first entry of the cost is shown.
+                var cost = (type == ViewType.Build) ? tower.stats[0].cost : tower.GetCost(index);
                 consume.text = cost[0].ToString();
                 desc.text = (type == ViewType.Build) ? tower.desp : tower.nextLevelTowerList[index].desp;
                 transform.position = pos;

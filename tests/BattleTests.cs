@@ -376,6 +376,8 @@ public class BattleTests
         Assert.Equal(4, hud.totalCreepCount);
         Assert.True(LocalModel.Instance.IsGameWin);
         RunUntil(() => hud.winOver.gameObject.activeSelf, 10);
+        // Before the end pose the selection collider, like the health bar's point, is taken back from the model.
+        Assert.NotNull(PlayerController.Instance.transform.Find("Select"));
         Engine.Run(4);
         Assert.Equal(0, Item(103));
         Assert.True(hud.TotalGold > 0);
@@ -454,6 +456,42 @@ public class BattleTests
         Assert.Empty(Engine.exceptions);
     }
 
+    // A boss wave is announced by its banner, whose icon pulses on each of its two cycles; the mecha blocks the boss
+    // beside its StopCount (2) other creeps, and the boss's death gives back neither a slot nor a count: a third creep
+    // walks past.
+    [Fact]
+    public void ABossWaveIsAnnouncedAndTheBlockedBossHoldsNoOtherCreepsPlace()
+    {
+        Boot();
+        GameObject boss = Creep("201", 100000, 2), grunt = Creep("101", 100000, 2);
+        boss.name = "201_Boss";
+        BattleUIHUD hud = Level(5, Wave(60, Sub(boss, 1), Sub(grunt, 3, true, 3)));
+        GameObject banner = Go("BossPreview", hud.transform, false);
+        hud.bossPreview = banner.AddComponent<BossPreview>();
+        hud.bossPreview.bottom = (RectTransform)Fixture.Child(banner, "Bottom").transform;
+        hud.bossPreview.top = (RectTransform)Fixture.Child(banner, "Top").transform;
+        hud.bossPreview.bg = (RectTransform)Fixture.Child(banner, "Bg").transform;
+        hud.bossPreview.boss = Add<CanvasGroup>(banner, "Boss");
+        Transform icon = hud.bossPreview.boss.transform;
+        Fixture.Click(hud.nextWave);
+        Assert.True(banner.activeSelf);
+        int pulses = 0;
+        float last = 1;
+        RunUntil(() =>
+        {
+            if (icon.localScale.x > 1 && last <= 1) pulses++;
+            last = icon.localScale.x;
+            return !banner.activeSelf;
+        }, 5);
+        Assert.Equal(2, pulses);
+        Assert.Equal(1, Time.timeScale);
+        RunUntil(() => Creeps().Count(c => c.IsStop) == 3, 15);
+        Creeps().Single(c => c.name.Contains("Boss")).ApplyDamage(100000);
+        RunUntil(() => Creeps().Length == 3 && Creeps().All(c => c.transform.position.x > 2 || c.IsStop), 15);
+        Assert.Equal(2, Creeps().Count(c => c.IsStop));
+        Assert.Empty(Engine.exceptions);
+    }
+
     [Fact]
     public void AChestDropShowsTheChestScreenAndItsPackage()
     {
@@ -477,6 +515,29 @@ public class BattleTests
         Assert.Equal(1, Time.timeScale);
         Assert.False(LocalModel.Instance.isDroping);
         Assert.False(hud.chestUI.gameObject.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    // Aiming a skill stops only the wave button's loops: a gold drop falling meanwhile still lands, so the end screens,
+    // which wait for it, can show.
+    [Fact]
+    public void AGoldDropLandsThoughASkillIsAimedWhileItFalls()
+    {
+        Boot();
+        Random.InitState(1);
+        BattleUIHUD hud = Level(5, Wave(30, Sub(Creep("101", 100, 0.3f), 2, false)));
+        PlayerController.Instance.lockMove.AddComponent<ParticleSystem>();
+        Fixture.Click(hud.nextWave);
+        Engine.Run(0.1f);
+        Creeps().Single().ApplyDamage(100);
+        Engine.Run(0.1f);
+        Assert.True(LocalModel.Instance.isDroping);
+        Fixture.Click(hud.mapskillButton.transform.Find("Button").gameObject);
+        Engine.Run(0.1f);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(Vector3.zero);
+        Engine.PressMouse(0);
+        RunUntil(() => !LocalModel.Instance.isDroping, 3);
+        Assert.False(LocalModel.Instance.isDroping);
         Assert.Empty(Engine.exceptions);
     }
 
@@ -671,6 +732,34 @@ public class BattleTests
         Assert.Empty(Engine.exceptions);
     }
 
+    // The upgrade tip shows the price and the text of the next tower it is asked about.
+    [Fact]
+    public void TheUpgradeTipShowsTheChosenNextTowersPrice()
+    {
+        Boot();
+        Level(5);
+        GameObject tip = Go("ToolTips", root.transform);
+        tip.AddComponent<CanvasGroup>();
+        Add<Text>(tip, "Desc");
+        Add<Text>(tip, "Value");
+        Add<Image>(tip, "NameIcon");
+        tip.AddComponent<ToolTipsPannel>();
+        var tower = Fixture.Prefab("Tower/0").AddComponent<UnitTower>();
+        tower.iconSprite = new Sprite { name = "_Tower0" };
+        foreach (int price in new[] { 100, 250 })
+        {
+            var next = Fixture.Prefab("Tower/" + price).AddComponent<UnitTower>();
+            next.stats[0].cost.Add(price);
+            next.desp = "Tower " + price;
+            tower.nextLevelTowerList.Add(next);
+        }
+        UITowerView.GetInstance().CurrentTower = tower;
+        GlobalEvent.DispatchShowToolTips(true, ToolTipsPannel.ViewType.Upgrade, 1);
+        Assert.Equal("250", tip.transform.Find("Value").GetComponent<Text>().text);
+        Assert.Equal("Tower 250", tip.transform.Find("Desc").GetComponent<Text>().text);
+        Assert.Empty(Engine.exceptions);
+    }
+
     [Fact]
     public void PropsFreezeGiveEnergyAndRewindTheWave()
     {
@@ -680,6 +769,14 @@ public class BattleTests
         System.Func<string, GameObject> prop = id => PropController.Instance.grid.Find(id).gameObject;
         Fixture.Click(hud.nextWave);
         Engine.Run(1.5f);
+        // None in stock: the tap offers the prop to buy instead of using it.
+        Fixture.Click(prop("103"));
+        GameObject offer = UIManager.Instance.GetCurrentUI();
+        Assert.Equal("Package", offer.name);
+        Engine.Run(0.1f);
+        Fixture.Click(StorePrefabs.Find(offer, "Back"));
+        Assert.Equal(0, Item(103));
+        Assert.Equal(1, Time.timeScale);
         Fixture.Click(prop("101"));
         Engine.Run(1);
         Vector3[] at = Creeps().Select(c => c.transform.position).ToArray();

@@ -262,6 +262,15 @@ namespace DG.Tweening
             return TweenRunner.Float(c, duration, () => c.fieldOfView, v => c.fieldOfView = v, endValue);
         }
 
+        // Kills the target's running tweens; returns how many.
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            int n = 0;
+            foreach (var t in TweenRunner.tweens.ToArray())
+                if (ReferenceEquals(t.target, target) && !t.killed) { t.Kill(complete); n++; }
+            return n;
+        }
+
         // Sends the target's running tweens back to their start; there they stop.
         public static void DOPlayBackwards(this Component target)
         {
