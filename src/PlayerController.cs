@@ -342,19 +342,23 @@ public class PlayerController : BaseSingleton<PlayerController>
         StartCoroutine(AttackCreep());
         gameObject.AddComponent<PassiveSkillController>();
 
-        foreach (TDTK.Wave waveDef in TDTK.SpawnManager.instance.waveList)
+        // The waves are scaled once a level: with several robots, by the first one only.
+        if (!LocalModel.Instance.MorePlayer || LocalModel.Instance.PlayerList.Find(p => p != null) == this)
         {
-            foreach (TDTK.SubWave waveSub in waveDef.subWaveList)
+            foreach (TDTK.Wave waveDef in TDTK.SpawnManager.instance.waveList)
             {
-                // -1 means the subwave has no HP override. Either way the value is scaled by
-                // ModeType. For example, defaultHP 100 with ModeType 2 gives 200.
-                if (waveSub.overrideHP != -1)
+                foreach (TDTK.SubWave waveSub in waveDef.subWaveList)
                 {
-                    waveSub.overrideHP *= LocalModel.Instance.ModeType;
-                }
-                else
-                {
-                    waveSub.overrideHP = waveSub.unitC.defaultHP * LocalModel.Instance.ModeType;
+                    // -1 means the subwave has no HP override. Either way the value is scaled by
+                    // ModeType. For example, defaultHP 100 with ModeType 2 gives 200.
+                    if (waveSub.overrideHP != -1)
+                    {
+                        waveSub.overrideHP *= LocalModel.Instance.ModeType;
+                    }
+                    else
+                    {
+                        waveSub.overrideHP = waveSub.unitC.defaultHP * LocalModel.Instance.ModeType;
+                    }
                 }
             }
         }
@@ -1007,7 +1011,10 @@ public class PlayerController : BaseSingleton<PlayerController>
                     isDie = false;
                     GlobalEvent.DispatchMechaResurrection();
                 });
-                headSlider.DOValue(1, animationClip.length).SetEase(Ease.Linear);
+                if (headSlider != null)
+                {
+                    headSlider.DOValue(1, animationClip.length).SetEase(Ease.Linear);
+                }
                 break;
             }
         }
@@ -1024,7 +1031,13 @@ public class PlayerController : BaseSingleton<PlayerController>
         {
             if (instanceID == creepData.InstanceID)
             {
-                creepData.Point.name = "Point";
+                // A boss shares slot 0 without reserving it and is not counted in stemCount (see
+                // MovePoint), so only another creep gives its slot and its count back.
+                if (!creepData.Creep.thisT.name.Contains("Boss"))
+                {
+                    creepData.Point.name = "Point";
+                    stemCount--;
+                }
                 // Removing inside the foreach is only allowed because of the break right after it.
                 // Advancing the enumerator after a removal would throw InvalidOperationException.
                 creepDataArray.Remove(creepData);
@@ -1036,7 +1049,6 @@ public class PlayerController : BaseSingleton<PlayerController>
                     StopCoroutine(cList[instanceID]);
                 }
                 cList.Remove(instanceID);
-                stemCount--;
                 break;
             }
         }
@@ -1195,7 +1207,7 @@ public class PlayerController : BaseSingleton<PlayerController>
             ModeBackToGround();
         }
         UITools.RecursiveSearch(transform, "SliderPoint").SetParent(transform);
-        UITools.RecursiveSearch(transform, "SliderPoint").SetParent(transform);
+        UITools.RecursiveSearch(transform, "Select").SetParent(transform);
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using TDTK;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -186,11 +187,13 @@ public class HappyPlayTests
     }
 
     // The countdown starts the boss level; the timer pays 10 build gold a second and wins when MechaLevelTime (180 s)
-    // runs out; the rewind prop stops it and starts it afresh 3.5 s later.
+    // runs out; the rewind prop pauses it for 3.5 s, and a second one within the pause moves the resume on: one timer
+    // runs, goes on from where it stopped, and wins once. Before the timer has started there is nothing to pause.
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void BossLevelStartsAfterTheCountdownPaysEachSecondAndIsWonWhenTheTimeRunsOut(bool rewind)
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void BossLevelStartsAfterTheCountdownPaysEachSecondAndIsWonWhenTheTimeRunsOut(int rewinds)
     {
         Fixture.Boot();
         LocalModel.Instance.levelType = LocalModel.LevelType.MechaLevel;
@@ -200,6 +203,7 @@ public class HappyPlayTests
         Find(ui, "Countdown").AddComponent<HeartBeatAnimation>();
         Engine.Run(9.5f);
         Assert.False(GameControl.IsGameStarted());
+        GlobalEvent.DispatchMechaLevelPropTwo();
         Assert.True(Find(ui, "BossGameTips").activeSelf && Find(ui, "FunctionUI").activeSelf && Find(ui, "GoldTimer").activeSelf);
         Assert.False(Find(ui, "AllUI").activeSelf || BattleUIHUD.Instance.transform.FindChild("MechaHeadGrid").gameObject.activeSelf);
         Assert.False(PlayerController.Instance.transform.FindChild("Mode").gameObject.activeSelf);
@@ -208,18 +212,25 @@ public class HappyPlayTests
         Assert.False(Find(ui, "Countdown").activeSelf);
         Engine.Run(10);
         Assert.InRange(rm[0].rscList[0], 80, 100);
-        if (rewind)
+        int gold = rm[0].rscList[0], wins = 0;
+        Action<bool> over = win => wins++;
+        GlobalEvent.OnGameOver += over;
+        for (int i = 0; i < rewinds; i++)
         {
             GlobalEvent.DispatchMechaLevelPropTwo();
-            Engine.Run(3);
-            Assert.InRange(rm[0].rscList[0], 80, 100);
-            Engine.Run(0.5f);
+            Engine.Run(i + 1 < rewinds ? 1 : 3);
         }
-        Engine.Run(rewind ? 178 : 168);
+        Assert.Equal(gold, rm[0].rscList[0]);
+        if (rewinds > 0) Engine.Run(0.5f);
+        Engine.Run(168);
         Assert.False(GameControl.IsGameOver());
         Assert.StartsWith("00/0", Find(ui, "BossTimer").GetComponent<Text>().text);
         Engine.Run(3);
         Assert.True(GameControl.IsGameOver());
+        Engine.Run(2);
+        GlobalEvent.OnGameOver -= over;
+        Assert.Equal(1, wins);
+        Assert.InRange(rm[0].rscList[0], 1700, 1800);
         Assert.Empty(Engine.exceptions);
     }
 
@@ -300,6 +311,40 @@ public class HappyPlayTests
         Engine.Run(4);
         Assert.Equal(gold + hud.TotalGold + 20 + 1000, SaveDataManager.Instance.GetItemData(40001).itemCount);
         Assert.Null(BattleTests.Record(8001));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    // Gold with two mechas and an empty slot between them: each mecha gets its own portrait's health bar, the waves'
+    // HP is raised once for the difficulty (Hard, 2x), and one mecha's revival leaves the other's portrait dead:
+    // masked, and its tap offers the paid revive.
+    [Fact]
+    public void GoldLevelsMechasKeepTheirOwnPortraitsAndTheWavesAreRaisedOnce()
+    {
+        BattleTests.Boot();
+        LocalModel m = LocalModel.Instance;
+        m.levelType = LocalModel.LevelType.GoldLevel;
+        m.LevelID = 8001;
+        m.DifficultyModeType = LocalModel.DifficultyMode.Hard;
+        m.MechaArray = new uint[] { 6030, 0, 6010 };
+        Fixture.Add<Text>(BattleTests.root, "Countdown/Number").transform.parent.gameObject.AddComponent<HeartBeatAnimation>();
+        BattleUIHUD hud = BattleTests.Level(5, BattleTests.Wave(30, BattleTests.Sub(BattleTests.Creep("101", 100, 0.1f), 1, false)));
+        hud.mechaDie.texttureSum = new Texture[] { new RenderTexture(), new RenderTexture() };
+        Fixture.Add<Slider>(hud.mechaDie.gameObject, "Health");
+        BattleTests.RunUntil(() => GameControl.IsGameStarted() && BattleTests.Creeps().Length == 1, 20);
+        PlayerController first = m.PlayerList[0], last = m.PlayerList[2];
+        Func<PlayerController, GameObject> head = p => UnityEngine.Object.FindObjectsOfType<BattleMechaHead>().Single(h => h.mechaDef.ID == p.data.def.ID).gameObject;
+        Assert.Same(head(first).GetComponentInChildren<Slider>(), first.headSlider);
+        Assert.Same(head(last).GetComponentInChildren<Slider>(), last.headSlider);
+        Assert.Equal(200, BattleTests.Creeps()[0].HP);
+        first.MechaDie();
+        Engine.Run(5);
+        last.MechaDie();
+        BattleTests.RunUntil(() => !first.isDie, 25);
+        Assert.True(last.isDie);
+        Assert.True(Find(head(last), "CoolingMask").activeSelf);
+        Fixture.Click(head(last));
+        Engine.Run(0.1f);
+        Assert.Equal("Dialog", UIManager.Instance.GetCurrentUI().name);
         Assert.Empty(Engine.exceptions);
     }
 }
