@@ -128,6 +128,11 @@ public class DeployTests
             Assert.Equal("2001", Save.Get<string>("SelectMecha"));
             Assert.Equal("3001", Save.Get<string>("SelectSupport"));
             Assert.Equal(3001u, LocalModel.Instance.EquipSupportMechaID);
+            // The support made main on the menu is cleared for the battle too when the screen shows again.
+            MainUIController.Instance.SelectMecha(3001);
+            ui.GetComponent<MechaDeployView>().Show();
+            Assert.Equal("0", Save.Get<string>("SelectSupport"));
+            Assert.Equal(0u, LocalModel.Instance.EquipSupportMechaID);
 
             Save.SaveMapSkill(new SaveDataManager.MapSkillData(800001));
             Click(ui, "Main/MapSkillIcon");
@@ -203,21 +208,6 @@ public class DeployTests
         Assert.True(ui.Find("EquipMechaSwitch/Warning").gameObject.activeSelf);
         Click(ui, "EquipMechaSwitch/Back");
         Assert.Equal("3001", Save.Get<string>("SelectSupport"));
-        Assert.Empty(Engine.exceptions);
-    }
-
-    [Fact]
-    public void ASupportMadeTheMainMechaOnTheMenuLeavesTheBattlesSupportToo()
-    {
-        Transform ui = Deploy(1005);
-        Click(ui, "Main/Support");
-        Engine.Run(0.1f);
-        Click(ui, "EquipMechaSwitch/MechaIconContainer/3001");
-        Click(ui, "EquipMechaSwitch/EquipMecha");
-        MainUIController.Instance.SelectMecha(3001);
-        ui.GetComponent<MechaDeployView>().Show();
-        Assert.Equal("0", Save.Get<string>("SelectSupport"));
-        Assert.Equal(0u, LocalModel.Instance.EquipSupportMechaID);
         Assert.Empty(Engine.exceptions);
     }
 
