@@ -701,6 +701,8 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
 
     void OnCreepReachDestination(UnitCreep creep)
     {
+        // A creep that got through: the settlement reads !ClearUpAllEnemy, so no clear-all score or star.
+        LocalModel.Instance.ClearUpAllEnemy = true;
         if (creep.name.Contains("Boss"))
         {
             bossSlider.gameObject.SetActive(false);

@@ -383,7 +383,8 @@ public class BattleTests
         Assert.Equal(0, Item(103));
         Assert.True(hud.TotalGold > 0);
         Assert.Equal(gold + hud.TotalGold + 250, Item(40001));
-        Assert.Equal(new[] { 500, 0, 500, 2, 1 }, Record(1002));
+        // A creep got through, so the clear-all row and its star stay empty.
+        Assert.Equal(new[] { 0, 0, 500, 1, 1 }, Record(1002));
         Assert.Equal(1003u, SaveDataManager.Instance.GetLockLevel(LocalModel.DifficultyMode.Easy));
         Assert.Equal(new[] { 0, 0, 0, 0, 1 }, Record(1003));
         Assert.Equal("Package", UIManager.Instance.GetCurrentUI().name);
