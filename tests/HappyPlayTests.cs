@@ -281,17 +281,24 @@ public class HappyPlayTests
         Assert.Empty(Engine.exceptions);
     }
 
-    // Gold: the chosen mechas are brought in, the countdown starts the waves; when the base falls the tally pays
-    // GoldValue (10) a kill, and the settlement saves the battle's gold and the level's drop (1000 gold).
-    [Fact]
-    public void GoldLevelPaysItsKillsAndEndsInItsSettlement()
+    /// <summary>Gold level 8001 with these mechas in their slots (0 for an empty one) and its countdown.</summary>
+    static LocalModel GoldLevel(params uint[] mechas)
     {
         BattleTests.Boot();
         LocalModel m = LocalModel.Instance;
         m.levelType = LocalModel.LevelType.GoldLevel;
         m.LevelID = 8001;
-        m.MechaArray = new uint[] { 0, 0, 6030 };
+        m.MechaArray = mechas;
         Fixture.Add<Text>(BattleTests.root, "Countdown/Number").transform.parent.gameObject.AddComponent<HeartBeatAnimation>();
+        return m;
+    }
+
+    // Gold: the chosen mechas are brought in, the countdown starts the waves; when the base falls the tally pays
+    // GoldValue (10) a kill, and the settlement saves the battle's gold and the level's drop (1000 gold).
+    [Fact]
+    public void GoldLevelPaysItsKillsAndEndsInItsSettlement()
+    {
+        LocalModel m = GoldLevel(0, 0, 6030);
         GameObject grunt = BattleTests.Creep("101", 100, 2), runner = BattleTests.Creep("101", 100, 4);
         BattleUIHUD hud = BattleTests.Level(1, BattleTests.Wave(8, BattleTests.Sub(grunt, 2)), BattleTests.Wave(8, BattleTests.Sub(runner, 1, false)));
         GameObject tally = hud.getGoldAnim = new GameObject("GetGold");
@@ -320,13 +327,8 @@ public class HappyPlayTests
     [Fact]
     public void GoldLevelsMechasKeepTheirOwnPortraitsAndTheWavesAreRaisedOnce()
     {
-        BattleTests.Boot();
-        LocalModel m = LocalModel.Instance;
-        m.levelType = LocalModel.LevelType.GoldLevel;
-        m.LevelID = 8001;
+        LocalModel m = GoldLevel(6030, 0, 6010);
         m.DifficultyModeType = LocalModel.DifficultyMode.Hard;
-        m.MechaArray = new uint[] { 6030, 0, 6010 };
-        Fixture.Add<Text>(BattleTests.root, "Countdown/Number").transform.parent.gameObject.AddComponent<HeartBeatAnimation>();
         BattleUIHUD hud = BattleTests.Level(5, BattleTests.Wave(30, BattleTests.Sub(BattleTests.Creep("101", 100, 0.1f), 1, false)));
         hud.mechaDie.texttureSum = new Texture[] { new RenderTexture(), new RenderTexture() };
         Fixture.Add<Slider>(hud.mechaDie.gameObject, "Health");
