@@ -29,10 +29,10 @@ public class I18nConfigHelper
 
     private void Init()
     {
-        I18nFile i18nDefine = ConfigLoader.Config.I18n;
-        for (int i = 0; i < i18nDefine.Property.Count; i++)
+        I18nFile i18nFile = ConfigLoader.Config.I18n;
+        for (int i = 0; i < i18nFile.Property.Count; i++)
         {
-            I18nDefine define = i18nDefine.Property[i];
+            I18nDefine define = i18nFile.Property[i];
             if (!dic.ContainsKey(define.Key))
             {
                 dic.Add(define.Key, define);

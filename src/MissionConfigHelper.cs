@@ -29,10 +29,10 @@ public class MissionConfigHelper
 
     private void Init()
     {
-        MissionFile levelFile = ConfigLoader.Config.Mission;
-        for (int i = 0; i < levelFile.Property.Count; i++)
+        MissionFile missionFile = ConfigLoader.Config.Mission;
+        for (int i = 0; i < missionFile.Property.Count; i++)
         {
-            MissionDefine define = levelFile.Property[i];
+            MissionDefine define = missionFile.Property[i];
             if (!dic.ContainsKey(define.ID))
             {
                 dic.Add(define.ID, define);

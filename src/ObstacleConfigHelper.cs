@@ -29,10 +29,10 @@ public class ObstacleConfigHelper
 
     private void Init()
     {
-        ObstacleFile itemFile = ConfigLoader.Config.Obstacle;
-        for (int i = 0; i < itemFile.Property.Count; i++)
+        ObstacleFile obstacleFile = ConfigLoader.Config.Obstacle;
+        for (int i = 0; i < obstacleFile.Property.Count; i++)
         {
-            ObstacleDefine define = itemFile.Property[i];
+            ObstacleDefine define = obstacleFile.Property[i];
             if (!dic.ContainsKey(define.ID))
             {
                 dic.Add(define.ID, define);

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 public class PackageConfigHelper
 {
     private static PackageConfigHelper instance;
-    private Dictionary<uint, PackageDefine> testDic = new Dictionary<uint, PackageDefine>();
+    private Dictionary<uint, PackageDefine> dic = new Dictionary<uint, PackageDefine>();
 
 
     private PackageConfigHelper()
@@ -29,13 +29,13 @@ public class PackageConfigHelper
 
     private void Init()
     {
-        PackageFile itemFile = ConfigLoader.Config.Package;
-        for (int i = 0; i < itemFile.Property.Count; i++)
+        PackageFile packageFile = ConfigLoader.Config.Package;
+        for (int i = 0; i < packageFile.Property.Count; i++)
         {
-            PackageDefine define = itemFile.Property[i];
-            if (!testDic.ContainsKey(define.ID))
+            PackageDefine define = packageFile.Property[i];
+            if (!dic.ContainsKey(define.ID))
             {
-                testDic.Add(define.ID, define);
+                dic.Add(define.ID, define);
             }
         }
     }
@@ -46,7 +46,7 @@ public class PackageConfigHelper
     public PackageDefine Get(uint id)
     {
         PackageDefine define;
-        if (testDic.TryGetValue(id, out define))
+        if (dic.TryGetValue(id, out define))
         {
             return define;
         }

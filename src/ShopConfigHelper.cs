@@ -7,7 +7,7 @@ using System.Collections.Generic;
 public class ShopConfigHelper
 {
     private static ShopConfigHelper instance;
-    private Dictionary<uint, ShopDefine> testDic = new Dictionary<uint, ShopDefine>();
+    private Dictionary<uint, ShopDefine> dic = new Dictionary<uint, ShopDefine>();
 
 
     private ShopConfigHelper()
@@ -29,13 +29,13 @@ public class ShopConfigHelper
 
     private void Init()
     {
-        ShopFile itemFile = ConfigLoader.Config.Shop;
-        for (int i = 0; i < itemFile.Property.Count; i++)
+        ShopFile shopFile = ConfigLoader.Config.Shop;
+        for (int i = 0; i < shopFile.Property.Count; i++)
         {
-            ShopDefine define = itemFile.Property[i];
-            if (!testDic.ContainsKey(define.ID))
+            ShopDefine define = shopFile.Property[i];
+            if (!dic.ContainsKey(define.ID))
             {
-                testDic.Add(define.ID, define);
+                dic.Add(define.ID, define);
             }
         }
     }
@@ -46,7 +46,7 @@ public class ShopConfigHelper
     public ShopDefine Get(uint id)
     {
         ShopDefine define;
-        if (testDic.TryGetValue(id, out define))
+        if (dic.TryGetValue(id, out define))
         {
             return define;
         }
