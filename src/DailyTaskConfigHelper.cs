@@ -43,13 +43,13 @@ public class DailyTaskConfigHelper
    /// <summary>
    /// 任务数量
    /// </summary>
-    public List<DailyTaskDefine>GetDailyTaskCount(int missionID)
+    public List<DailyTaskDefine>GetDailyTaskList(int missionType)
     {
         List<DailyTaskDefine> dList = new List<DailyTaskDefine>();
         DailyTaskFile configFile = ConfigLoader.Config.DailyTask;
         for (int i = 0; i < configFile.Property.Count; i++)
         {
-            if ((long)configFile.Property[i].MissionType == missionID)
+            if ((long)configFile.Property[i].MissionType == missionType)
             {
                 dList.Add(configFile.Property[i]);
             }
@@ -59,13 +59,13 @@ public class DailyTaskConfigHelper
     /// <summary>
     /// 奖励
     /// </summary>
-    public List<DailyTaskDefine>GetDailyRewardList(int rewardID)
+    public List<DailyTaskDefine>GetDailyRewardList(int missionType)
     {
         List<DailyTaskDefine> dList = new List<DailyTaskDefine>();
         DailyTaskFile configFile = ConfigLoader.Config.DailyTask;
         for (int i = 0; i < configFile.Property.Count; i++)
         {
-            if ((long)configFile.Property[i].MissionType == rewardID)
+            if ((long)configFile.Property[i].MissionType == missionType)
             {
                 dList.Add(configFile.Property[i]);
             }

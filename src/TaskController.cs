@@ -228,7 +228,7 @@ public class TaskController : BaseSingleton<TaskController>
     void Init(TaskState taskState)
     {
         //返回前id数组
-        daily = DailyTaskConfigHelper.Instance.GetDailyTaskCount((int)taskState);
+        daily = DailyTaskConfigHelper.Instance.GetDailyTaskList((int)taskState);
         SortTask(ref daily);
         updatePage.SetAmount(daily.Count);
         // Resets the scroll to the top after each tab switch. The ScrollRect is expected two
@@ -333,7 +333,7 @@ public class TaskController : BaseSingleton<TaskController>
         for (int j = 0; j < 2; j++)
         {
             //取出日常任务和成就任务的列表
-            List<DailyTaskDefine> tasks = DailyTaskConfigHelper.Instance.GetDailyTaskCount(j);
+            List<DailyTaskDefine> tasks = DailyTaskConfigHelper.Instance.GetDailyTaskList(j);
 
             foreach (var task in tasks)
             {
@@ -373,7 +373,7 @@ public class TaskController : BaseSingleton<TaskController>
         }
         // Activity milestones compare the saved activity total, not mission data, with the
         // TargetValue of the definition looked up by ID.
-        List<DailyTaskDefine> live = DailyTaskConfigHelper.Instance.GetDailyTaskCount(2);
+        List<DailyTaskDefine> live = DailyTaskConfigHelper.Instance.GetDailyTaskList(2);
         foreach (var task in live)
         {
             var dailyData = BaseSingleton<SaveDataManager>.Instance.GetDailyData(task.ID);
@@ -395,7 +395,7 @@ public class TaskController : BaseSingleton<TaskController>
             }
         }
 
-        List<DailyTaskDefine> achi = DailyTaskConfigHelper.Instance.GetDailyTaskCount(3);
+        List<DailyTaskDefine> achi = DailyTaskConfigHelper.Instance.GetDailyTaskList(3);
         foreach (var task in achi)
         {
             var dailyData = BaseSingleton<SaveDataManager>.Instance.GetDailyData(task.ID);
@@ -453,7 +453,7 @@ public class TaskController : BaseSingleton<TaskController>
         for (int j = 0; j < 2; j++)
         {
             //取出日常任务和成就任务的列表
-            List<DailyTaskDefine> tasks = DailyTaskConfigHelper.Instance.GetDailyTaskCount(j);
+            List<DailyTaskDefine> tasks = DailyTaskConfigHelper.Instance.GetDailyTaskList(j);
 
             foreach (var task in tasks)
             {
@@ -512,7 +512,7 @@ public class TaskController : BaseSingleton<TaskController>
         // Category 2 is checked against the stored "DailyActivity" total and lights the daily
         // badge. For example, an activity of 60 against a TargetValue of 50 with no daily data
         // sets the flag.
-        List<DailyTaskDefine> live = DailyTaskConfigHelper.Instance.GetDailyTaskCount(2);
+        List<DailyTaskDefine> live = DailyTaskConfigHelper.Instance.GetDailyTaskList(2);
         foreach (var task in live)
         {
             var dailyData = BaseSingleton<SaveDataManager>.Instance.GetDailyData(task.ID);
@@ -535,7 +535,7 @@ public class TaskController : BaseSingleton<TaskController>
         }
 
         // Category 3 is checked against "AchievementActivity" and lights the achievement badge.
-        List<DailyTaskDefine> achi = DailyTaskConfigHelper.Instance.GetDailyTaskCount(3);
+        List<DailyTaskDefine> achi = DailyTaskConfigHelper.Instance.GetDailyTaskList(3);
         foreach (var task in achi)
         {
             var dailyData = BaseSingleton<SaveDataManager>.Instance.GetDailyData(task.ID);

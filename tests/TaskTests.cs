@@ -71,9 +71,9 @@ public class TaskTests
         var never = new[] { Category.BuildTowerCount, Category.WinGameCount, Category.GetPowerPointCount, Category.GoldMore };
         for (int strip = 0; strip < 2; strip++)
         {
-            var tasks = DailyTaskConfigHelper.Instance.GetDailyTaskCount(strip);
+            var tasks = DailyTaskConfigHelper.Instance.GetDailyTaskList(strip);
             Assert.DoesNotContain(tasks, t => never.Contains((Category)t.MissionID));
-            Assert.Equal(DailyTaskConfigHelper.Instance.GetDailyTaskCount(strip + 2).Max(c => c.TargetValue), tasks.Sum(t => t.ActivityScore));
+            Assert.Equal(DailyTaskConfigHelper.Instance.GetDailyTaskList(strip + 2).Max(c => c.TargetValue), tasks.Sum(t => t.ActivityScore));
         }
     }
 
