@@ -88,7 +88,7 @@ public class MechaConfigHelper
     /// <summary>
     /// 获取对应基础最低级机甲
     /// </summary>
-    public MechaDefine GetLowMechaList(int sort)
+    public MechaDefine GetLowMecha(int sort)
     {
         // The base id drops the last three digits and adds 1, e.g. 2005 gives 2001; null if no row
         // has this Sort or that id.

@@ -720,7 +720,7 @@ public class MechaController : BaseSingleton<MechaController>
     private void OnClickMax(GameObject go)
     {
         MechaDefine data = BaseSingleton<MainUIController>.Instance.SelectData.selectMecha;
-        uint lowMechaID = MechaConfigHelper.Instance.GetLowMechaList(data.Sort).ID;
+        uint lowMechaID = MechaConfigHelper.Instance.GetLowMecha(data.Sort).ID;
         MechaDefine lowMechaDef = MechaConfigHelper.Instance.Get(lowMechaID);
         // Upgrading to max sets stars to the lowest-tier mecha's DefaultStar plus 2.
         int maxStar = lowMechaDef.DefaultStar + 2;

@@ -407,7 +407,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
     public void SaveMaxLevelMecha(uint mechaID)
     {
         MechaDefine mData = MechaConfigHelper.Instance.Get(mechaID);
-        MechaDefine lowMecha = MechaConfigHelper.Instance.GetLowMechaList(mData.Sort);
+        MechaDefine lowMecha = MechaConfigHelper.Instance.GetLowMecha(mData.Sort);
         MechaData md = new MechaData(mechaID, lowMecha.DefaultStar + 2);
         string mechaValue = md.LevelID + "/" + md.StarCount;
         // Unlike SaveMechaData, this path does not bump the OwnMechaCount mission.
