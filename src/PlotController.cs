@@ -34,8 +34,8 @@ public class PlotController : BaseSingleton<PlotController> {
     private int plotIndex; //剧情
     private List<PlotDefine> list;
 
-    private List<GameObject> modeList;//模型
-    private GameObject currentMode;
+    private List<GameObject> modelList;//模型
+    private GameObject currentModel;
 
     private Transform video1;
     private Transform video2;
@@ -79,7 +79,7 @@ public class PlotController : BaseSingleton<PlotController> {
         txt = UITools.RecursiveSearch(transform, "ClickOn");
         orginPos = txt.localPosition;
         tag = UITools.RecursiveSearch(transform, "Tag");
-        modeList = new List<GameObject>();
+        modelList = new List<GameObject>();
 
         UIEventListenerForUGUI.Get(button).onClick = OnClickPlot;
         UIEventListenerForUGUI.Get(video2.GetChild(0).gameObject).onClick = OnSkipPlot;
@@ -228,58 +228,58 @@ public class PlotController : BaseSingleton<PlotController> {
 
         // Speaker models are pooled and reused, so the previous speaker is hidden instead of
         // destroyed.
-        if (currentMode != null) {
-            currentMode.SetActive(false);
+        if (currentModel != null) {
+            currentModel.SetActive(false);
         }
 
         //生成/切换模型
         MechaDefine mechaDef = MechaConfigHelper.Instance.Get(def.LinkMechaID);
-        GameObject mode = null;
+        GameObject model = null;
         if (mechaDef != null) {
             isMecha = true;
-            mode = GetMode(mechaDef.ResName);
+            model = GetModel(mechaDef.ResName);
             name.text = mechaDef.Name;
         }
         else {
             MonsterDefine monsterDef = MonsterConfigHelper.Instance.Get(def.LinkMonsterID);
             if (monsterDef != null) {
                 isMecha = false;
-                mode = GetMode(monsterDef.ResName, true);
-                if(mode != null) {
+                model = GetModel(monsterDef.ResName, true);
+                if(model != null) {
                     // A monster model gets its configured scale before being attached to its
                     // point.
-                    mode.transform.localScale = Vector3.one * monsterDef.Scale;
+                    model.transform.localScale = Vector3.one * monsterDef.Scale;
                 }
                 name.text = monsterDef.Name;
             }
         }
 
-        if (mode != null) {
-            currentMode = mode;
+        if (model != null) {
+            currentModel = model;
             //赋值父物体 等
             if (isMecha) {
-                UITools.AddChild(mode, mechaPoint, mode.transform.localScale.x);
+                UITools.AddChild(model, mechaPoint, model.transform.localScale.x);
             }
             else {
-                UITools.AddChild(mode, monsterPoint, mode.transform.localScale.x);
+                UITools.AddChild(model, monsterPoint, model.transform.localScale.x);
             }
             //设置位置
             if (mechaDef == null) {
                 MonsterDefine monsterDef = MonsterConfigHelper.Instance.Get(def.LinkMonsterID);
-                mode.transform.localPosition = Parse(monsterDef.Position);
+                model.transform.localPosition = Parse(monsterDef.Position);
             }
             //设置旋转
-            mode.transform.localRotation = Quaternion.identity;
+            model.transform.localRotation = Quaternion.identity;
             //设置为独立更新
-            mode.GetComponent<Animator>().updateMode = AnimatorUpdateMode.UnscaledTime;
+            model.GetComponent<Animator>().updateMode = AnimatorUpdateMode.UnscaledTime;
             //播放动画
-            mode.SetActive(true);
+            model.SetActive(true);
             //移动效果
             if (mechaDef != null) {
                 // The mecha starts 5 units to the right and slides to 0 over 0.32 s.
-                mode.transform.localPosition = Vector3.right * 5;
+                model.transform.localPosition = Vector3.right * 5;
 
-                mode.transform.DOLocalMoveX(0, 0.32f).SetEase(Ease.Linear).SetUpdate(true);
+                model.transform.DOLocalMoveX(0, 0.32f).SetEase(Ease.Linear).SetUpdate(true);
                 content.alignment = TextAnchor.UpperLeft;
                 name.alignment = TextAnchor.UpperLeft;
                 txt.localPosition = orginPos;
@@ -289,9 +289,9 @@ public class PlotController : BaseSingleton<PlotController> {
                 MonsterDefine monsterDef = MonsterConfigHelper.Instance.Get(def.LinkMonsterID);
                 // The monster starts at x -14.5 with its configured y, then slides to its
                 // configured x.
-                mode.transform.localPosition = Vector3.left * 14.5f + Vector3.up * Parse(monsterDef.Position).y;
+                model.transform.localPosition = Vector3.left * 14.5f + Vector3.up * Parse(monsterDef.Position).y;
 
-                mode.transform.DOLocalMoveX(Parse(monsterDef.Position).x, 0.32f).SetEase(Ease.Linear).SetUpdate(true);
+                model.transform.DOLocalMoveX(Parse(monsterDef.Position).x, 0.32f).SetEase(Ease.Linear).SetUpdate(true);
                 content.alignment = TextAnchor.UpperRight;
                 name.alignment = TextAnchor.UpperRight;
                 txt.localPosition = orginPos + Vector3.left * 1100;
@@ -306,10 +306,10 @@ public class PlotController : BaseSingleton<PlotController> {
     /// the animator object of the matching unit in the spawn waves. Returns null if no wave has
     /// that unit.
     /// </summary>
-    private GameObject GetMode(string resName, bool isMonster = false) {
+    private GameObject GetModel(string resName, bool isMonster = false) {
         //在列表中检查有无该模型
         GameObject go = null;
-        foreach (var item in modeList) {
+        foreach (var item in modelList) {
             if (item.name == resName) {
                 go = item;
                 break;
@@ -321,7 +321,7 @@ public class PlotController : BaseSingleton<PlotController> {
                 GameObject temp = Resources.Load<GameObject>("MechaPlayer/" + resName);
                 go = Instantiate(temp);
                 go.name = resName;
-                modeList.Add(go);
+                modelList.Add(go);
             }
             else {
                 foreach (var item in SpawnManager.instance.waveList) {
@@ -329,7 +329,7 @@ public class PlotController : BaseSingleton<PlotController> {
                         if (subItem.unitC.name == resName) {
                             go = Instantiate(subItem.unit.GetComponent<UnitAnimation>().animator.gameObject);
                             go.name = resName;
-                            modeList.Add(go);
+                            modelList.Add(go);
                             return go;
                         }
                     }
@@ -401,12 +401,12 @@ public class PlotController : BaseSingleton<PlotController> {
     /// Ends the sequence and resets its state, so the next OpenPlot starts from the first entry.
     /// </summary>
     private void OnSkipPlot(GameObject go) {
-        if (currentMode != null) {
-            currentMode.SetActive(false);
+        if (currentModel != null) {
+            currentModel.SetActive(false);
         }
         active.SetActive(false);
 
-        currentMode = null;
+        currentModel = null;
         plotIndex = 0;
         list.Clear();
 
