@@ -116,14 +116,14 @@ public class GameMain : MonoBehaviour
 
     private void SDKWindow()
     {
-        int width = 30;
+        int fontSize = 30;
         // These change the shared GUI skin, so later OnGUI drawing in any script inherits the bold
         // 30-point fonts.
         GUI.skin.label.fontStyle = FontStyle.Bold;
         GUI.skin.button.fontStyle = FontStyle.Bold;
-        GUI.skin.label.fontSize = width;
-        GUI.skin.button.fontSize = width;
-        GUI.skin.box.fontSize = width;
+        GUI.skin.label.fontSize = fontSize;
+        GUI.skin.button.fontSize = fontSize;
+        GUI.skin.box.fontSize = fontSize;
         LocalModel localmodel = LocalModel.Instance;
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
         // Both arrows toggle the same flag, so either one switches between one-key and detailed

@@ -506,12 +506,12 @@ public class LevelModeController : BaseSingleton<LevelModeController>
         InitStarCollectSystem();
     }
 
-    private void SetChapterName(int count)
+    private void SetChapterName(int page)
     {
         string chineseString = null;
         // The page index is zero-based, so page 0 is chapter one. Only six chapter numerals are
         // mapped. On later pages the name has no numeral.
-        switch (count + 1)
+        switch (page + 1)
         {
             case 1:
                 chineseString = "一";
@@ -536,14 +536,14 @@ public class LevelModeController : BaseSingleton<LevelModeController>
 
         // Arrows grey out and stop taking clicks at either end. On a single page both conditions
         // hold, and the later one decides the final state.
-        if (count <= 0)
+        if (page <= 0)
         {
             left.GetComponent<Image>().color = Color.black;
             left.GetComponent<Image>().raycastTarget = false;
             right.GetComponent<Image>().color = Color.white;
             right.GetComponent<Image>().raycastTarget = true;
         }
-        if (count >= selectChapter.content.childCount - 1)
+        if (page >= selectChapter.content.childCount - 1)
         {
             left.GetComponent<Image>().color = Color.white;
             left.GetComponent<Image>().raycastTarget = true;
