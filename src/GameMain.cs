@@ -287,13 +287,13 @@ public class GameMain : MonoBehaviour
         if(PlayerPrefs.HasKey("SelectMapSkill"))
         {
             string skillID = BaseSingleton<SaveDataManager>.Instance.Get<string>("SelectMapSkill");
-            gamedef.SkillDefine define2 = SkillConfigHelper.Instance.Get(uint.Parse(skillID));
+            gamedef.SkillDefine skillDefine = SkillConfigHelper.Instance.Get(uint.Parse(skillID));
             GUILayout.Box(string.Concat(new string[]
             {
                 "当前装备地图技能:",
-                define2.Name,
+                skillDefine.Name,
                 "\n等级:",
-                int.Parse(define2.ID.ToString().Substring(1)).ToString()
+                int.Parse(skillDefine.ID.ToString().Substring(1)).ToString()
             }), new GUILayoutOption[0]);
 		}
         GUILayout.EndHorizontal();
@@ -429,8 +429,8 @@ public class GameMain : MonoBehaviour
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
         // Read without a HasKey check, so this relies on Get returning a default when the key is
         // absent.
-        int data2 = BaseSingleton<SaveDataManager>.Instance.Get<int>("DailyActivity");
-        GUILayout.Box(string.Format("活跃度:\t{0}", data2), new GUILayoutOption[0]);
+        int activity = BaseSingleton<SaveDataManager>.Instance.Get<int>("DailyActivity");
+        GUILayout.Box(string.Format("活跃度:\t{0}", activity), new GUILayoutOption[0]);
         this.score = GUILayout.TextField(this.score, 25);
         if(GUILayout.Button("增加活跃度",new GUILayoutOption[0]))
         {
@@ -471,10 +471,10 @@ public class GameMain : MonoBehaviour
         this.missionID = GUILayout.TextField(this.missionID, 25);
         if(GUILayout.Button("完成日常任务",new GUILayoutOption[0]))
         {
-            SaveDataManager.MissionData data4 = BaseSingleton<SaveDataManager>.Instance.GetMissionData(uint.Parse(this.missionID));
+            SaveDataManager.MissionData mission = BaseSingleton<SaveDataManager>.Instance.GetMissionData(uint.Parse(this.missionID));
             // Sets the mission's progress to 100 and keeps its total; a missionID that isn't a
             // number throws here.
-            BaseSingleton<SaveDataManager>.Instance.SaveMissionData(new SaveDataManager.MissionData(uint.Parse(this.missionID), 100, data4.totalCount));
+            BaseSingleton<SaveDataManager>.Instance.SaveMissionData(new SaveDataManager.MissionData(uint.Parse(this.missionID), 100, mission.totalCount));
         }
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
@@ -492,8 +492,8 @@ public class GameMain : MonoBehaviour
         }
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-        string data3 = BaseSingleton<SaveDataManager>.Instance.Get<string>("LastDate");
-        GUILayout.Box(string.Format("上次登录时间:\t{0}", data3), new GUILayoutOption[0]);
+        string lastDate = BaseSingleton<SaveDataManager>.Instance.Get<string>("LastDate");
+        GUILayout.Box(string.Format("上次登录时间:\t{0}", lastDate), new GUILayoutOption[0]);
         if(GUILayout.Button("清除上次登录时间",new GUILayoutOption[0]))
         {
             BaseSingleton<SaveDataManager>.Instance.DeleteKey("LastDate");

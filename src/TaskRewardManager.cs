@@ -50,10 +50,10 @@ public class TaskRewardManager : MonoBehaviour
     {
         List<DailyTaskDefine> defList = DailyTaskConfigHelper.Instance.GetDailyRewardList(2);
 
-        Vector2 size1 = group.GetComponent<RectTransform>().sizeDelta;
+        Vector2 gridSize = group.GetComponent<RectTransform>().sizeDelta;
         // Spacing splits the grid width evenly by the number of rewards, so an empty list divides
         // by zero.
-        group.spacing = new Vector2(size1.x / defList.Count, 0);
+        group.spacing = new Vector2(gridSize.x / defList.Count, 0);
 
         for (int i = 0; i < defList.Count; i++)
         {

@@ -447,22 +447,22 @@ public class VictorySettlementController : MonoBehaviour
             }
         }
     }
-    IEnumerator RunScoreAnim(Text t, int num2, Ease ease=Ease.Linear, float dur=1, Action call=null)
+    IEnumerator RunScoreAnim(Text t, int target, Ease ease=Ease.Linear, float dur=1, Action call=null)
     {
-        int num1 = 0;
+        int current = 0;
         DOTween.To(delegate() {
-            return num1;
+            return current;
         }, delegate(int x) {
-            num1 = x;
-        }, num2, dur).SetEase(ease).SetUpdate(true);
-        // Loops until the tween lands exactly on num2; the tween uses unscaled time, so this still
+            current = x;
+        }, target, dur).SetEase(ease).SetUpdate(true);
+        // Loops until the tween lands exactly on target; the tween uses unscaled time, so this still
         // finishes when Time.timeScale is 0.
-        while (num1 != num2)
+        while (current != target)
         {
-            t.text = num1.ToString();
+            t.text = current.ToString();
             yield return null;
         }
-        t.text = num1.ToString();
+        t.text = current.ToString();
         if (call != null) call();
     }
     private void GetRewardItem()
