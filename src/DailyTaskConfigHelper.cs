@@ -49,7 +49,7 @@ public class DailyTaskConfigHelper
         DailyTaskFile configFile = ConfigLoader.Config.DailyTask;
         for (int i = 0; i < configFile.Property.Count; i++)
         {
-            if ((long)configFile.Property[i].MissionType == missionType)
+            if (configFile.Property[i].MissionType == missionType)
             {
                 dList.Add(configFile.Property[i]);
             }
@@ -65,7 +65,7 @@ public class DailyTaskConfigHelper
         DailyTaskFile configFile = ConfigLoader.Config.DailyTask;
         for (int i = 0; i < configFile.Property.Count; i++)
         {
-            if ((long)configFile.Property[i].MissionType == missionType)
+            if (configFile.Property[i].MissionType == missionType)
             {
                 dList.Add(configFile.Property[i]);
             }

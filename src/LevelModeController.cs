@@ -736,7 +736,7 @@ public class LevelModeController : BaseSingleton<LevelModeController>
         starDesc.text = string.Format("{0}/{1}", currentChapterStar, totalStar);
         // The bar shows the fraction of stars earned over the maximum for every chapter with saved
         // data. For example, 12 of 36 gives about 0.33.
-        bar.value = (float)currentChapterStar / (float)totalStar;
+        bar.value = (float)currentChapterStar / totalStar;
     }
 
     private void GetStarReward(GameObject go, int number, RewardState state)

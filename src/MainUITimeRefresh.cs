@@ -57,7 +57,7 @@ public class MainUITimeRefresh : MonoBehaviour
         double totalTime = timer.timeDur.TotalSeconds;
         // Remaining seconds are the configured free-box interval minus the time already elapsed.
         // For example, FreeBoxTime 600 with 450 s elapsed leaves 150 s.
-        totalTime = (double)ConfigLoader.Config.GameConfig.Property[0].FreeBoxTime - totalTime;
+        totalTime = ConfigLoader.Config.GameConfig.Property[0].FreeBoxTime - totalTime;
         float lastTime = Time.realtimeSinceStartup;
         TimeSpan nowTime = new TimeSpan(0, 0, 0, 0, 0);
         while (true)
@@ -66,7 +66,7 @@ public class MainUITimeRefresh : MonoBehaviour
             // changed or zero.
             float deltaTime = Time.realtimeSinceStartup - lastTime;
             lastTime = Time.realtimeSinceStartup;
-            totalTime -= (double)deltaTime;
+            totalTime -= deltaTime;
             // The TimeSpan is built from milliseconds. For example, 150.5 s becomes 150500 ms and
             // shows "02:30".
             nowTime = new TimeSpan(0, 0, 0, 0, (int)(totalTime * 1000.0));
