@@ -57,9 +57,6 @@ public class ConfigLoader
     {
         // The file is read from StreamingAssets, which WWW can read even where it sits inside a
         // packed archive.
-        string path = Application.streamingAssetsPath;
-        string res = string.Empty;
-        res = path;
-        return res;
+        return Application.streamingAssetsPath;
     }
 }
