@@ -60,7 +60,7 @@ public class LevelSelect : MonoBehaviour {
 		{
 			// data[4] of zero marks an opened level that has not been cleared; it is drawn like a
 			// locked card.
-			if(levelData.data[4]==0){
+			if(levelData.data[(int)SaveDataManager.LevelData.DataEnum.LockState]==0){
 				//关卡开启了
 				bgIcon.raycastTarget = false;
 				bgIcon.color = Color.black;
@@ -86,7 +86,7 @@ public class LevelSelect : MonoBehaviour {
 				
 				// data[3] is the star count, for example 2 lights children 0 and 1; a value above
 				// star.childCount would throw in GetChild.
-				count=levelData.data[3];
+				count=levelData.data[(int)SaveDataManager.LevelData.DataEnum.StarCount];
 				for(int i=0;i<count;i++)
 				{
 					star.GetChild(i).GetComponent<Image>().color = Color.white;
