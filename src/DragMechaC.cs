@@ -61,25 +61,25 @@ public class DragMechaC : MonoBehaviour, IDragHandler, IEndDragHandler {
             if (isRight) return;
             // Each drag event moves a child one tenth of the remaining distance to its next slot,
             // so it eases toward it without passing it.
-            var temp1 = (list[1] - (Vector3)mode.GetChild(0).localPosition) / 10 + (Vector3)mode.GetChild(0).localPosition;
+            var temp1 = (list[1] - mode.GetChild(0).localPosition) / 10 + mode.GetChild(0).localPosition;
             mode.GetChild(0).DOLocalMove(temp1, 0.1f).SetEase(DG.Tweening.Ease.Linear);
 
-            var temp2 = (list[2] - (Vector3)mode.GetChild(1).localPosition) / 10 + (Vector3)mode.GetChild(1).localPosition;
+            var temp2 = (list[2] - mode.GetChild(1).localPosition) / 10 + mode.GetChild(1).localPosition;
             mode.GetChild(1).DOLocalMove(temp2, 0.1f).SetEase(DG.Tweening.Ease.Linear);
 
-            var temp3 = (list[0] - (Vector3)mode.GetChild(2).localPosition) / 10 + (Vector3)mode.GetChild(2).localPosition;
+            var temp3 = (list[0] - mode.GetChild(2).localPosition) / 10 + mode.GetChild(2).localPosition;
             mode.GetChild(2).DOLocalMove(temp3, 0.1f).SetEase(DG.Tweening.Ease.Linear);
             isLeft = true;
             temp = temp1.x;
         } else {
             if (isLeft) return;
-            var temp1 = (list[2] - (Vector3)mode.GetChild(0).localPosition) / 10 + (Vector3)mode.GetChild(0).localPosition;
+            var temp1 = (list[2] - mode.GetChild(0).localPosition) / 10 + mode.GetChild(0).localPosition;
             mode.GetChild(0).DOLocalMove(temp1, 0.1f).SetEase(DG.Tweening.Ease.Linear);
 
-            var temp2 = (list[0] - (Vector3)mode.GetChild(1).localPosition) / 10 + (Vector3)mode.GetChild(1).localPosition;
+            var temp2 = (list[0] - mode.GetChild(1).localPosition) / 10 + mode.GetChild(1).localPosition;
             mode.GetChild(1).DOLocalMove(temp2, 0.1f).SetEase(DG.Tweening.Ease.Linear);
 
-            var temp3 = (list[1] - (Vector3)mode.GetChild(2).localPosition) / 10 + (Vector3)mode.GetChild(2).localPosition;
+            var temp3 = (list[1] - mode.GetChild(2).localPosition) / 10 + mode.GetChild(2).localPosition;
             mode.GetChild(2).DOLocalMove(temp3, 0.1f).SetEase(DG.Tweening.Ease.Linear);
             isRight = true;
             temp = temp1.x;

@@ -165,7 +165,7 @@ public class MPReadyController : MonoBehaviour
         else
         {
             GameObject temp = Resources.Load<GameObject>("UI/Mecha/" + mechaDef.ResName);
-            GameObject go = GameObject.Instantiate(temp) as GameObject;
+            GameObject go = GameObject.Instantiate(temp);
             UITools.AddChild(go, mode3DContainer.FindChild(index.ToString()), 1.0f);
             // Add throws if the Sort is already a key; the ContainsKey branch above keeps this
             // from running twice for the same Sort.

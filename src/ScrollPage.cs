@@ -133,7 +133,7 @@ public class ScrollPage : MonoBehaviour,IEventSystemHandler,IEndDragHandler,IBeg
 			{
 				float temp = 0.0f;
 				if (count != 1)
-					temp = i / ((float)count - 1.0f);
+					temp = i / (count - 1.0f);
 				pages.Add(temp);
 
 			}

@@ -211,7 +211,7 @@ namespace UnityEngine
     {
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
-            localPoint = (Vector2)rect.InverseTransformPoint(screenPoint);
+            localPoint = rect.InverseTransformPoint(screenPoint);
             return true;
         }
     }
