@@ -137,8 +137,7 @@ public class TowerController : BaseSingleton<TowerController>
 
     public GameObject ShowModel(string modelName)
     {
-        GameObject go = GameObject.Instantiate(pool[modelName]);
-        return go;
+        return GameObject.Instantiate(pool[modelName]);
     }
 
     public void ClearModel()

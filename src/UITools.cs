@@ -85,10 +85,9 @@ public static class UITools
     }
     public static Transform GetChildInstantiate(int i, Transform grid)
     {
-        Transform item = i < grid.childCount
+        return i < grid.childCount
               ? grid.GetChild(i)
               : Object.Instantiate(grid.GetChild(0).gameObject).transform;
-        return item;
     }
 
     public static string GetConsumeLabel(ConsumeType type)
