@@ -19,7 +19,7 @@ public class DelayParticleSystem : MonoBehaviour
     {
         // All children are reset to 0 before the delay is added. Without this, repeated calls
         // would keep adding to it.
-        Search1(transform);
+        ResetDelays(transform);
 
         ParticleSystem p = GetComponent<ParticleSystem>();
         if (p != null)
@@ -27,7 +27,7 @@ public class DelayParticleSystem : MonoBehaviour
             p.startDelay = 0;
             p.startDelay += delay;
         }
-        Search(transform);
+        AddDelays(transform);
     }
 
     // Update is called once per frame
@@ -36,17 +36,17 @@ public class DelayParticleSystem : MonoBehaviour
         // Pressing S re-applies the delays at runtime.
         if (Input.GetKeyDown(KeyCode.S))
         {
-            Search1(transform);
+            ResetDelays(transform);
             ParticleSystem p = GetComponent<ParticleSystem>();
             if (p != null)
             {
                 p.startDelay = 0;
                 p.startDelay += delay;
             }
-            Search(transform);
+            AddDelays(transform);
         }
     }
-    void Search(Transform t)
+    void AddDelays(Transform t)
     {
         foreach (Transform child in t)
         {
@@ -55,11 +55,11 @@ public class DelayParticleSystem : MonoBehaviour
             {
                 p.startDelay += delay;
             }
-            Search(child);
+            AddDelays(child);
         }
     }
 
-    void Search1(Transform t)
+    void ResetDelays(Transform t)
     {
         foreach (Transform child in t)
         {
@@ -68,7 +68,7 @@ public class DelayParticleSystem : MonoBehaviour
             {
                 p.startDelay = 0;
             }
-            Search1(child);
+            ResetDelays(child);
         }
     }
 }
