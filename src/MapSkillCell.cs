@@ -106,12 +106,12 @@ public class MapSkillCell : MonoBehaviour
         var maxSkill = SkillConfigHelper.Instance.GetMax(skill.Sort);
         // The level is the ID's digits after its first digit. For example, a max ID of 900010
         // gives "00010", which is 10.
-        int aa = int.Parse(maxSkill.ID.ToString().Substring(1));
+        int maxLevel = int.Parse(maxSkill.ID.ToString().Substring(1));
         if (this.unlockLevel == null)
         {
             // The perks unlock at thirds of the max level. For example, a max of 10 gives 3, 6 and
             // 9. They are computed once per cell and reused on later Show calls.
-            this.unlockLevel = new int[] { aa / 3, (aa / 3) * 2, (aa / 3) * 3 };
+            this.unlockLevel = new int[] { maxLevel / 3, (maxLevel / 3) * 2, (maxLevel / 3) * 3 };
         }
 
         this.level.gameObject.SetActive(hasSkill);
@@ -121,9 +121,9 @@ public class MapSkillCell : MonoBehaviour
             // A save record exists here because the level label is only active when hasSkill is
             // true.
             int currentLevel = int.Parse(saveDefine.SkillID.ToString().Substring(1));
-            this.level.text = int.Parse(saveDefine.SkillID.ToString().Substring(1)) +"/" +  aa;
+            this.level.text = int.Parse(saveDefine.SkillID.ToString().Substring(1)) +"/" +  maxLevel;
             this.SetPassiveSkillColor(this.unlockLevel, currentLevel);
-            bool isMax = currentLevel >= aa;
+            bool isMax = currentLevel >= maxLevel;
 
             upgrade.SetActive(!isMax);
             upMax.SetActive(!isMax);
