@@ -101,12 +101,12 @@ public class MapSkillDeployShow : MonoBehaviour
         {
             toggle.enabled = true;
             btn.transform.GetChild(0).GetComponent<Image>().sprite = icons[3];
-            var skill2 = SkillConfigHelper.Instance.GetMax(def.Sort);
+            var maxSkill = SkillConfigHelper.Instance.GetMax(def.Sort);
             // The level is the last two digits of the ID. For example, 900007 is level 7.
-            int maxLevel = (int)skill2.ID % 100;
+            int maxLevel = (int)maxSkill.ID % 100;
 
-            SaveDataManager.MapSkillData skillDef = BaseSingleton<SaveDataManager>.Instance.GetMapSkillData(def.ID);
-            int currentLevel = (int)skillDef.SkillID % 100;
+            SaveDataManager.MapSkillData skillData = BaseSingleton<SaveDataManager>.Instance.GetMapSkillData(def.ID);
+            int currentLevel = (int)skillData.SkillID % 100;
 
             if (currentLevel >= maxLevel)
             {
