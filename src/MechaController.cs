@@ -697,20 +697,20 @@ public class MechaController : BaseSingleton<MechaController>
             // null check, so this path runs only for owned mechas, which is the only case where
             // the One button is shown.
             BaseSingleton<SaveDataManager>.Instance.SaveMechaData(new SaveDataManager.MechaData(data.ID + 1, saveData.StarCount));
-            MechaDefine newDef2 = MechaConfigHelper.Instance.Get(data.ID + 1);
+            MechaDefine newDef = MechaConfigHelper.Instance.Get(data.ID + 1);
             TaskController.SaveAddCount(SaveDataManager.MissionCategory.UpLevelMechaCount);
-            int newLevel2 = (int)newDef2.ID % 100;
-            TaskController.SaveUpToLevel(SaveDataManager.MissionCategory.UpToLevelMecha, newLevel2);
+            int newLevel = (int)newDef.ID % 100;
+            TaskController.SaveUpToLevel(SaveDataManager.MissionCategory.UpToLevelMecha, newLevel);
             // Reaching the cap also counts toward the max-level missions.
-            if (newLevel2 >= MechaConfigHelper.Instance.GetMechaMaxLevel(newDef2.Sort))
+            if (newLevel >= MechaConfigHelper.Instance.GetMechaMaxLevel(newDef.Sort))
             {
                 TaskController.SaveAddCount(SaveDataManager.MissionCategory.MaxLevelMechaCount);
                 TaskController.SaveAddCount(SaveDataManager.MissionCategory.UpMechaMaxCount);
             }
 
             BaseSingleton<TipController>.Instance.OpenTips(TipController.ImageType.UpDateLvel, string.Empty);
-            RefreshMechaView(newDef2);
-            Show(newDef2);
+            RefreshMechaView(newDef);
+            Show(newDef);
             unlockEffect.Play();
             BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.mechaLevel);
             CheckMecha();
