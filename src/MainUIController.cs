@@ -759,21 +759,21 @@ public class MainUIController : BaseSingleton<MainUIController>
     /// </summary>
     private void RandomUnLockMecha()
     {
-        List<MechaDefine> lockList = new List<MechaDefine>();
+        List<MechaDefine> unlockList = new List<MechaDefine>();
         foreach (var item in MechaDefList)
         {
             SaveDataManager.MechaData data = BaseSingleton<SaveDataManager>.Instance.GetMechaData(item.ID);
             if (data != null)
             {
-                lockList.Add(item);
+                unlockList.Add(item);
             }
         }
-        if (lockList.Count == 0)
+        if (unlockList.Count == 0)
         {
             return;
         }
 
-        MechaDefine randomMecha = lockList[Random.Range(0, lockList.Count)];
+        MechaDefine randomMecha = unlockList[Random.Range(0, unlockList.Count)];
         SwitchMecha(randomMecha.Sort);
         select.gameObject.SetActive(true);
     }
@@ -853,32 +853,32 @@ public class MainUIController : BaseSingleton<MainUIController>
     private void ShowBottomInfo()
     {
         var data = BaseSingleton<SaveDataManager>.Instance.GetMechaData(SelectData.selectMecha.ID);
-        var isLockNow = data != null;
+        var isUnlocked = data != null;
 
-        normalEffect.SetActive(isLockNow);
-        maxLevelEffect.SetActive(!isLockNow);
+        normalEffect.SetActive(isUnlocked);
+        maxLevelEffect.SetActive(!isUnlocked);
 
-        levelMaxBtn.raycastTarget = isLockNow;
-        levelUpBtn.raycastTarget = isLockNow;
-        levelUpBtn.color = isLockNow ? Color.white : Color.black;
-        levelMaxBtn.color = isLockNow ? Color.white : Color.black;
+        levelMaxBtn.raycastTarget = isUnlocked;
+        levelUpBtn.raycastTarget = isUnlocked;
+        levelUpBtn.color = isUnlocked ? Color.white : Color.black;
+        levelMaxBtn.color = isUnlocked ? Color.white : Color.black;
 
-        levelUpBtn.transform.GetChild(0).GetComponent<Image>().color = isLockNow ? Color.white : Color.black;
-        levelMaxBtn.transform.GetChild(0).GetComponent<Image>().color = isLockNow ? Color.white : Color.black;
+        levelUpBtn.transform.GetChild(0).GetComponent<Image>().color = isUnlocked ? Color.white : Color.black;
+        levelMaxBtn.transform.GetChild(0).GetComponent<Image>().color = isUnlocked ? Color.white : Color.black;
 
-        levelUp.gameObject.SetActive(isLockNow);
-        levelMax.gameObject.SetActive(isLockNow);
+        levelUp.gameObject.SetActive(isUnlocked);
+        levelMax.gameObject.SetActive(isUnlocked);
         bottom.FindChild("Max").gameObject.SetActive(false);
         levelStarBtn.gameObject.SetActive(false);
         dataGrid.gameObject.SetActive(false);
-        levelMaxBtn.gameObject.SetActive(isLockNow);
-        levelUpBtn.gameObject.SetActive(isLockNow);
+        levelMaxBtn.gameObject.SetActive(isUnlocked);
+        levelUpBtn.gameObject.SetActive(isUnlocked);
 
-        buyPrice.gameObject.SetActive(!isLockNow);
-        buy.gameObject.SetActive(!isLockNow);
+        buyPrice.gameObject.SetActive(!isUnlocked);
+        buy.gameObject.SetActive(!isUnlocked);
 
         //解锁了
-        if (isLockNow)
+        if (isUnlocked)
         {
             LocalModel.Instance.SelectMechaID = data.LevelID;
             //当前战机等级不够 需要材料升级
