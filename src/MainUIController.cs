@@ -956,10 +956,10 @@ public class MainUIController : BaseSingleton<MainUIController>
                     item.gameObject.SetActive(true);
                     item.FindChild("Icon").GetComponent<Image>().sprite = GetSprite(materails[i].def.Icon);
                     item.FindChild("Count").GetComponent<Text>().text = string.Format("{0}/{1}", materails[i].currentCount, materails[i].consumeCount);
-                    // The name complete is true when there is NOT enough of the material; the icon
+                    // The name notEnough is true when there is NOT enough of the material; the icon
                     // then turns black.
-                    bool complete = materails[i].currentCount < materails[i].consumeCount;
-                    item.FindChild("Icon").GetComponent<Image>().color = complete ? Color.black : Color.white;
+                    bool notEnough = materails[i].currentCount < materails[i].consumeCount;
+                    item.FindChild("Icon").GetComponent<Image>().color = notEnough ? Color.black : Color.white;
                 }
 
                 SelectData.mData = materails;
