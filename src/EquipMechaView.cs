@@ -20,7 +20,7 @@ public class EquipMechaView : MonoBehaviour
     private MechaDeployView mechaDeploy;
 
     private uint initMecha;
-    private bool isBack;
+    private bool isConfirmed;
 
     private void Awake()
     {
@@ -118,7 +118,7 @@ public class EquipMechaView : MonoBehaviour
         UIEventListenerForUGUI.Get(equipMecha).onClick = OnClickMechaOK;
         UIEventListenerForUGUI.Get(back).onClick = (go) =>
         {
-            // Back reverts to the entry choice, and isBack stays false, so OnDisable reverts it
+            // Back reverts to the entry choice, and isConfirmed stays false, so OnDisable reverts it
             // again.
             selectSupport(initMecha);
             transform.parent.GetComponent<MechaDeployView>().eff.SetActive(true);
@@ -128,12 +128,12 @@ public class EquipMechaView : MonoBehaviour
 
     void OnDisable()
     {
-        if (!isBack)
+        if (!isConfirmed)
         {
             //缓存设为初始值
             selectSupport(initMecha);
         }
-        isBack = false;
+        isConfirmed = false;
     }
 
     private void SetEmptyMecha(Transform t)
@@ -151,8 +151,8 @@ public class EquipMechaView : MonoBehaviour
 
     private void OnClickMechaOK(GameObject go)
     {
-        // isBack keeps OnDisable from undoing the confirmed choice.
-        isBack = true;
+        // isConfirmed keeps OnDisable from undoing the confirmed choice.
+        isConfirmed = true;
 
         //刷新缓存数据
         var def = MechaConfigHelper.Instance.Get(uint.Parse(currentSelect.transform.parent.name));
