@@ -34,7 +34,7 @@ public class MoreMechaSwitch : MonoBehaviour
     /// Once true, Show keeps equipCount and the current equip marks instead of rebuilding them from
     /// the save.
     /// </summary>
-    bool isFirst = false;
+    bool hasShown = false;
 
     void Start()
     {
@@ -43,7 +43,7 @@ public class MoreMechaSwitch : MonoBehaviour
         {
             mechaDeploy.RecoveryMode();
             mechaDeploy.Show();
-            isFirst = false;
+            hasShown = false;
 
             foreach (Transform item in mechaContainer)
             {
@@ -65,7 +65,7 @@ public class MoreMechaSwitch : MonoBehaviour
 
     void Show()
     {
-        if(!isFirst)
+        if(!hasShown)
             equipCount = 0;
         List<MechaDefine> list = BaseSingleton<MainUIController>.Instance.MechaDefList;
         for (int i = 0; i < list.Count; i++)
@@ -74,7 +74,7 @@ public class MoreMechaSwitch : MonoBehaviour
             UITools.AddChild(t.gameObject, mechaContainer, 1.0f);
             t.name = list[i].ID.ToString();
             // After the first Show, entries already marked "Equip" are left untouched.
-            if (UITools.RecursiveSearch(t, "Icon") != null || !isFirst)
+            if (UITools.RecursiveSearch(t, "Icon") != null || !hasShown)
             {
                 Transform go = UITools.RecursiveSearch(t, "Icon");
                 Image icon = null;
@@ -92,7 +92,7 @@ public class MoreMechaSwitch : MonoBehaviour
                 detail.text = int.Parse(list[i].ID.ToString().Substring(1)) + "级";
                 bool hasMecha = CheckHasMecha(list[i].ID);
                 // After the first Show, marks come from the renamed icons and not from the save.
-                bool hasPush = CheckEquipMecha(list[i], t) && !isFirst;
+                bool hasPush = CheckEquipMecha(list[i], t) && !hasShown;
                 SetMechaColor(t, hasMecha && !hasPush);
                 UIEventListenerForUGUI.Get(t.gameObject).onClick = OnClickMecha;
 
@@ -115,12 +115,12 @@ public class MoreMechaSwitch : MonoBehaviour
         mechaContainer.gameObject.SetActive(false);
         mechaContainer.gameObject.SetActive(true);
 
-        if (!isFirst)
+        if (!hasShown)
         {
             SetMecha();
         }
 
-        isFirst = true;
+        hasShown = true;
     }
 
     bool CheckEquipMecha(MechaDefine mechaDefine ,Transform t)
