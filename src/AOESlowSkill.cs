@@ -45,7 +45,7 @@ public class AOESlowSkill : BaseSkill
                 if (LayerMask.LayerToName(item.gameObject.layer) == "Creep" || LayerMask.LayerToName(item.gameObject.layer) == "Creep_Flying")
                 {
                     UnitCreep creep = item.GetComponent<UnitCreep>();
-                    if (!jp && LayerMask.LayerToName(item.transform.FindChild("Mode").gameObject.layer) != "Obstacle")
+                    if (!isClosed && LayerMask.LayerToName(item.transform.FindChild("Mode").gameObject.layer) != "Obstacle")
                     {
                         // The slow is built as 1 - value[0], so value[0] is stored as the amount
                         // of reduction. It is reapplied every frame while the creep is in range.
@@ -61,7 +61,7 @@ public class AOESlowSkill : BaseSkill
 
     public override void CloseSkill(bool isClose)
     {
-        jp = isClose;
+        isClosed = isClose;
         effect.SetActive(!isClose);
     }
 }

@@ -36,7 +36,7 @@ public class AOEStunSkill : BaseSkill
     {
         while (true)
         {
-            if (!jp)
+            if (!isClosed)
             {
                 Collider[] cols = Physics.OverlapSphere(transform.position, data.Radius);
                 foreach (Collider item in cols)
@@ -62,7 +62,7 @@ public class AOEStunSkill : BaseSkill
             }
             else
             {
-                // While the aura is closed, polls every physics step so it resumes as soon as jp
+                // While the aura is closed, polls every physics step so it resumes as soon as isClosed
                 // is cleared.
                 yield return new WaitForFixedUpdate();
             }          
@@ -71,7 +71,7 @@ public class AOEStunSkill : BaseSkill
 
     public override void CloseSkill(bool isClose)
     {
-        jp = isClose;
+        isClosed = isClose;
         effect.SetActive(!isClose);
     }
 }

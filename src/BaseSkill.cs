@@ -63,7 +63,7 @@ public class BaseSkill : MonoBehaviour
     /// <summary>
     /// 是否影响物体
     /// </summary>
-    protected bool jp = false;
+    protected bool isClosed = false;
 
     /// <summary>
     /// 协程判断技能冷却

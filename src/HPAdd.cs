@@ -35,7 +35,7 @@ public class HPAdd : BaseSkill {
     {
         while (true)
         {
-            if (jp || BaseSingleton<PlayerController>.Instance.data.HP == BaseSingleton<PlayerController>.Instance.data.MaxHP)
+            if (isClosed || BaseSingleton<PlayerController>.Instance.data.HP == BaseSingleton<PlayerController>.Instance.data.MaxHP)
             {
                 effect1.SetActive(false);
                 // At full HP, or while the skill is closed, the check runs once per physics step,
@@ -53,7 +53,7 @@ public class HPAdd : BaseSkill {
     public override void CloseSkill(bool isClose)
     {
        
-        jp = isClose;
+        isClosed = isClose;
         effect.SetActive(!isClose);
     }
   

@@ -35,7 +35,7 @@ public class NormalAttackPoisoningSkill : BaseSkill
 
     public override void CloseSkill(bool isClose)
     {
-        jp = isClose;
+        isClosed = isClose;
         // Effect is visible only while the skill is not closed.
         effect.SetActive(!isClose);
     }

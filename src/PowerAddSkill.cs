@@ -36,7 +36,7 @@ public class PowerAddSkill : BaseSkill {
         // Obstacle units give nothing; each unit needs a "Mode" child, which decides this through
         // its layer.
         if (LayerMask.LayerToName(obj.transform.FindChild("Mode").gameObject.layer) != "Obstacle") {
-            if (obj.isBeAttackByMecha == true && !jp) {
+            if (obj.isBeAttackByMecha == true && !isClosed) {
                 List<int> tmp = new List<int>();
                 // The value is truncated to an int, so 2.9 grants 2.
                 tmp.Add((int)data.value[0]);
@@ -46,7 +46,7 @@ public class PowerAddSkill : BaseSkill {
     }
 
     public override void CloseSkill(bool isClose) {
-        jp = isClose;
+        isClosed = isClose;
         effect.SetActive(!isClose);
     }
 }
