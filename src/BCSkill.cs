@@ -17,7 +17,7 @@ public class BCSkill : BaseSkill
     Ray ray;
     RaycastHit hit;
     GameObject skillMask;
-    Coroutine c;
+    Coroutine checkSkillCoroutine;
     void Awake()
     {
         startEff = transform.FindChild("Effect/Start").gameObject;
@@ -115,7 +115,7 @@ public class BCSkill : BaseSkill
         LocalModel.Instance.isUseMapSkill = false;
         // Stops the CheckSkill poller. Without this it would immediately set the flag again and
         // recast at the mouse position.
-        StopCoroutine(c);
+        StopCoroutine(checkSkillCoroutine);
         // Gives the stopped particle systems 2 s to fade before the objects are hidden.
         yield return new WaitForSeconds(2);
         startEff.SetActive(false);
@@ -147,7 +147,7 @@ public class BCSkill : BaseSkill
         PlayerController.Instance.IsSkill = true;
         BattleUIHUD.Instance.SkillMaskPreview(data, () =>
         {
-            c = StartCoroutine(CheckSkill());
+            checkSkillCoroutine = StartCoroutine(CheckSkill());
             PlayerController.Instance.IsSkill = false;
             LocalModel.Instance.ResetView();
         }, true);
@@ -176,7 +176,7 @@ public class BCSkill : BaseSkill
                 else
                 {
                     LocalModel.Instance.isUseMapSkill = false;
-                    StopCoroutine(c);
+                    StopCoroutine(checkSkillCoroutine);
                 }
                 AudioManager.Instance.PlayOneKeyShot((AudioManager.Type)System.Enum.Parse(typeof(AudioManager.Type), data.IconName.ToUpper()));
             }

@@ -20,7 +20,7 @@ public class HQSkill : BaseSkill
 	private GameObject skillMask;
 	private PlayerController player;
 
-	private Coroutine c;
+	private Coroutine checkSkillCoroutine;
 	private void Awake()
 	{
 		startEff = transform.FindChild("Effect/Start").gameObject;
@@ -120,7 +120,7 @@ public class HQSkill : BaseSkill
 		LocalModel.Instance.isUseMapSkill = false;
 		// Clearing the flag ends the damage loop in Attack after its current wait, and lets
 		// CheckSkill start a new cast on its next frame.
-		StopCoroutine(c);
+		StopCoroutine(checkSkillCoroutine);
 		yield return new WaitForSeconds(2);
 		startEff.SetActive(false);
 		loopEff.SetActive(false);
@@ -135,7 +135,7 @@ public class HQSkill : BaseSkill
 			BaseSingleton<BattleUIHUD>.Instance.SkillMaskPreview(data, () =>
 			 {
 				 BaseSingleton<PlayerController>.Instance.IsSkill = false;
-				 c = StartCoroutine(CheckSkill());
+				 checkSkillCoroutine = StartCoroutine(CheckSkill());
 				 LocalModel.Instance.ResetView();
 			 }, true);
 			skillMask.SetActive(true);
@@ -165,7 +165,7 @@ public class HQSkill : BaseSkill
 				else
 				{
 					LocalModel.Instance.isUseMapSkill = false;
-					StopCoroutine(c);
+					StopCoroutine(checkSkillCoroutine);
 				}
 				// IconName, upper-cased, must match an AudioManager.Type member name, or
 				// Enum.Parse throws.
