@@ -13,17 +13,17 @@ public class BossPreview : MonoBehaviour
     public RectTransform bg;
     public RectTransform top;
     public CanvasGroup boss;
-    Tweener t;
-    Tweener t1;
-    Tweener t2;
-    Coroutine c;
+    Tweener bottomTween;
+    Tweener topTween;
+    Tweener bgTween;
+    Coroutine playCoroutine;
 
     void OnDisable()
     {
         // Kill runs on a null tweener if OnDisable fires before Show was ever called.
-        t.Kill();
-        t1.Kill();
-        t2.Kill();
+        bottomTween.Kill();
+        topTween.Kill();
+        bgTween.Kill();
     }
 
     public void Show(System.Action call)
@@ -32,10 +32,10 @@ public class BossPreview : MonoBehaviour
         LocalModel.Instance.PauseGame();
         // SetUpdate(true) makes the tweens use unscaled time so they still animate while the game
         // is paused.
-        t = bottom.DOLocalMoveX(-322f, 0.8f).SetUpdate(true).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetUpdate(true);
-        t1 = top.DOLocalMoveX(322f, 0.8f).SetUpdate(true).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetUpdate(true);
-        t2 = bg.DOLocalMoveX(177f, 0.8f).SetUpdate(true).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetUpdate(true);
-        c = StartCoroutine(Play());
+        bottomTween = bottom.DOLocalMoveX(-322f, 0.8f).SetUpdate(true).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetUpdate(true);
+        topTween = top.DOLocalMoveX(322f, 0.8f).SetUpdate(true).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetUpdate(true);
+        bgTween = bg.DOLocalMoveX(177f, 0.8f).SetUpdate(true).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart).SetUpdate(true);
+        playCoroutine = StartCoroutine(Play());
         StartCoroutine(Countdown(call));
     }
 
@@ -74,7 +74,7 @@ public class BossPreview : MonoBehaviour
             timer += 0.02f;
             yield return null;
         }
-        StopCoroutine(c);
+        StopCoroutine(playCoroutine);
         // Hiding the object triggers OnDisable, which kills the looping tweens.
         gameObject.SetActive(false);
         LocalModel.Instance.RecoveryGame();
