@@ -474,7 +474,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     {
         // Fill is the remaining share of a 20 second window passed in by ProgressCountdown, e.g. 5
         // seconds left gives 5/20 = 0.25.
-        nextWaveProgress.fillAmount = (float)currentDelay / (float)maxDelay;
+        nextWaveProgress.fillAmount = currentDelay / maxDelay;
         // Once the bar is nearly empty (5/20 is 0.25, 0.4/20 is 0.02) the early-wave button is
         // hidden, because the wave is about to start anyway.
         if (nextWaveProgress.fillAmount <= 0.02f)
@@ -811,7 +811,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     {
         var skill = SkillConfigHelper.Instance.Get(LocalModel.Instance.MapSkillID);
         var mapSkillPrefab = (GameObject)Resources.Load("MapSkill/" + skill.SkillResName);
-        mapSkill = ((GameObject)Instantiate(mapSkillPrefab)).transform.FindChild("Skill").GetComponent<BaseSkill>();
+        mapSkill = Instantiate(mapSkillPrefab).transform.FindChild("Skill").GetComponent<BaseSkill>();
         mapskillButton.transform.FindChild("Button").GetComponent<Image>().sprite = GetSprite(skill.IconName);
         var mask = mapskillButton.transform.FindChild("CoolingMask").gameObject;
         mask.GetComponent<Image>().sprite = GetSprite(skill.IconName);
@@ -866,14 +866,14 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
         {
             GlobalEvent.DispatchOnGameOver(true);
         }
-        GameObject chestObj = (GameObject)Instantiate(chestPrefab);
+        GameObject chestObj = Instantiate(chestPrefab);
         chestObj.transform.position = creep.thisT.position;
         chestObj.SetActive(true);
     }
 
     void DropGold(Unit creep)
     {
-        GameObject goldObj = (GameObject)Instantiate(goldPrefab);
+        GameObject goldObj = Instantiate(goldPrefab);
         goldObj.transform.position = creep.thisT.position;
         goldObj.SetActive(true);
     }
@@ -1117,7 +1117,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
                 float x = 1 / scale.x;
                 for (int i = 0; i < System.Math.Round(scale.x, 0); i++)
                 {
-                    var p = ((GameObject)Instantiate(startGameBuildEffect));
+                    var p = Instantiate(startGameBuildEffect);
                     p.AddChild(partT.transform);
                     p.transform.localPosition = new Vector3(x * i, 0.01f, 0);
                 }
@@ -1128,7 +1128,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
                 float x = 1 / scale.z;
                 for (int i = 0; i < System.Math.Round(scale.z, 0); i++)
                 {
-                    var p = ((GameObject)Instantiate(startGameBuildEffect));
+                    var p = Instantiate(startGameBuildEffect);
                     p.AddChild(partT.transform);
                     p.transform.localPosition = new Vector3(0, 0.01f, x * i);
                 }
@@ -1136,7 +1136,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             }
             else
             {
-                var p = ((GameObject)Instantiate(startGameBuildEffect));
+                var p = Instantiate(startGameBuildEffect);
                 p.transform.localPosition = new Vector3(0, 0.01f, 0);
                 p.AddChild(partT.transform);
             }
@@ -1380,7 +1380,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
                             lookAt = player.DOLookAt(pos, .1f).SetUpdate(true).SetEase(Ease.Linear);
                             if (eff == null)
                             {
-                                eff = (GameObject)Instantiate(currentPlayer.lockMove);
+                                eff = Instantiate(currentPlayer.lockMove);
                             }
                             eff.transform.position = pos;
                             eff.GetComponent<ParticleSystem>().Play();
@@ -1440,7 +1440,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
                             var pos = new Vector3(hit.point.x, playerPos_Y, hit.point.z);
                             if (eff == null)
                             {
-                                eff = (GameObject)Instantiate(currentPlayer.lockMove);
+                                eff = Instantiate(currentPlayer.lockMove);
                             }
                             eff.transform.position = pos;
                             eff.GetComponent<ParticleSystem>().Play();

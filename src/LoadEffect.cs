@@ -50,7 +50,7 @@ public class LoadEffect : MonoBehaviour {
 			// The prefab path is built from the enum name, for example Type.Ice gives
 			// "CreepEffect/Ice".
 			GameObject obj = Resources.Load<GameObject>("CreepEffect/" + t);
-			GameObject go = (GameObject)GameObject.Instantiate(obj);
+			GameObject go = GameObject.Instantiate(obj);
 			UITools.AddChild(go, effect.transform, 1);
 			go.transform.localRotation = Quaternion.identity;
 			effects.Add(t, go);

@@ -392,7 +392,7 @@ public class PlayerController : BaseSingleton<PlayerController>
             }
             else
             {
-                GameObject temp = Instantiate(TDTK.UIHUD.GetInstance().playerSlider.gameObject) as GameObject;
+                GameObject temp = Instantiate(TDTK.UIHUD.GetInstance().playerSlider.gameObject);
                 UITools.AddChild(temp, TDTK.UIHUD.GetInstance().playerSlider.transform.parent);
                 slider = temp.GetComponent<Slider>();
             }
@@ -1152,7 +1152,7 @@ public class PlayerController : BaseSingleton<PlayerController>
     void LoadMode()
     {
         GameObject source = Resources.Load<GameObject>("MechaPlayer/" + data.ResName);
-        GameObject realPlayerObj = Instantiate(source) as GameObject;
+        GameObject realPlayerObj = Instantiate(source);
         realPlayerObj.name = data.ResName;
         UITools.AddChild(realPlayerObj, mode, source.transform.localScale.x);
         anim = realPlayerObj.GetComponent<Animator>();
@@ -1167,7 +1167,7 @@ public class PlayerController : BaseSingleton<PlayerController>
         ResourceRequest req = Resources.LoadAsync<GameObject>("MechaPlayer/" + data.ResName);
         yield return req.isDone;
         GameObject source = req.asset as GameObject;
-        GameObject realPlayerObj = Instantiate(source) as GameObject;
+        GameObject realPlayerObj = Instantiate(source);
         realPlayerObj.name = data.ResName;
         UITools.AddChild(realPlayerObj, mode, source.transform.localScale.x);
         anim = realPlayerObj.GetComponent<Animator>();

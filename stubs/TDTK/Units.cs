@@ -275,7 +275,7 @@ namespace TDTK
 
         internal static UnitTower Place(UnitTower prefab, PlatformTD platform, Vector3 pos, Quaternion rot)
         {
-            UnitTower tower = ((GameObject)Instantiate(prefab.gameObject, pos, rot)).GetComponent<UnitTower>();
+            UnitTower tower = Instantiate(prefab.gameObject, pos, rot).GetComponent<UnitTower>();
             tower.platform = platform;
             if (platform != null) platform.tower = tower;
             return tower;
