@@ -97,7 +97,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
 
     private Tween fingTwn;
 
-    private Coroutine p;
+    private Coroutine progressCountdown;
 
     private bool isTriggerPlot;
 
@@ -355,15 +355,15 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
         {
             return;
         }
-        var asd = transform;
+        var warningPoint = transform;
         // Only the target named "104" moves the hint onto a child with that name. Any other value
         // leaves it on this HUD.
         if (type == "104")
         {
-            asd = UITools.RecursiveSearch(transform, type).transform;
+            warningPoint = UITools.RecursiveSearch(transform, type).transform;
         }
 
-        skillWarning.position = asd.position;
+        skillWarning.position = warningPoint.position;
         skillWarning.gameObject.SetActive(true);
         Debug.Log(skillWarning.FindChild("Finger").localPosition);
         fingTwn = skillWarning.FindChild("Finger").DOLocalMove(new Vector3(-12, 12), 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
@@ -892,7 +892,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     {
         Debug.Log(LocalModel.Instance.levelType);
         UnityEngine.Time.timeScale = 1;
-        Action REQ = LoveOverFunction;
+        Action showLoseScreen = LoseOverFunction;
         // In gold levels the remaining creeps are cleared and the gold animation's total is saved
         // before the lose screen opens.
         if (LocalModel.Instance.levelType == LocalModel.LevelType.GoldLevel)
@@ -900,7 +900,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             ClearEnemy();
             getGoldAnim.GetComponent<GetGoldAnimation>().call = () =>
             {
-                REQ();
+                showLoseScreen();
                 BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData(40001,
                     getGoldAnim.GetComponent<GetGoldAnimation>().totalResult));
             };
@@ -908,11 +908,11 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
         }
         else
         {
-            REQ();
+            showLoseScreen();
         }
     }
 
-    void LoveOverFunction()
+    void LoseOverFunction()
     {
         Debug.Log(LocalModel.Instance.levelType);
         if (LocalModel.Instance.levelType == LocalModel.LevelType.levelIN)
@@ -1007,9 +1007,9 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
         }
         // Any running countdown is stopped before a new one starts, so two loops never drive the
         // same button.
-        if (p != null)
+        if (progressCountdown != null)
         {
-            StopCoroutine(p);
+            StopCoroutine(progressCountdown);
         }
         nextWaveTw.Kill();
         // The bonus is read from the bar's fill before Spawn resets the timer.
@@ -1020,7 +1020,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             finger.gameObject.SetActive(false);
         }
         SpawnManager.Spawn();
-        p = StartCoroutine(ProgressCountdown());
+        progressCountdown = StartCoroutine(ProgressCountdown());
         go.SetActive(false);
     }
 
