@@ -6,15 +6,15 @@ using UnityEngine.UI;
 
 public class DropUIMessage : MonoBehaviour {
 
-   private Text t;
+   private Text messageText;
    public Transform dropCon;
    void Awake() {
-      t = UITools.RecursiveSearch(transform, "Text").GetComponent<Text>();
+      messageText = UITools.RecursiveSearch(transform, "Text").GetComponent<Text>();
    }
 
    public void SetMessage(ConsumeType type, int count) {
-      t.text = count.ToString();
-      t.transform.FindChild("ConsumeType").GetComponent<Image>().sprite = BaseSingleton<BattleUIHUD>.Instance.GetSprite(type.ToString());
+      messageText.text = count.ToString();
+      messageText.transform.FindChild("ConsumeType").GetComponent<Image>().sprite = BaseSingleton<BattleUIHUD>.Instance.GetSprite(type.ToString());
       StartCoroutine(SetFade());
    }
 

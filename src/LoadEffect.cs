@@ -14,7 +14,7 @@ public class LoadEffect : MonoBehaviour {
 		Slow
 	}
 	private UnitCreep creep;
-	private GameObject e;
+	private GameObject lastEffect;
 	private GameObject effect;
 
 	private Dictionary<Type, GameObject> effects = new Dictionary<Type, GameObject>();
@@ -39,12 +39,12 @@ public class LoadEffect : MonoBehaviour {
 	private void OnDotOver(int obj)
 	{
 		// Only the most recently played effect is hidden when this creep's buff ends.
-		if (obj == creep.instanceID&&e!=null)
-			e.SetActive(false);
+		if (obj == creep.instanceID&&lastEffect!=null)
+			lastEffect.SetActive(false);
 	}
 	public GameObject PlayEffect(Type t)
 	{
-		e = null;
+		lastEffect = null;
 		if(!effects.ContainsKey(t))
 		{
 			// The prefab path is built from the enum name, for example Type.Ice gives
@@ -54,21 +54,21 @@ public class LoadEffect : MonoBehaviour {
 			UITools.AddChild(go, effect.transform, 1);
 			go.transform.localRotation = Quaternion.identity;
 			effects.Add(t, go);
-			e = go;
+			lastEffect = go;
 			System.GC.Collect();
 		}
 		else
 		{
-			e = effects[t];
+			lastEffect = effects[t];
 		}
 
-		if (e == null)
+		if (lastEffect == null)
 		{
 			Debug.LogError("没有特效,播放个屁!!!");
 			return null;
 		}
-		e.SetActive(true);
-		return e;
+		lastEffect.SetActive(true);
+		return lastEffect;
 	}
 	public void RemoveEffect()
 	{ 

@@ -69,9 +69,9 @@ public class MTZBSkill : BaseSkill {
 		// throws.
 		BaseSingleton<AudioManager>.Instance.PlayOneKeyShot((AudioManager.Type)System.Enum.Parse(typeof(AudioManager.Type), "_" + data.NameIcon.ToUpper()));
 		effect.SetActive(true);
-		Coroutine t=StartCoroutine(CheckEnemy());
+		Coroutine checkEnemy=StartCoroutine(CheckEnemy());
 		yield return new WaitForSeconds(data.SkillTime);
-		StopCoroutine(t);
+		StopCoroutine(checkEnemy);
 		CloseSkill();
 	}
 	/// <summary>

@@ -19,7 +19,7 @@ public class MonsterAddTips : MonoBehaviour ,IPointerDownHandler {
     private Vector3 pos;
     private bool overGame = false;
     private GameObject btn;
-    private Tween t;
+    private Tween handTween;
     public List<string> monsterList = new List<string>();
 
     private void Awake()
@@ -119,7 +119,7 @@ public class MonsterAddTips : MonoBehaviour ,IPointerDownHandler {
         // SetUpdate(true) makes the tween run on unscaled time, so the hand keeps moving after
         // PauseGame.
         hand.localPosition = this.pos;
-        t = hand.DOLocalMove(hand.transform.localPosition + new Vector3(-12, 12, 0), 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear).SetUpdate(true);
+        handTween = hand.DOLocalMove(hand.transform.localPosition + new Vector3(-12, 12, 0), 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear).SetUpdate(true);
 
         // Pausing comes last so the model and hand tween are set up before play stops.
         LocalModel.Instance.PauseGame();
@@ -133,7 +133,7 @@ public class MonsterAddTips : MonoBehaviour ,IPointerDownHandler {
         btn.SetActive(true);
         // Kills the looping tween; without this each Show would stack another endless yoyo on the
         // hand.
-        t.Kill();
+        handTween.Kill();
 
         // A button named after the monster already exists, so none is added twice.
         for (int i=0; i<btn.transform.childCount; i++)

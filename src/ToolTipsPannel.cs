@@ -15,7 +15,7 @@ public class ToolTipsPannel : MonoBehaviour
     Image nameIcon;
     Text consume;
 
-    Tweener t;
+    Tweener fadeTween;
     public bool IsShow
     {
         get
@@ -108,14 +108,14 @@ public class ToolTipsPannel : MonoBehaviour
     {
         if (value)
         {
-            t = canvasGroup.DOFade(1, 0.3f).SetEase(Ease.Linear);
+            fadeTween = canvasGroup.DOFade(1, 0.3f).SetEase(Ease.Linear);
         }
         else
         {
-            if (t != null)
+            if (fadeTween != null)
             {
-                t.Kill();
-                t = null;
+                fadeTween.Kill();
+                fadeTween = null;
             }
             canvasGroup.alpha = 0;
         }
