@@ -438,7 +438,7 @@ public class PlayerController : BaseSingleton<PlayerController>
             creepData.Point.name = "Point";
         }
         creepDataArray.Clear();
-        cList.Clear();
+        movePointCoroutines.Clear();
         stemCount = 0;
     }
 
@@ -715,7 +715,7 @@ public class PlayerController : BaseSingleton<PlayerController>
         }
     }
 
-    Dictionary<int, Coroutine> cList = new Dictionary<int, Coroutine>();
+    Dictionary<int, Coroutine> movePointCoroutines = new Dictionary<int, Coroutine>();
     public IEnumerator MovePoint(TDTK.UnitCreep creep)
     {
         Transform point = null;
@@ -1041,14 +1041,14 @@ public class PlayerController : BaseSingleton<PlayerController>
                 // Removing inside the foreach is only allowed because of the break right after it.
                 // Advancing the enumerator after a removal would throw InvalidOperationException.
                 creepDataArray.Remove(creepData);
-                // This assumes Check stored a coroutine handle in cList for every creep in
+                // This assumes Check stored a coroutine handle in movePointCoroutines for every creep in
                 // creepDataArray. The Dictionary indexer throws KeyNotFoundException when the key
                 // is absent.
-                if (cList[instanceID] != null)
+                if (movePointCoroutines[instanceID] != null)
                 {
-                    StopCoroutine(cList[instanceID]);
+                    StopCoroutine(movePointCoroutines[instanceID]);
                 }
-                cList.Remove(instanceID);
+                movePointCoroutines.Remove(instanceID);
                 break;
             }
         }
@@ -1361,13 +1361,13 @@ public class PlayerController : BaseSingleton<PlayerController>
                         Coroutine coroutine = StartCoroutine(MovePoint(creep));
                         // A creep blocked again replaces its old coroutine handle, so CreepReset
                         // stops the newest coroutine.
-                        if (!cList.ContainsKey(creep.instanceID))
+                        if (!movePointCoroutines.ContainsKey(creep.instanceID))
                         {
-                            cList.Add(creep.instanceID, coroutine);
+                            movePointCoroutines.Add(creep.instanceID, coroutine);
                         }
                         else
                         {
-                            cList[creep.instanceID] = coroutine;
+                            movePointCoroutines[creep.instanceID] = coroutine;
                         }
                     }
                 }
