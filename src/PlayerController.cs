@@ -199,7 +199,7 @@ public class PlayerController : BaseSingleton<PlayerController>
     [HideInInspector]
     public ParticleSystem attackEffect;
     bool isTurnOver = false;
-    bool isTwenn = false;
+    bool isFlightStarted = false;
 
     /// <summary>
     /// 是否在使用技能。
@@ -1219,13 +1219,13 @@ public class PlayerController : BaseSingleton<PlayerController>
         {
             return;
         }
-        // isTwenn makes the per-frame ModeFly calls from Update start the flight only once. It is
+        // isFlightStarted makes the per-frame ModeFly calls from Update start the flight only once. It is
         // cleared when the robot lands.
-        if (isTwenn)
+        if (isFlightStarted)
         {
             return;
         }
-        isTwenn = true;
+        isFlightStarted = true;
         GameObject mode = transform.FindChild("Mode").GetChild(0).gameObject;
         anim.SetTrigger("Fly");
         UITools.RecursiveSearch(mode.transform, "FlyEffct").gameObject.SetActive(true);
@@ -1269,7 +1269,7 @@ public class PlayerController : BaseSingleton<PlayerController>
                     mode.transform.DOLocalMoveY(0, 0.3f).SetUpdate(true).OnComplete(() =>
                     {
                         UITools.RecursiveSearch(mode.transform, "FlyEffct").gameObject.SetActive(false);
-                        isTwenn = false;
+                        isFlightStarted = false;
                         isFallDown = true;
                         standTime = 0.0f;
 
@@ -1292,7 +1292,7 @@ public class PlayerController : BaseSingleton<PlayerController>
         {
             return;
         }
-        isTwenn = false;
+        isFlightStarted = false;
         GameObject mode = transform.FindChild("Mode").GetChild(0).gameObject;
         standTime = 0.0f;
         if (flyTween != null)
