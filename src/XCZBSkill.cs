@@ -51,8 +51,8 @@ public class XCZBSkill : BaseSkill
         data.NameIcon = define.NameIcon;
         // Values must hold at least two numbers separated by '/', e.g. "3/5" gives value {3, 5};
         // fewer parts or non-numbers throw.
-        string[] vq = define.Values.Split('/');
-        data.value = new float[] { float.Parse(vq[0]), float.Parse(vq[1]) };
+        string[] values = define.Values.Split('/');
+        data.value = new float[] { float.Parse(values[0]), float.Parse(values[1]) };
         data.Radius = define.Radius;
         data.ATK = define.ATK;
         data.IsAttackObstacle = define.IsAttackObstacle;
@@ -119,8 +119,8 @@ public class XCZBSkill : BaseSkill
         info = anim.GetCurrentAnimatorStateInfo(3);
         if (info.IsName("Skill.Skill_Loop")&&player.IsSkill==true)
         {
-            Collider[] cos = Physics.OverlapSphere(transform.position, data.Radius);
-            foreach (Collider col in cos)
+            Collider[] cols = Physics.OverlapSphere(transform.position, data.Radius);
+            foreach (Collider col in cols)
             {
                 // Colliders without a "Mode" child are skipped, and so are those whose Mode is on
                 // the Obstacle layer.
@@ -243,19 +243,19 @@ public class XCZBSkill : BaseSkill
         loopEffect.SetActive(false);
         anim.SetTrigger("SkillEnd");
         player.IsSkill = false;
-        foreach(KeyValuePair<int,Transform> animal in creepDic)
+        foreach(KeyValuePair<int,Transform> entry in creepDic)
         {
             // Creeps destroyed during the skill leave null entries and are skipped.
-            if (animal.Value == null)
+            if (entry.Value == null)
             {
                 continue;
             }
-            animal.Value.GetComponent<TDTK.UnitCreep>().IsStop = false;
+            entry.Value.GetComponent<TDTK.UnitCreep>().IsStop = false;
         }
         creepCount = 0;
-            foreach (Transform pot in container)
+            foreach (Transform point in container)
             {
-                Destroy(pot.gameObject);
+                Destroy(point.gameObject);
             }
         creepDic.Clear();
 
