@@ -7,14 +7,14 @@ using UnityEngine;
 public class MoveEffect : MonoBehaviour
 {
     Animator anim;
-    Vector3 orinal;
+    Vector3 originalPos;
     float lastTime;
 
     PlayerController player;
     void Start()
     {
         // Rest position each lunge snaps back to.
-        orinal = transform.localPosition;
+        originalPos = transform.localPosition;
 
         // Expects the PlayerController three levels up; if it is missing anim stays null and
         // Update does nothing.
@@ -40,7 +40,7 @@ public class MoveEffect : MonoBehaviour
                 transform.DOLocalMoveZ(10, 0.2f).SetEase(Ease.Linear).OnComplete(() =>
                 {
                     player.attackEffect.gameObject.SetActive(false);
-                    transform.localPosition = orinal;
+                    transform.localPosition = originalPos;
                 });
             }
             lastTime = info.normalizedTime;

@@ -73,7 +73,7 @@ public class PTZBSkill : BaseSkill
         yield return new WaitForSeconds(0.5f);
         // Damage starts 0.6 s after the skill start and runs in parallel for about SkillTime, so
         // it ends about 0.1 s after the stop below.
-        StartCoroutine(ChecskEnemy());
+        StartCoroutine(CheckEnemy());
         yield return new WaitForSeconds(data.SkillTime);
         anim.SetTrigger("SkillEnd");
         effect.GetChild(0).GetComponent<ParticleSystem>().Stop();
@@ -92,7 +92,7 @@ public class PTZBSkill : BaseSkill
     /// Each cycle enables the collider for 0.35 s and then disables it, so OnTriggerEnter fires
     /// once per enemy per pulse, e.g. SkillTime 2 gives 6 pulses.
     /// </summary>
-    IEnumerator ChecskEnemy()
+    IEnumerator CheckEnemy()
     {
         float rate = 0.35f;
         float timer = 0;
