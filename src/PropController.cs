@@ -41,11 +41,11 @@ public class PropController : BaseSingleton<PropController>
     public bool cooling104 = false;
 
     //使用减速道具碰到的怪（Shader）
-    Dictionary<UnitCreep, Shader> listS = new Dictionary<UnitCreep, Shader>();
+    Dictionary<UnitCreep, Shader> frozenShaders = new Dictionary<UnitCreep, Shader>();
     //使用减速道具碰到的怪（颜色）
-    Dictionary<UnitCreep, Color> listC = new Dictionary<UnitCreep, Color>();
+    Dictionary<UnitCreep, Color> frozenColors = new Dictionary<UnitCreep, Color>();
     //使用减速道具碰到的怪
-    Dictionary<UnitCreep, RuntimeAnimatorController> listA = new Dictionary<UnitCreep, RuntimeAnimatorController>();
+    Dictionary<UnitCreep, RuntimeAnimatorController> frozenAnimators = new Dictionary<UnitCreep, RuntimeAnimatorController>();
     
     /// <summary>
     /// 冰冻减速道具计时
@@ -192,12 +192,12 @@ public class PropController : BaseSingleton<PropController>
 
                     creep.uAnimation.animator.enabled = false;  
 
-                    listA.Add(creep, creep.uAnimation.animator.runtimeAnimatorController);
+                    frozenAnimators.Add(creep, creep.uAnimation.animator.runtimeAnimatorController);
                     // The animator is destroyed rather than disabled. RecoveryCreep has to add a
                     // new Animator to the first child of "Mode" and reassign the stored
                     // controller.
                     GameObject.Destroy(creep.uAnimation.animator);
-                    listS.Add(creep, list.list[0].material.shader);
+                    frozenShaders.Add(creep, list.list[0].material.shader);
                 }
             }
         }
@@ -210,7 +210,7 @@ public class PropController : BaseSingleton<PropController>
         }
 
         Debug.LogError("开始减速计时");
-        RecoveryCreepCor = StartCoroutine(RecoveryCreep(listS, listA, listC, def));
+        RecoveryCreepCor = StartCoroutine(RecoveryCreep(frozenShaders, frozenAnimators, frozenColors, def));
 
     }
 
@@ -218,11 +218,11 @@ public class PropController : BaseSingleton<PropController>
     /// The dictionaries passed in are the same fields as the class members, so clearing them here
     /// also empties what CreepDie searches.
     /// </summary>
-    IEnumerator RecoveryCreep(Dictionary<UnitCreep, Shader> listS, Dictionary<UnitCreep, RuntimeAnimatorController> listA, Dictionary<UnitCreep, Color> listC, PropDefine def)
+    IEnumerator RecoveryCreep(Dictionary<UnitCreep, Shader> frozenShaders, Dictionary<UnitCreep, RuntimeAnimatorController> frozenAnimators, Dictionary<UnitCreep, Color> frozenColors, PropDefine def)
     {
         yield return new WaitForSeconds(def.Value);
         Debug.LogError("结束减速");
-        foreach (var item in listS)
+        foreach (var item in frozenShaders)
         {
             // A Unity-destroyed creep compares equal to null, so creeps removed while frozen are
             // skipped.
@@ -243,7 +243,7 @@ public class PropController : BaseSingleton<PropController>
             }
             
         }
-        foreach (var item in listA)
+        foreach (var item in frozenAnimators)
         {
             if (item.Key == null)
             {
@@ -256,9 +256,9 @@ public class PropController : BaseSingleton<PropController>
                 item.Key.transform.RecursiveSearch("Mode").GetChild(0).gameObject.AddComponent<Animator>();
             item.Key.uAnimation.animator.runtimeAnimatorController = item.Value;
         }
-        listS.Clear();
-        listC.Clear();
-        listA.Clear();
+        frozenShaders.Clear();
+        frozenColors.Clear();
+        frozenAnimators.Clear();
         GC.Collect();
     }
     /// <summary>
@@ -615,7 +615,7 @@ public class PropController : BaseSingleton<PropController>
     {
         // A creep is removed from at most one entry per dictionary. The break is needed because
         // removing an entry during a foreach would make the next step of the loop throw.
-        foreach (var item in listS)
+        foreach (var item in frozenShaders)
         {
             if ((item.Key != null)&&(item.Key.instanceID == obj.instanceID))
             {
@@ -625,11 +625,11 @@ public class PropController : BaseSingleton<PropController>
                 {
                     r.material.shader = item.Value;
                 }
-                listS.Remove(item.Key);
+                frozenShaders.Remove(item.Key);
                 break;
             }
         }
-        foreach (var item in listC)
+        foreach (var item in frozenColors)
         {
             if ((item.Key != null)&&(item.Key.instanceID == obj.instanceID))
             {
@@ -640,11 +640,11 @@ public class PropController : BaseSingleton<PropController>
                 {
                     r.material.color = item.Value;
                 }
-                listC.Remove(item.Key);
+                frozenColors.Remove(item.Key);
                 break;
             }
         }
-        foreach (var item in listA)
+        foreach (var item in frozenAnimators)
         {
             if ((item.Key != null) && (item.Key.instanceID == obj.instanceID))
             {
@@ -654,7 +654,7 @@ public class PropController : BaseSingleton<PropController>
                 item.Key.uAnimation.animator =
                     item.Key.transform.RecursiveSearch("Mode").GetChild(0).gameObject.AddComponent<Animator>();
                 item.Key.uAnimation.animator.runtimeAnimatorController = item.Value;
-                listA.Remove(item.Key);
+                frozenAnimators.Remove(item.Key);
                 
                 break;
             }
