@@ -589,11 +589,11 @@ public class PropController : BaseSingleton<PropController>
     /// fill is 0.5 at 5 s. A CoolingTime of 0 or less skips the loop and clears the flag straight
     /// away.
     /// </summary>
-    private IEnumerator CoolingTime(PropDefine def, Transform c)
+    private IEnumerator CoolingTime(PropDefine def, Transform mask)
     {
-        Image progress = c.GetComponent<Image>();
-        Image progress1 = c.GetChild(0).GetComponent<Image>();
-        c.gameObject.SetActive(true);
+        Image progress = mask.GetComponent<Image>();
+        Image progress1 = mask.GetChild(0).GetComponent<Image>();
+        mask.gameObject.SetActive(true);
         Type type = typeof(PropController);
         FieldInfo fi = type.GetField("cooling" + def.ID);
         fi.SetValue(PropController.Instance, true);
@@ -607,7 +607,7 @@ public class PropController : BaseSingleton<PropController>
             yield return new WaitForFixedUpdate();
         }
         fi.SetValue(PropController.Instance, false);
-        c.gameObject.SetActive(false);
+        mask.gameObject.SetActive(false);
 
     }
 
