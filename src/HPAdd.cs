@@ -8,12 +8,12 @@ using gamedef;
 /// </summary>
 public class HPAdd : BaseSkill {
     GameObject effect;
-    GameObject effect1;
+    GameObject recoveryHPEff;
     void Awake()
     {
         InitData();
         effect = transform.FindChild("Effect").gameObject;
-        effect1 = BaseSingleton<PlayerController>.Instance.recoveryHPEff;
+        recoveryHPEff = BaseSingleton<PlayerController>.Instance.recoveryHPEff;
 
 
     }
@@ -37,14 +37,14 @@ public class HPAdd : BaseSkill {
         {
             if (isClosed || BaseSingleton<PlayerController>.Instance.data.HP == BaseSingleton<PlayerController>.Instance.data.MaxHP)
             {
-                effect1.SetActive(false);
+                recoveryHPEff.SetActive(false);
                 // At full HP, or while the skill is closed, the check runs once per physics step,
                 // and the effect stays hidden.
                 yield return new WaitForFixedUpdate();
             }
             else
             {
-                effect1.SetActive(true);
+                recoveryHPEff.SetActive(true);
                 BaseSingleton<PlayerController>.Instance.data.HP = Mathf.Min(BaseSingleton<PlayerController>.Instance.data.HP + data.value[0], BaseSingleton<PlayerController>.Instance.data.MaxHP);
                 yield return new WaitForSeconds(data.value[1]);
             }

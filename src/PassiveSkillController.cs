@@ -12,7 +12,7 @@ public class PassiveSkillController : MonoBehaviour {
         HPRecovery = 6
     }
 
-    private GameObject effect1;
+    private GameObject recoveryHPEff;
 
     private PlayerController player;
 
@@ -46,7 +46,7 @@ public class PassiveSkillController : MonoBehaviour {
                 player.data.HP = player.data.MaxHP;
                 break;
             case Type.HPRecovery:
-                effect1 = player.recoveryHPEff;
+                recoveryHPEff = player.recoveryHPEff;
                 // arg1 is HP per tick and arg2 is seconds between ticks; the loop never ends, so
                 // it runs until this component is disabled or destroyed.
                 StartCoroutine(RecoveryHP(player, float.Parse(Values[1]), float.Parse(Values[2])));
@@ -56,11 +56,11 @@ public class PassiveSkillController : MonoBehaviour {
     private IEnumerator RecoveryHP(PlayerController player, float hp, float dur) {
         while (true) {
             if (player.data.HP == player.data.MaxHP) {
-                effect1.SetActive(false);
+                recoveryHPEff.SetActive(false);
                 yield return new WaitForFixedUpdate();
             }
             else {
-                effect1.SetActive(true);
+                recoveryHPEff.SetActive(true);
                 player.data.HP = Mathf.Min(player.data.HP + hp, player.data.MaxHP);
                 yield return new WaitForSeconds(dur);
             }
