@@ -59,12 +59,12 @@ public class FightSimulater : MonoBehaviour
         }
         if (selectMecha != null)
         {
-            string c = "当前选择机甲:" + selectMecha.Name;
+            string info = "当前选择机甲:" + selectMecha.Name;
             var skill = SkillConfigHelper.Instance.Get(selectMecha.LinkSkillID);
-            c += "\n当前机甲主动技能:" + skill.Name;
+            info += "\n当前机甲主动技能:" + skill.Name;
             skill = SkillConfigHelper.Instance.Get(selectMecha.PassiveSkillID);
-            c += "\n当前机甲被动技能:" + skill.Name;
-            t1.text = c;
+            info += "\n当前机甲被动技能:" + skill.Name;
+            t1.text = info;
         }
         else
         {
@@ -90,10 +90,10 @@ public class FightSimulater : MonoBehaviour
         }
         if (equipMecha != null)
         {
-            string c = "当前装备机甲:" + equipMecha.Name;
+            string info = "当前装备机甲:" + equipMecha.Name;
             var skill = SkillConfigHelper.Instance.Get(equipMecha.LinkSupportSkillID);
-            c += "\n当前机甲援助技能:" + skill.Name;
-            t2.text = c;
+            info += "\n当前机甲援助技能:" + skill.Name;
+            t2.text = info;
         }
         else
         {
@@ -154,9 +154,9 @@ public class FightSimulater : MonoBehaviour
         SceneManager.LoadScene(LocalModel.Instance.LevelID == 0 ? "DEVEditor" : LocalModel.Instance.LevelID.ToString());
     }
 
-    private IEnumerator Show(string c)
+    private IEnumerator Show(string message)
     {
-        d.transform.GetChild(0).GetComponent<Text>().text = c;
+        d.transform.GetChild(0).GetComponent<Text>().text = message;
         // The toast fades in, stays for 1.5 seconds and fades out. Overlapping calls can
         // interleave these fades.
         d.DOFade(1, 0.3f);
