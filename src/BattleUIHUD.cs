@@ -935,14 +935,14 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     }
 
     //玩家生命是否为0 不为0为胜利 反之为失败
-    void OnGameOver(bool obj)
+    void OnGameOver(bool isWin)
     {
         LocalModel.Instance.ClearBattleView();
-        LocalModel.Instance.IsGameWin = obj;
-        StartCoroutine(CheckIsDorping(obj));
+        LocalModel.Instance.IsGameWin = isWin;
+        StartCoroutine(CheckIsDorping(isWin));
     }
 
-    IEnumerator CheckIsDorping(bool obj)
+    IEnumerator CheckIsDorping(bool isWin)
     {
         // End screens wait for any pending drop, then a further second.
         while (LocalModel.Instance.isDroping)
@@ -950,7 +950,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             yield return new WaitForFixedUpdate();
         }
         yield return new WaitForSeconds(1.0f);
-        if (obj)
+        if (isWin)
         {
             GlobalEvent.DispatchPlotPlay(PlotController.Type.GameWin);
             yield return new WaitForFixedUpdate();
@@ -959,7 +959,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             // mecha levels.
             if (LocalModel.Instance.levelType != LocalModel.LevelType.MechaLevel)
             {
-                StartCoroutine(PlayLover(obj, () =>
+                StartCoroutine(PlayLover(isWin, () =>
                 {
                     if (LocalModel.Instance.levelType == LocalModel.LevelType.MechaLevel)
                     {
@@ -1585,16 +1585,16 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     #region 怪物金币图标
     public void ClearCoinTips()
     {
-        var skip = transform.parent.FindChild("MonsterCoin").transform;
+        var coinTips = transform.parent.FindChild("MonsterCoin").transform;
         // Child 0 of MonsterCoin is kept, likely as the template; all the other children are
         // destroyed.
-        for (int i = 0; i < skip.childCount; i++)
+        for (int i = 0; i < coinTips.childCount; i++)
         {
             if (i == 0)
             {
                 continue;
             }
-            Destroy(skip.GetChild(i).gameObject);
+            Destroy(coinTips.GetChild(i).gameObject);
         }
     }
     #endregion
