@@ -124,8 +124,7 @@ public class ToolTipsPannel : MonoBehaviour
     bool CheckSreen()
     {
         // The tooltip side follows which half of the screen the mouse is in.
-        bool isRight = Input.mousePosition.x >= Screen.width / 2f;
-        return isRight;
+        return Input.mousePosition.x >= Screen.width / 2f;
     }
 
     public enum ViewType
