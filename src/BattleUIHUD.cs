@@ -959,7 +959,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             // mecha levels.
             if (LocalModel.Instance.levelType != LocalModel.LevelType.MechaLevel)
             {
-                StartCoroutine(PlayLover(isWin, () =>
+                StartCoroutine(PlayEndPose(isWin, () =>
                 {
                     if (LocalModel.Instance.levelType == LocalModel.LevelType.MechaLevel)
                     {
@@ -1201,7 +1201,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     #endregion
 
     #region 胜负
-    IEnumerator PlayLover(bool isWin, Action call)
+    IEnumerator PlayEndPose(bool isWin, Action call)
     {
         BaseSingleton<PlayerController>.Instance.RemoveMode();
         BaseSingleton<AudioManager>.Instance.PlayBackground(AudioManager.Type.mechaPoss);
