@@ -27,7 +27,7 @@ public class AGZDDSkill : BaseSkill
     Ray ray;
     RaycastHit hit;
 
-    Dictionary<int, GameObject> dic = new Dictionary<int, GameObject>();
+    Dictionary<int, GameObject> missilePool = new Dictionary<int, GameObject>();
 
     void Awake()
     {
@@ -67,24 +67,24 @@ public class AGZDDSkill : BaseSkill
         count++;
         bool move = true;
         Transform effect = null;
-        if (dic.ContainsKey(count))
-            effect = dic[count].transform;
+        if (missilePool.ContainsKey(count))
+            effect = missilePool[count].transform;
         else
         {
             effect = Instantiate(effectP.gameObject).transform;
             UITools.AddChild(effect.gameObject, this.transform, 1);
         }
-        if (!dic.ContainsKey(count))
-            dic.Add(count, effect.gameObject);
+        if (!missilePool.ContainsKey(count))
+            missilePool.Add(count, effect.gameObject);
 
         effect.name = count.ToString();
         effect.gameObject.SetActive(true);
 
         // Distance at launch, used as the reference for the arc angle below.
         float distanceToTarget = Vector3.Distance(effect.position, targetPos);
-        GameObject eff1 = effect.GetChild(0).gameObject;
-        GameObject eff2 = effect.GetChild(1).gameObject;
-        eff1.gameObject.SetActive(true);
+        GameObject flyEffect = effect.GetChild(0).gameObject;
+        GameObject hitEffect = effect.GetChild(1).gameObject;
+        flyEffect.gameObject.SetActive(true);
         while (move)
         {
             effect.transform.LookAt(targetPos);
@@ -104,12 +104,12 @@ public class AGZDDSkill : BaseSkill
             yield return null;
         }
         CheckCreep(effect);
-        eff1.SetActive(false);
-        eff2.SetActive(true);
+        flyEffect.SetActive(false);
+        hitEffect.SetActive(true);
         // Keeps the impact effect visible for 0.5 s before the missile object is reset and hidden
         // for reuse.
         yield return new WaitForSeconds(0.5f);
-        eff2.SetActive(false);
+        hitEffect.SetActive(false);
         effect.localPosition = originalPos;
         effect.localRotation = Quaternion.identity;
         effect.gameObject.SetActive(false);
