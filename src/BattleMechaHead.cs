@@ -51,13 +51,13 @@ public class BattleMechaHead : MonoBehaviour {
 
     private void ChooseModeHead(string rescName)
     {
-        Transform h = UITools.RecursiveSearch(transform, "Mode").transform;
+        Transform modeRoot = UITools.RecursiveSearch(transform, "Mode").transform;
         if (LocalModel.Instance.MorePlayer)
         {
             int index = transform.GetSiblingIndex();
             // Each portrait's model root is lifted by sibling index times 1000 so that each
             // portrait camera sees only its own model.
-            h.parent.localPosition = new Vector3(h.parent.localPosition.x, index * 1000, h.parent.localPosition.z);
+            modeRoot.parent.localPosition = new Vector3(modeRoot.parent.localPosition.x, index * 1000, modeRoot.parent.localPosition.z);
             // texttureSum needs at least as many entries as portraits, and each entry must be a
             // RenderTexture or the cast throws.
             UITools.RecursiveSearch(mechaDie.transform, "Icon").GetComponent<RawImage>().texture = texttureSum[index];
@@ -68,7 +68,7 @@ public class BattleMechaHead : MonoBehaviour {
         // named rescName is shown.
         for (int i = 0; i < 6; i++)
         {
-            h.GetChild(i).gameObject.SetActive(false);
+            modeRoot.GetChild(i).gameObject.SetActive(false);
         }
         UITools.RecursiveSearch(transform, rescName).gameObject.SetActive(true);
        

@@ -50,9 +50,9 @@ public class DropUIMessage : MonoBehaviour {
    /// </summary>
    CanvasGroup GetMessage() {
       foreach (Transform t in transform) {
-         CanvasGroup tt = t.GetComponent<CanvasGroup>();
-         if (tt.alpha == 0) {
-            return tt;
+         CanvasGroup canvasGroup = t.GetComponent<CanvasGroup>();
+         if (canvasGroup.alpha == 0) {
+            return canvasGroup;
          }
       }
 

@@ -36,10 +36,10 @@ public class LoadEffect : MonoBehaviour {
 	{
 		GlobalEvent.OnBuffEffectOver -= OnDotOver;
 	}
-	private void OnDotOver(int obj)
+	private void OnDotOver(int instanceID)
 	{
 		// Only the most recently played effect is hidden when this creep's buff ends.
-		if (obj == creep.instanceID&&lastEffect!=null)
+		if (instanceID == creep.instanceID&&lastEffect!=null)
 			lastEffect.SetActive(false);
 	}
 	public GameObject PlayEffect(Type t)
