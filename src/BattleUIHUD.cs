@@ -390,7 +390,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
         var finger = nextWave.transform.FindChild("TouchWarning");
         finger.position = nextWave.transform.position;
         finger.gameObject.SetActive(true);
-        Tween fing = finger.FindChild("Finger").DOLocalMove(new Vector3(-12, 12), 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+        finger.FindChild("Finger").DOLocalMove(new Vector3(-12, 12), 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
 
     }
 
