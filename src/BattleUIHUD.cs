@@ -97,7 +97,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
 
     private Tween fingTwn;
 
-    private Coroutine p;
+    private Coroutine progressCountdown;
 
     private bool isTriggerPlot;
 
@@ -355,15 +355,15 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
         {
             return;
         }
-        var asd = transform;
+        var warningPoint = transform;
         // Only the target named "104" moves the hint onto a child with that name. Any other value
         // leaves it on this HUD.
         if (type == "104")
         {
-            asd = UITools.RecursiveSearch(transform, type).transform;
+            warningPoint = UITools.RecursiveSearch(transform, type).transform;
         }
 
-        skillWarning.position = asd.position;
+        skillWarning.position = warningPoint.position;
         skillWarning.gameObject.SetActive(true);
         Debug.Log(skillWarning.FindChild("Finger").localPosition);
         fingTwn = skillWarning.FindChild("Finger").DOLocalMove(new Vector3(-12, 12), 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
@@ -390,7 +390,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
         var finger = nextWave.transform.FindChild("TouchWarning");
         finger.position = nextWave.transform.position;
         finger.gameObject.SetActive(true);
-        Tween fing = finger.FindChild("Finger").DOLocalMove(new Vector3(-12, 12), 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+        finger.FindChild("Finger").DOLocalMove(new Vector3(-12, 12), 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
 
     }
 
@@ -474,7 +474,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     {
         // Fill is the remaining share of a 20 second window passed in by ProgressCountdown, e.g. 5
         // seconds left gives 5/20 = 0.25.
-        nextWaveProgress.fillAmount = (float)currentDelay / (float)maxDelay;
+        nextWaveProgress.fillAmount = currentDelay / maxDelay;
         // Once the bar is nearly empty (5/20 is 0.25, 0.4/20 is 0.02) the early-wave button is
         // hidden, because the wave is about to start anyway.
         if (nextWaveProgress.fillAmount <= 0.02f)
@@ -811,7 +811,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     {
         var skill = SkillConfigHelper.Instance.Get(LocalModel.Instance.MapSkillID);
         var mapSkillPrefab = (GameObject)Resources.Load("MapSkill/" + skill.SkillResName);
-        mapSkill = ((GameObject)Instantiate(mapSkillPrefab)).transform.FindChild("Skill").GetComponent<BaseSkill>();
+        mapSkill = Instantiate(mapSkillPrefab).transform.FindChild("Skill").GetComponent<BaseSkill>();
         mapskillButton.transform.FindChild("Button").GetComponent<Image>().sprite = GetSprite(skill.IconName);
         var mask = mapskillButton.transform.FindChild("CoolingMask").gameObject;
         mask.GetComponent<Image>().sprite = GetSprite(skill.IconName);
@@ -866,14 +866,14 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
         {
             GlobalEvent.DispatchOnGameOver(true);
         }
-        GameObject chestObj = (GameObject)Instantiate(chestPrefab);
+        GameObject chestObj = Instantiate(chestPrefab);
         chestObj.transform.position = creep.thisT.position;
         chestObj.SetActive(true);
     }
 
     void DropGold(Unit creep)
     {
-        GameObject goldObj = (GameObject)Instantiate(goldPrefab);
+        GameObject goldObj = Instantiate(goldPrefab);
         goldObj.transform.position = creep.thisT.position;
         goldObj.SetActive(true);
     }
@@ -892,7 +892,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     {
         Debug.Log(LocalModel.Instance.levelType);
         UnityEngine.Time.timeScale = 1;
-        Action REQ = LoveOverFunction;
+        Action showLoseScreen = LoseOverFunction;
         // In gold levels the remaining creeps are cleared and the gold animation's total is saved
         // before the lose screen opens.
         if (LocalModel.Instance.levelType == LocalModel.LevelType.GoldLevel)
@@ -900,19 +900,19 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             ClearEnemy();
             getGoldAnim.GetComponent<GetGoldAnimation>().call = () =>
             {
-                REQ();
-                BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData(40001,
+                showLoseScreen();
+                BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData((uint)ConsumeType.Gold,
                     getGoldAnim.GetComponent<GetGoldAnimation>().totalResult));
             };
             getGoldAnim.SetActive(true);
         }
         else
         {
-            REQ();
+            showLoseScreen();
         }
     }
 
-    void LoveOverFunction()
+    void LoseOverFunction()
     {
         Debug.Log(LocalModel.Instance.levelType);
         if (LocalModel.Instance.levelType == LocalModel.LevelType.levelIN)
@@ -935,14 +935,14 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     }
 
     //玩家生命是否为0 不为0为胜利 反之为失败
-    void OnGameOver(bool obj)
+    void OnGameOver(bool isWin)
     {
         LocalModel.Instance.ClearBattleView();
-        LocalModel.Instance.IsGameWin = obj;
-        StartCoroutine(CheckIsDorping(obj));
+        LocalModel.Instance.IsGameWin = isWin;
+        StartCoroutine(CheckIsDorping(isWin));
     }
 
-    IEnumerator CheckIsDorping(bool obj)
+    IEnumerator CheckIsDorping(bool isWin)
     {
         // End screens wait for any pending drop, then a further second.
         while (LocalModel.Instance.isDroping)
@@ -950,7 +950,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             yield return new WaitForFixedUpdate();
         }
         yield return new WaitForSeconds(1.0f);
-        if (obj)
+        if (isWin)
         {
             GlobalEvent.DispatchPlotPlay(PlotController.Type.GameWin);
             yield return new WaitForFixedUpdate();
@@ -959,7 +959,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             // mecha levels.
             if (LocalModel.Instance.levelType != LocalModel.LevelType.MechaLevel)
             {
-                StartCoroutine(PlayLover(obj, () =>
+                StartCoroutine(PlayEndPose(isWin, () =>
                 {
                     if (LocalModel.Instance.levelType == LocalModel.LevelType.MechaLevel)
                     {
@@ -1007,9 +1007,9 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
         }
         // Any running countdown is stopped before a new one starts, so two loops never drive the
         // same button.
-        if (p != null)
+        if (progressCountdown != null)
         {
-            StopCoroutine(p);
+            StopCoroutine(progressCountdown);
         }
         nextWaveTw.Kill();
         // The bonus is read from the bar's fill before Spawn resets the timer.
@@ -1020,7 +1020,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             finger.gameObject.SetActive(false);
         }
         SpawnManager.Spawn();
-        p = StartCoroutine(ProgressCountdown());
+        progressCountdown = StartCoroutine(ProgressCountdown());
         go.SetActive(false);
     }
 
@@ -1117,7 +1117,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
                 float x = 1 / scale.x;
                 for (int i = 0; i < System.Math.Round(scale.x, 0); i++)
                 {
-                    var p = ((GameObject)Instantiate(startGameBuildEffect));
+                    var p = Instantiate(startGameBuildEffect);
                     p.AddChild(partT.transform);
                     p.transform.localPosition = new Vector3(x * i, 0.01f, 0);
                 }
@@ -1128,7 +1128,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
                 float x = 1 / scale.z;
                 for (int i = 0; i < System.Math.Round(scale.z, 0); i++)
                 {
-                    var p = ((GameObject)Instantiate(startGameBuildEffect));
+                    var p = Instantiate(startGameBuildEffect);
                     p.AddChild(partT.transform);
                     p.transform.localPosition = new Vector3(0, 0.01f, x * i);
                 }
@@ -1136,7 +1136,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             }
             else
             {
-                var p = ((GameObject)Instantiate(startGameBuildEffect));
+                var p = Instantiate(startGameBuildEffect);
                 p.transform.localPosition = new Vector3(0, 0.01f, 0);
                 p.AddChild(partT.transform);
             }
@@ -1201,7 +1201,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     #endregion
 
     #region 胜负
-    IEnumerator PlayLover(bool isWin, Action call)
+    IEnumerator PlayEndPose(bool isWin, Action call)
     {
         BaseSingleton<PlayerController>.Instance.RemoveMode();
         BaseSingleton<AudioManager>.Instance.PlayBackground(AudioManager.Type.mechaPoss);
@@ -1380,7 +1380,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
                             lookAt = player.DOLookAt(pos, .1f).SetUpdate(true).SetEase(Ease.Linear);
                             if (eff == null)
                             {
-                                eff = (GameObject)Instantiate(currentPlayer.lockMove);
+                                eff = Instantiate(currentPlayer.lockMove);
                             }
                             eff.transform.position = pos;
                             eff.GetComponent<ParticleSystem>().Play();
@@ -1440,7 +1440,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
                             var pos = new Vector3(hit.point.x, playerPos_Y, hit.point.z);
                             if (eff == null)
                             {
-                                eff = (GameObject)Instantiate(currentPlayer.lockMove);
+                                eff = Instantiate(currentPlayer.lockMove);
                             }
                             eff.transform.position = pos;
                             eff.GetComponent<ParticleSystem>().Play();
@@ -1585,16 +1585,16 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
     #region 怪物金币图标
     public void ClearCoinTips()
     {
-        var skip = transform.parent.FindChild("MonsterCoin").transform;
+        var coinTips = transform.parent.FindChild("MonsterCoin").transform;
         // Child 0 of MonsterCoin is kept, likely as the template; all the other children are
         // destroyed.
-        for (int i = 0; i < skip.childCount; i++)
+        for (int i = 0; i < coinTips.childCount; i++)
         {
             if (i == 0)
             {
                 continue;
             }
-            Destroy(skip.GetChild(i).gameObject);
+            Destroy(coinTips.GetChild(i).gameObject);
         }
     }
     #endregion

@@ -6,15 +6,15 @@ using UnityEngine.UI;
 
 public class DropUIMessage : MonoBehaviour {
 
-   private Text t;
+   private Text messageText;
    public Transform dropCon;
    void Awake() {
-      t = UITools.RecursiveSearch(transform, "Text").GetComponent<Text>();
+      messageText = UITools.RecursiveSearch(transform, "Text").GetComponent<Text>();
    }
 
    public void SetMessage(ConsumeType type, int count) {
-      t.text = count.ToString();
-      t.transform.FindChild("ConsumeType").GetComponent<Image>().sprite = BaseSingleton<BattleUIHUD>.Instance.GetSprite(type.ToString());
+      messageText.text = count.ToString();
+      messageText.transform.FindChild("ConsumeType").GetComponent<Image>().sprite = BaseSingleton<BattleUIHUD>.Instance.GetSprite(type.ToString());
       StartCoroutine(SetFade());
    }
 
@@ -50,9 +50,9 @@ public class DropUIMessage : MonoBehaviour {
    /// </summary>
    CanvasGroup GetMessage() {
       foreach (Transform t in transform) {
-         CanvasGroup tt = t.GetComponent<CanvasGroup>();
-         if (tt.alpha == 0) {
-            return tt;
+         CanvasGroup canvasGroup = t.GetComponent<CanvasGroup>();
+         if (canvasGroup.alpha == 0) {
+            return canvasGroup;
          }
       }
 

@@ -199,7 +199,7 @@ public class PlayerController : BaseSingleton<PlayerController>
     [HideInInspector]
     public ParticleSystem attackEffect;
     bool isTurnOver = false;
-    bool isTwenn = false;
+    bool isFlightStarted = false;
 
     /// <summary>
     /// 是否在使用技能。
@@ -392,7 +392,7 @@ public class PlayerController : BaseSingleton<PlayerController>
             }
             else
             {
-                GameObject temp = Instantiate(TDTK.UIHUD.GetInstance().playerSlider.gameObject) as GameObject;
+                GameObject temp = Instantiate(TDTK.UIHUD.GetInstance().playerSlider.gameObject);
                 UITools.AddChild(temp, TDTK.UIHUD.GetInstance().playerSlider.transform.parent);
                 slider = temp.GetComponent<Slider>();
             }
@@ -438,7 +438,7 @@ public class PlayerController : BaseSingleton<PlayerController>
             creepData.Point.name = "Point";
         }
         creepDataArray.Clear();
-        cList.Clear();
+        movePointCoroutines.Clear();
         stemCount = 0;
     }
 
@@ -715,7 +715,7 @@ public class PlayerController : BaseSingleton<PlayerController>
         }
     }
 
-    Dictionary<int, Coroutine> cList = new Dictionary<int, Coroutine>();
+    Dictionary<int, Coroutine> movePointCoroutines = new Dictionary<int, Coroutine>();
     public IEnumerator MovePoint(TDTK.UnitCreep creep)
     {
         Transform point = null;
@@ -1041,14 +1041,14 @@ public class PlayerController : BaseSingleton<PlayerController>
                 // Removing inside the foreach is only allowed because of the break right after it.
                 // Advancing the enumerator after a removal would throw InvalidOperationException.
                 creepDataArray.Remove(creepData);
-                // This assumes Check stored a coroutine handle in cList for every creep in
+                // This assumes Check stored a coroutine handle in movePointCoroutines for every creep in
                 // creepDataArray. The Dictionary indexer throws KeyNotFoundException when the key
                 // is absent.
-                if (cList[instanceID] != null)
+                if (movePointCoroutines[instanceID] != null)
                 {
-                    StopCoroutine(cList[instanceID]);
+                    StopCoroutine(movePointCoroutines[instanceID]);
                 }
-                cList.Remove(instanceID);
+                movePointCoroutines.Remove(instanceID);
                 break;
             }
         }
@@ -1152,7 +1152,7 @@ public class PlayerController : BaseSingleton<PlayerController>
     void LoadMode()
     {
         GameObject source = Resources.Load<GameObject>("MechaPlayer/" + data.ResName);
-        GameObject realPlayerObj = Instantiate(source) as GameObject;
+        GameObject realPlayerObj = Instantiate(source);
         realPlayerObj.name = data.ResName;
         UITools.AddChild(realPlayerObj, mode, source.transform.localScale.x);
         anim = realPlayerObj.GetComponent<Animator>();
@@ -1167,7 +1167,7 @@ public class PlayerController : BaseSingleton<PlayerController>
         ResourceRequest req = Resources.LoadAsync<GameObject>("MechaPlayer/" + data.ResName);
         yield return req.isDone;
         GameObject source = req.asset as GameObject;
-        GameObject realPlayerObj = Instantiate(source) as GameObject;
+        GameObject realPlayerObj = Instantiate(source);
         realPlayerObj.name = data.ResName;
         UITools.AddChild(realPlayerObj, mode, source.transform.localScale.x);
         anim = realPlayerObj.GetComponent<Animator>();
@@ -1219,13 +1219,13 @@ public class PlayerController : BaseSingleton<PlayerController>
         {
             return;
         }
-        // isTwenn makes the per-frame ModeFly calls from Update start the flight only once. It is
+        // isFlightStarted makes the per-frame ModeFly calls from Update start the flight only once. It is
         // cleared when the robot lands.
-        if (isTwenn)
+        if (isFlightStarted)
         {
             return;
         }
-        isTwenn = true;
+        isFlightStarted = true;
         GameObject mode = transform.FindChild("Mode").GetChild(0).gameObject;
         anim.SetTrigger("Fly");
         UITools.RecursiveSearch(mode.transform, "FlyEffct").gameObject.SetActive(true);
@@ -1269,7 +1269,7 @@ public class PlayerController : BaseSingleton<PlayerController>
                     mode.transform.DOLocalMoveY(0, 0.3f).SetUpdate(true).OnComplete(() =>
                     {
                         UITools.RecursiveSearch(mode.transform, "FlyEffct").gameObject.SetActive(false);
-                        isTwenn = false;
+                        isFlightStarted = false;
                         isFallDown = true;
                         standTime = 0.0f;
 
@@ -1292,7 +1292,7 @@ public class PlayerController : BaseSingleton<PlayerController>
         {
             return;
         }
-        isTwenn = false;
+        isFlightStarted = false;
         GameObject mode = transform.FindChild("Mode").GetChild(0).gameObject;
         standTime = 0.0f;
         if (flyTween != null)
@@ -1361,13 +1361,13 @@ public class PlayerController : BaseSingleton<PlayerController>
                         Coroutine coroutine = StartCoroutine(MovePoint(creep));
                         // A creep blocked again replaces its old coroutine handle, so CreepReset
                         // stops the newest coroutine.
-                        if (!cList.ContainsKey(creep.instanceID))
+                        if (!movePointCoroutines.ContainsKey(creep.instanceID))
                         {
-                            cList.Add(creep.instanceID, coroutine);
+                            movePointCoroutines.Add(creep.instanceID, coroutine);
                         }
                         else
                         {
-                            cList[creep.instanceID] = coroutine;
+                            movePointCoroutines[creep.instanceID] = coroutine;
                         }
                     }
                 }
