@@ -32,10 +32,10 @@ public class RaffleBoxManager : MonoBehaviour
 		BuyKey
 	}
 
-	private int Freest1 = 0;
-	private int Freest2 = 0;
-	private int Mechast1 = 0;
-	private int Mechast2 = 0;
+	private int freePropTotal = 0;
+	private int freeItemTotal = 0;
+	private int mechaPropTotal = 0;
+	private int mechaItemTotal = 0;
 
 	public static event Action RefreshUI;
 
@@ -100,19 +100,19 @@ public class RaffleBoxManager : MonoBehaviour
 		// only once per instance. Every box weight must parse as int.
 		foreach (PropDefine prop in ConfigLoader.Config.Prop.Property)
 		{
-			Freest1 += int.Parse(prop.FreeBoxProb);
+			freePropTotal += int.Parse(prop.FreeBoxProb);
 		}
 		foreach (ItemDefine item in ConfigLoader.Config.Item.Property)
 		{
-			Freest2 += int.Parse(item.FreeBoxProb);
+			freeItemTotal += int.Parse(item.FreeBoxProb);
 		}
 		foreach (PropDefine prop in ConfigLoader.Config.Prop.Property)
 		{
-			Mechast1 += int.Parse(prop.MechaBoxProb);
+			mechaPropTotal += int.Parse(prop.MechaBoxProb);
 		}
 		foreach (ItemDefine item in ConfigLoader.Config.Item.Property)
 		{
-			Mechast2 += int.Parse(item.MechaBoxProb);
+			mechaItemTotal += int.Parse(item.MechaBoxProb);
 		}
 		// Timer callbacks may set a state to GetKey, and CheakState only recomputes states that
 		// are not GetKey. Calling it first would make a finished timer show the buy state.
@@ -518,7 +518,7 @@ public class RaffleBoxManager : MonoBehaviour
 			// The roll is drawn over the sum of both tables but walked Item first, then Prop.
 			// Example: Item weights 10 and 20, Prop weights 5 and 5 give a total of 40; a roll of
 			// 33 subtracts 10 and 20, leaving 3, which lands on the first Prop entry.
-			int rnd = (int)(UnityEngine.Random.value * ((Freest1 + Freest2)));
+			int rnd = (int)(UnityEngine.Random.value * ((freePropTotal + freeItemTotal)));
 			bool found = false;
 			foreach (ItemDefine item in ConfigLoader.Config.Item.Property)
 			{
@@ -563,8 +563,8 @@ public class RaffleBoxManager : MonoBehaviour
 		for (int k = 0; k < r; k++)
 		{
 			// The same walk as FreeBoxProb but over the MechaBoxProb weights, which init sums into
-			// Mechast1 and Mechast2.
-			int rnd = (int)(UnityEngine.Random.value * ((Mechast1 + Mechast2)));
+			// mechaPropTotal and mechaItemTotal.
+			int rnd = (int)(UnityEngine.Random.value * ((mechaPropTotal + mechaItemTotal)));
 			bool found = false;
 			foreach (ItemDefine item in ConfigLoader.Config.Item.Property)
 			{
