@@ -609,7 +609,7 @@ public class RaffleBoxManager : MonoBehaviour
 	/// </summary>
 	private string MergeItem(string itemData, uint ID, string count)
 	{
-		bool isMax = false;
+		bool merged = false;
 		string mergedItemDataStr = string.Empty;
 		// An empty itemData splits to a single empty entry. Its first part never matches a numeric
 		// ID, so the result comes out empty and the new pair is added with no leading "|".
@@ -622,7 +622,7 @@ public class RaffleBoxManager : MonoBehaviour
 				// The count fields must parse as int, or int.Parse throws.
 				arg2[1] = (int.Parse(arg2[1]) + int.Parse(count)).ToString();
 				args[i] = arg2[0] + "/" + arg2[1];
-				isMax = true;
+				merged = true;
 			}
 			if (i != 0)
 			{
@@ -631,7 +631,7 @@ public class RaffleBoxManager : MonoBehaviour
 			mergedItemDataStr += args[i];
 		}
 
-		if (isMax == false)
+		if (merged == false)
 		{
 			if (mergedItemDataStr != string.Empty)
 			{
