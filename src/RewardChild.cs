@@ -9,7 +9,7 @@ public class RewardChild : MonoBehaviour
 	gamedef.DailyTaskDefine dailyDef;
 	private TaskController.TaskState currentState;
 	ParticleSystem effect;
-	RewardState s;
+	RewardState rewardState;
 
 	void Awake()
 	{
@@ -26,17 +26,17 @@ public class RewardChild : MonoBehaviour
 	{
 		dailyDef = def;
 		currentState = state;
-		int temp = 0;
+		int points = 0;
 		switch (state)
 		{
 			case TaskController.TaskState.DailyTask:
 				count.gameObject.SetActive(true);
 				count.text = def.TargetValue.ToString();
-				temp = BaseSingleton<SaveDataManager>.Instance.Get<int>("DailyActivity");
+				points = BaseSingleton<SaveDataManager>.Instance.Get<int>("DailyActivity");
 				break;
 			case TaskController.TaskState.Achievement:
 				count.gameObject.SetActive(false);
-				temp = BaseSingleton<SaveDataManager>.Instance.Get<int>("AchievementActivity");
+				points = BaseSingleton<SaveDataManager>.Instance.Get<int>("AchievementActivity");
 				icon.GetComponent<Image>().color = Color.white;
 				break;
 		}
@@ -46,26 +46,26 @@ public class RewardChild : MonoBehaviour
 		}
 
 		SaveDataManager.DailyData data = BaseSingleton<SaveDataManager>.Instance.GetDailyData(dailyDef.ID);
-		s = RewardState.CannotGet;
+		rewardState = RewardState.CannotGet;
 		// No saved record, or a claim reset to 0 by the daily reset, means unclaimed; the chest can
 		// be opened once the points reach its target.
 		if (data == null || data.claim == 0)
 		{
-			if (temp >= dailyDef.TargetValue)
+			if (points >= dailyDef.TargetValue)
 			{
-				s = RewardState.CanGet;
+				rewardState = RewardState.CanGet;
 				effect.gameObject.SetActive(true);
 				effect.Play();
 			}
 			else
 			{
-				s = RewardState.CannotGet;
+				rewardState = RewardState.CannotGet;
 				effect.gameObject.SetActive(false);
 			}	
 		}
 		else if (data.claim == 1)
 		{
-			s = RewardState.Claimed;
+			rewardState = RewardState.Claimed;
 			effect.gameObject.SetActive(false);
 
 			if (currentState == TaskController.TaskState.DailyTask)
@@ -95,7 +95,7 @@ public class RewardChild : MonoBehaviour
 
 		BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.OpenBox);
 		
-		BaseSingleton<UIManager>.Instance.OpenUI("RewardDialog", new object[]{RewardDialogManager.RewardType.Activity, s, reward2});
+		BaseSingleton<UIManager>.Instance.OpenUI("RewardDialog", new object[]{RewardDialogManager.RewardType.Activity, rewardState, reward2});
 		RewardDialogManager current = BaseSingleton<UIManager>.Instance.GetCurrentUI().GetComponent<RewardDialogManager>();
 		current.okCall = () => 
 		{
