@@ -259,9 +259,9 @@ public class RewardDialogManager : MonoBehaviour
                         if (items.Length == 1)
                         {
                             newGrid.gameObject.SetActive(false);
-                            GameObject gameObject = UITools.RecursiveSearch(transform, "MechaImage").gameObject;
-                            gameObject.SetActive(true);
-                            gameObject.GetComponent<Image>().sprite = GetMechaIcon(this.mecha.BigIcon);
+                            GameObject mechaImage = UITools.RecursiveSearch(transform, "MechaImage").gameObject;
+                            mechaImage.SetActive(true);
+                            mechaImage.GetComponent<Image>().sprite = GetMechaIcon(this.mecha.BigIcon);
                           
                         }
 
