@@ -449,10 +449,10 @@ public class RewardDialogManager : MonoBehaviour
     }
 
     /// <summary>
-    /// count is the zero-based current page. With zero or one page dot, the first dot is hidden and
+    /// pageIndex is the zero-based current page. With zero or one page dot, the first dot is hidden and
     /// the method returns, so the dots show only when there are several pages.
     /// </summary>
-    private void SetPoint(int count)
+    private void SetPoint(int pageIndex)
     {
         if (point.childCount <= 1)
         {
@@ -468,7 +468,7 @@ public class RewardDialogManager : MonoBehaviour
         }
         foreach (Transform child in point)
         {
-            if (child.GetSiblingIndex() == count)
+            if (child.GetSiblingIndex() == pageIndex)
             {
                 child.GetComponent<Image>().sprite = GetPointIcon(true);
                 continue;
