@@ -648,11 +648,11 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
             else
             {
                 string itemStr = this.Get<string>("BagData");
-                string[] mapSkillArray = itemStr.Split('/');
+                string[] itemArray = itemStr.Split('/');
                 bool itemFlag = false;
-                for (int i = 0; i < mapSkillArray.Length; i++)
+                for (int i = 0; i < itemArray.Length; i++)
                 {
-                    string[] item = mapSkillArray[i].Split('|');
+                    string[] item = itemArray[i].Split('|');
                     // The ID is compared as text, so the stored ID must be written exactly as
                     // uint.ToString() writes it.
                     if (item[0] == itemData.itemID.ToString())
@@ -662,7 +662,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                         // not clamped at zero.
                         count += itemData.itemCount;
                         item[1] = count.ToString();
-                        mapSkillArray[i] = item[0] + "|" + item[1];
+                        itemArray[i] = item[0] + "|" + item[1];
                         itemFlag = true;
                         break;
                     }
@@ -675,10 +675,10 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                 else
                 {
                     string newItemValue = string.Empty;
-                    for (int i = 0; i < mapSkillArray.Length; i++)
+                    for (int i = 0; i < itemArray.Length; i++)
                     {
-                        newItemValue += mapSkillArray[i];
-                        if (i < mapSkillArray.Length - 1)
+                        newItemValue += itemArray[i];
+                        if (i < itemArray.Length - 1)
                             newItemValue += '/';
                     }
                     this.Save<string>(newItemValue, "BagData");
