@@ -812,10 +812,10 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         {
             string towerStr = this.Get<string>("TowerData");
             bool levelFlag = false;
-            string[] mechaArray = towerStr.Split('|');
-            for (int i = 0; i < mechaArray.Length; i++)
+            string[] towerArray = towerStr.Split('|');
+            for (int i = 0; i < towerArray.Length; i++)
             {
-                string[] towerInfo = mechaArray[i].Split('/');
+                string[] towerInfo = towerArray[i].Split('/');
                 uint towerID = uint.Parse(towerInfo[0]);
                 TowerDefine tower = TowerConfigHelper.Instance.Get(towerID);
                 TowerDefine newTower = TowerConfigHelper.Instance.Get(data.towerID);
@@ -824,7 +824,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                     levelFlag = true;
                     if (data.towerID > tower.ID)
                     {
-                        mechaArray[i] = newTower.ID + "/" + data.level;
+                        towerArray[i] = newTower.ID + "/" + data.level;
                     }
 
                     break;
@@ -833,12 +833,12 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
             string newTowerValue = string.Empty;
             if (levelFlag)
             {
-                for (int i = 0; i < mechaArray.Length; i++)
+                for (int i = 0; i < towerArray.Length; i++)
                 {
-                    if (i < mechaArray.Length - 1)
-                        newTowerValue += mechaArray[i] + '|';
+                    if (i < towerArray.Length - 1)
+                        newTowerValue += towerArray[i] + '|';
                     else
-                        newTowerValue += mechaArray[i];
+                        newTowerValue += towerArray[i];
                 }
             }
             else
