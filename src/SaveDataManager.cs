@@ -942,30 +942,30 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         {
             return;
         }
-        string towerStr = this.Get<string>("MissionData");
-        bool levelFlag = false;
-        string[] mechaArray = towerStr.Split('|');
-        for (int i = 0; i < mechaArray.Length; i++)
+        string missionStr = this.Get<string>("MissionData");
+        bool missionFlag = false;
+        string[] missionArray = missionStr.Split('|');
+        for (int i = 0; i < missionArray.Length; i++)
         {
-            string[] towerInfo = mechaArray[i].Split('/');
-            uint towerID = uint.Parse(towerInfo[0]);
-            // This needs a config for every stored mission. An unknown ID makes tower.ID throw.
-            MissionDefine tower = MissionConfigHelper.Instance.Get(towerID);
-            levelFlag = true;
-            mechaArray[i] = tower.ID + "/" + 0 + "/" + towerInfo[2];
+            string[] missionInfo = missionArray[i].Split('/');
+            uint missionID = uint.Parse(missionInfo[0]);
+            // This needs a config for every stored mission. An unknown ID makes mission.ID throw.
+            MissionDefine mission = MissionConfigHelper.Instance.Get(missionID);
+            missionFlag = true;
+            missionArray[i] = mission.ID + "/" + 0 + "/" + missionInfo[2];
         }
-        string newTowerValue = string.Empty;
-        if (levelFlag)
+        string newMissionValue = string.Empty;
+        if (missionFlag)
         {
-            for (int i = 0; i < mechaArray.Length; i++)
+            for (int i = 0; i < missionArray.Length; i++)
             {
-                if (i < mechaArray.Length - 1)
-                    newTowerValue += mechaArray[i] + '|';
+                if (i < missionArray.Length - 1)
+                    newMissionValue += missionArray[i] + '|';
                 else
-                    newTowerValue += mechaArray[i];
+                    newMissionValue += missionArray[i];
             }
         }
-        this.Save<string>(newTowerValue, "MissionData");
+        this.Save<string>(newMissionValue, "MissionData");
     }
 
     /// <summary>
@@ -974,7 +974,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
     /// <param name="data"></param>
     public void SaveMissionData(MissionData data)
     {
-        string towerValue = data.missionID + "/" + data.count + "/" + data.totalCount;
+        string missionValue = data.missionID + "/" + data.count + "/" + data.totalCount;
         MissionDefine mData = MissionConfigHelper.Instance.Get(data.missionID);
         if (mData == null)
         {
@@ -985,19 +985,19 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         {
             // A new entry records count as both progress and total. The totalCount passed in is
             // not stored.
-            towerValue = data.missionID + "/" + data.count + "/" + data.count;
-            this.Save<string>(towerValue, key);
+            missionValue = data.missionID + "/" + data.count + "/" + data.count;
+            this.Save<string>(missionValue, key);
         }
         else
         {
-            string towerStr = this.Get<string>(key);
-            bool levelFlag = false;
-            string[] mechaArray = towerStr.Split('|');
-            for (int i = 0; i < mechaArray.Length; i++)
+            string missionStr = this.Get<string>(key);
+            bool missionFlag = false;
+            string[] missionArray = missionStr.Split('|');
+            for (int i = 0; i < missionArray.Length; i++)
             {
-                string[] towerInfo = mechaArray[i].Split('/');
-                uint towerID = uint.Parse(towerInfo[0]);
-                if (towerID == data.missionID)
+                string[] missionInfo = missionArray[i].Split('/');
+                uint missionID = uint.Parse(missionInfo[0]);
+                if (missionID == data.missionID)
                 {
                     int count = 0, totalCount = 0;
                     // Operation must be an exact TaskCompleteFunction name, or Enum.Parse throws.
@@ -1008,22 +1008,22 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                         //做加法
                         case TaskCompleteFunction.Add:
                             // Add: for example, stored "x/3/10" plus 2 gives "x/5/12".
-                            count = int.Parse(towerInfo[1]) + data.count;
-                            totalCount = int.Parse(towerInfo[2]) + data.count;
+                            count = int.Parse(missionInfo[1]) + data.count;
+                            totalCount = int.Parse(missionInfo[2]) + data.count;
                             break;
                         //做比较,替换目前的数据
                         case TaskCompleteFunction.OverTop:
                             // OverTop keeps the larger progress, and a new maximum also resets
                             // total to that value.
-                            if (data.count > int.Parse(towerInfo[1]))
+                            if (data.count > int.Parse(missionInfo[1]))
                             {
                                 count = data.count;
                                 totalCount = data.count;
                             }
                             else
                             {
-                                count = int.Parse(towerInfo[1]);
-                                totalCount = int.Parse(towerInfo[2]);
+                                count = int.Parse(missionInfo[1]);
+                                totalCount = int.Parse(missionInfo[2]);
                             }
                             break;
                         //做替换
@@ -1033,28 +1033,28 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                             break;
 
                     }
-                    levelFlag = true;
-                    mechaArray[i] = data.missionID + "/" + count + "/" + totalCount;
+                    missionFlag = true;
+                    missionArray[i] = data.missionID + "/" + count + "/" + totalCount;
                     break;
                 }
             }
-            string newTowerValue = string.Empty;
-            if (levelFlag)
+            string newMissionValue = string.Empty;
+            if (missionFlag)
             {
-                for (int i = 0; i < mechaArray.Length; i++)
+                for (int i = 0; i < missionArray.Length; i++)
                 {
-                    if (i < mechaArray.Length - 1)
-                        newTowerValue += mechaArray[i] + '|';
+                    if (i < missionArray.Length - 1)
+                        newMissionValue += missionArray[i] + '|';
                     else
-                        newTowerValue += mechaArray[i];
+                        newMissionValue += missionArray[i];
                 }
             }
             else
             {
-                towerValue = data.missionID + "/" + data.count + "/" + data.count;
-                newTowerValue = towerStr.Insert(towerStr.Length, '|' + towerValue);
+                missionValue = data.missionID + "/" + data.count + "/" + data.count;
+                newMissionValue = missionStr.Insert(missionStr.Length, '|' + missionValue);
             }
-            this.Save<string>(newTowerValue, key);
+            this.Save<string>(newMissionValue, key);
         }
     }
 
@@ -1065,17 +1065,17 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
     /// <returns></returns>
     public MissionData GetMissionData(uint missionID)
     {
-        string towerStr = this.Get<string>("MissionData");
-        string[] towerArr = towerStr.Split('|');
-        foreach (var item in towerArr)
+        string missionStr = this.Get<string>("MissionData");
+        string[] missionArr = missionStr.Split('|');
+        foreach (var item in missionArr)
         {
             if (string.IsNullOrEmpty(item))
                 return null;
-            string[] towerInfo = item.Split('/');
-            uint tID = uint.Parse(towerInfo[0]);
+            string[] missionInfo = item.Split('/');
+            uint tID = uint.Parse(missionInfo[0]);
             if (tID == missionID)
             {
-                return new MissionData(tID, int.Parse(towerInfo[1]), int.Parse(towerInfo[2]));
+                return new MissionData(tID, int.Parse(missionInfo[1]), int.Parse(missionInfo[2]));
             }
         }
         return null;
