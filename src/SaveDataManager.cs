@@ -811,7 +811,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         else
         {
             string towerStr = this.Get<string>("TowerData");
-            bool levelFlag = false;
+            bool towerFlag = false;
             string[] towerArray = towerStr.Split('|');
             for (int i = 0; i < towerArray.Length; i++)
             {
@@ -821,7 +821,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                 TowerDefine newTower = TowerConfigHelper.Instance.Get(data.towerID);
                 if (tower.SortIndex == newTower.SortIndex)
                 {
-                    levelFlag = true;
+                    towerFlag = true;
                     if (data.towerID > tower.ID)
                     {
                         towerArray[i] = newTower.ID + "/" + data.level;
@@ -831,7 +831,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                 }
             }
             string newTowerValue = string.Empty;
-            if (levelFlag)
+            if (towerFlag)
             {
                 for (int i = 0; i < towerArray.Length; i++)
                 {
