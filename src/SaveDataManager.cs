@@ -1099,8 +1099,8 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
             for (int i = 0; i < dailyArray.Length; i++)
             {
 
-                string[] level = dailyArray[i].Split('/');
-                uint dailyID = uint.Parse(level[0]);
+                string[] dailyInfo = dailyArray[i].Split('/');
+                uint dailyID = uint.Parse(dailyInfo[0]);
                 if (dailyID == data.dailyID)
                 {
                     dailyFlag = true;
@@ -1144,8 +1144,8 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         for (int i = 0; i < dailyArray.Length; i++)
         {
 
-            string[] level = dailyArray[i].Split('/');
-            uint dailyID = uint.Parse(level[0]);
+            string[] dailyInfo = dailyArray[i].Split('/');
+            uint dailyID = uint.Parse(dailyInfo[0]);
             if (dailyID == data.dailyID)
             {
                 dailyFlag = true;
