@@ -1506,49 +1506,49 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                 key = "ChapterHardData";
                 break;
         }
-        string levelValue = data.chapterID.ToString();
+        string chapterValue = data.chapterID.ToString();
         for (int i = 0; i < data.data.Count; i++)
         {
-            levelValue += "/";
-            levelValue += data.data[i];
+            chapterValue += "/";
+            chapterValue += data.data[i];
         }
         if (!PlayerPrefs.HasKey(key))
         {
-            this.Save<string>(levelValue, key);
+            this.Save<string>(chapterValue, key);
         }
         else
         {
-            string levelStr = this.Get<string>(key);
-            bool levelFlag = false;
-            string[] levelArray = levelStr.Split('|');
-            for (int i = 0; i < levelArray.Length; i++)
+            string chapterStr = this.Get<string>(key);
+            bool chapterFlag = false;
+            string[] chapterArray = chapterStr.Split('|');
+            for (int i = 0; i < chapterArray.Length; i++)
             {
-                string[] level = levelArray[i].Split('/');
-                int lID = int.Parse(level[0]);
-                if (lID == data.chapterID)
+                string[] chapterInfo = chapterArray[i].Split('/');
+                int chapterID = int.Parse(chapterInfo[0]);
+                if (chapterID == data.chapterID)
                 {
-                    levelFlag = true;
-                    levelArray[i] = levelValue;
+                    chapterFlag = true;
+                    chapterArray[i] = chapterValue;
                     break;
                 }
             }
-            string newLevelStr = string.Empty;
+            string newChapterStr = string.Empty;
 
-            if (levelFlag)
+            if (chapterFlag)
             {
-                for (int i = 0; i < levelArray.Length; i++)
+                for (int i = 0; i < chapterArray.Length; i++)
                 {
-                    if (i < levelArray.Length - 1)
-                        newLevelStr += levelArray[i] + '|';
+                    if (i < chapterArray.Length - 1)
+                        newChapterStr += chapterArray[i] + '|';
                     else
-                        newLevelStr += levelArray[i];
+                        newChapterStr += chapterArray[i];
                 }
             }
             else
             {
-                newLevelStr = levelStr.Insert(levelStr.Length, '|' + levelValue);
+                newChapterStr = chapterStr.Insert(chapterStr.Length, '|' + chapterValue);
             }
-            this.Save<string>(newLevelStr, key);
+            this.Save<string>(newChapterStr, key);
         }
     }
 
@@ -1571,24 +1571,24 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                 key = "ChapterHardData";
                 break;
         }
-        string levelStr = BaseSingleton<SaveDataManager>.Instance.Get<string>(key);
-        if (levelStr == null)
+        string chapterStr = BaseSingleton<SaveDataManager>.Instance.Get<string>(key);
+        if (chapterStr == null)
         {
             return null;
         }
-        string[] levelArr = levelStr.Split('|');
-        foreach (var item in levelArr)
+        string[] chapterArr = chapterStr.Split('|');
+        foreach (var item in chapterArr)
         {
             if (string.IsNullOrEmpty(item))
                 return null;
-            string[] levelInfo = item.Split('/');
-            int id = int.Parse(levelInfo[0]);
+            string[] chapterInfo = item.Split('/');
+            int id = int.Parse(chapterInfo[0]);
             if (id == chapterID)
             {
                 List<int> data = new List<int>();
-                for (int i = 1; i < levelInfo.Length; i++)
+                for (int i = 1; i < chapterInfo.Length; i++)
                 {
-                    data.Add(int.Parse(levelInfo[i]));
+                    data.Add(int.Parse(chapterInfo[i]));
                 }
                 return new ChapterData(id, data);
             }
