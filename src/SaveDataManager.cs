@@ -1256,17 +1256,17 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                     int starCount = level.Length > 4 ? int.Parse(level[4]) : 0;
                     for (int j = 1; j < level.Length; j++)
                     {
-                        int newStars = 0;
+                        int fieldValue = 0;
                         if (j == 4)
                         {
                             // Stars are only raised. For example, stored 2 and new 1 keep 2.
                             if (data.data[3] <= starCount)
                             {
-                                newStars = starCount;
+                                fieldValue = starCount;
                             }
                             else
                             {
-                                newStars = data.data[3];
+                                fieldValue = data.data[3];
                             }
                         }
                         else
@@ -1275,15 +1275,15 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                             // a stored 1 cannot go back to 0 here.
                             if (int.Parse(level[j]) >= data.data[j - 1])
                             {
-                                newStars = int.Parse(level[j]);
+                                fieldValue = int.Parse(level[j]);
                             }
                             else
                             {
-                                newStars = data.data[j - 1];
+                                fieldValue = data.data[j - 1];
                             }
                         }
                         newLevelValue += "/";
-                        newLevelValue += newStars;
+                        newLevelValue += fieldValue;
                     }
                     // Fields the stored record lacks are copied from the new data, which lets
                     // older, shorter records grow.
