@@ -1877,8 +1877,8 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
     /// <summary>
     /// 检查图鉴中是否已记录该怪物，未记录时保存
     /// </summary>
-    /// <param name="monsterName"></param>
-    public void CheckMonsterByPicture(uint monsterName)
+    /// <param name="monsterID"></param>
+    public void CheckMonsterByPicture(uint monsterID)
     {
         if (!PlayerPrefs.HasKey("NewMonster"))
         {
@@ -1889,12 +1889,12 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         for (int i = 0; i < strList.Length; i++)
         {
             uint id = uint.Parse(strList[i]);
-            if (id == monsterName)
+            if (id == monsterID)
             {
                 return;
             }
         }
-        SaveNewMonsterData(monsterName);
+        SaveNewMonsterData(monsterID);
     }
 
     public List<uint> GetNewMonsterData()
