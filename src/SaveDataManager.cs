@@ -1714,8 +1714,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         string[] itemArr = itemStr.Split('|');
         // This parses the three fields by position, in the same order and culture as they were
         // written.
-        ShopLimitData sData = new ShopLimitData(uint.Parse(itemArr[0]), float.Parse(itemArr[1]), Convert.ToDateTime(itemArr[2]));
-        return sData;
+        return new ShopLimitData(uint.Parse(itemArr[0]), float.Parse(itemArr[1]), Convert.ToDateTime(itemArr[2]));
     }
 
     /// <summary>
@@ -1757,8 +1756,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
             itemStr = BaseSingleton<SaveDataManager>.Instance.Get<string>("EnergyRestore");
         }
         string[] itemArr = itemStr.Split('|');
-        EnergyData sData = new EnergyData(float.Parse(itemArr[0]), Convert.ToDateTime(itemArr[1]));
-        return sData;
+        return new EnergyData(float.Parse(itemArr[0]), Convert.ToDateTime(itemArr[1]));
     }
 
     /// <summary>
