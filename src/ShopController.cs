@@ -255,10 +255,10 @@ public class ShopController : BaseSingleton<ShopController>
 
         var grids = grid.GetComponent<GridLayoutGroup>();
         // Uses integer division on rows, e.g. 7 items with 3 columns gives (7-1)/3 = 2 rows of
-        // cell height plus spacing beyond the first; the name width holds a height.
-        var width = (defList.Count - 1) / grids.constraintCount * (grids.cellSize.y + grids.spacing.y);
+        // cell height plus spacing beyond the first.
+        var height = (defList.Count - 1) / grids.constraintCount * (grids.cellSize.y + grids.spacing.y);
         var sizeDelta = scroll.content.sizeDelta;
-        sizeDelta.y = width;
+        sizeDelta.y = height;
         scroll.content.sizeDelta = sizeDelta;
     }
 
