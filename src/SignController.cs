@@ -70,13 +70,13 @@ public class SignController : MonoBehaviour
 		{
 			// Child i of the grid is reused or created for day i, and its name is set to i so
 			// OnClickBtn and ShowSign can parse the day back out of it.
-			Transform temp = UITools.GetChildInstantiate(i, grid);
-			temp.gameObject.name = i + "";
-			UITools.AddChild(temp.gameObject, grid);
-			Text desc = UITools.RecursiveSearch(temp, "Desc").GetComponent<Text>();
-			Text count = UITools.RecursiveSearch(temp, "Count").GetComponent<Text>();
-			Image icon = UITools.RecursiveSearch(temp, "Icon").GetComponent<Image>();
-			Text day = UITools.RecursiveSearch(temp, "Day").GetComponent<Text>();
+			Transform cell = UITools.GetChildInstantiate(i, grid);
+			cell.gameObject.name = i + "";
+			UITools.AddChild(cell.gameObject, grid);
+			Text desc = UITools.RecursiveSearch(cell, "Desc").GetComponent<Text>();
+			Text count = UITools.RecursiveSearch(cell, "Count").GetComponent<Text>();
+			Image icon = UITools.RecursiveSearch(cell, "Icon").GetComponent<Image>();
+			Text day = UITools.RecursiveSearch(cell, "Day").GetComponent<Text>();
 			// Sign config IDs are 10001 to 10007 for day indexes 0 to 6, so day index 2 reads ID
 			// 10003.
 			uint index = (uint)10000 + (uint)i + 1;
@@ -121,11 +121,11 @@ public class SignController : MonoBehaviour
 			count.text = num[0];
 			icon.sprite = GetSprite(def.Icon);
 			icon.SetNativeSize();
-			// The callback may run later than this loop, so each lambda captures its own temp for
+			// The callback may run later than this loop, so each lambda captures its own cell for
 			// the cell it updates.
 			BaseSingleton<TimeController>.Instance.CheckSignTime(i, (p) => 
 			{
-				CheckSign(temp, p);
+				CheckSign(cell, p);
 			});
 		}
 	}
@@ -297,20 +297,20 @@ public class SignController : MonoBehaviour
 			Umeng.Analytics.Event("Tutorials_0027");
 		}
 
-		int temp = 0;
+		int dayIndex = 0;
 		RewardState state =  RewardState.CannotGet;
 		if (go.name == "OK")
 		{
-			temp = 6;
+			dayIndex = 6;
 		}
 		else
 		{
-			temp = int.Parse(go.name);
+			dayIndex = int.Parse(go.name);
 		}
 		BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.OpenBox);
 		// Reads state through a callback; state is only correct here if the callback runs before
 		// the dialog opens below.
-		BaseSingleton<TimeController>.Instance.CheckSignTime(temp, (p)=>
+		BaseSingleton<TimeController>.Instance.CheckSignTime(dayIndex, (p)=>
 		{
 			switch (p)
 			{
@@ -326,7 +326,7 @@ public class SignController : MonoBehaviour
 			}
 		});
 
-		gamedef.SignDefine def = SignConfigHelper.Instance.Get((uint)(10000 + temp + 1));
+		gamedef.SignDefine def = SignConfigHelper.Instance.Get((uint)(10000 + dayIndex + 1));
 		string[] reward = def.RewardIDs.Split('/');
 		string[] num = def.RewardCounts.Split('/');
 		string reward2 = string.Empty;
