@@ -168,10 +168,10 @@ public class RaffleBoxManager : MonoBehaviour
 				go.transform.GetComponent<Image>().raycastTarget = false;
 				BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.OpenBox);
 				BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData(30001u, -1));
-				string FreeBoxProb = this.FreeBoxProb();
-				Debug.Log(FreeBoxProb);
+				string reward = this.FreeBoxProb();
+				Debug.Log(reward);
 				BaseSingleton<SaveDataManager>.Instance.Save(BaseSingleton<SaveDataManager>.Instance.Get<int>("FreeBoxOpenCount") - 1, "FreeBoxOpenCount");
-				StartCoroutine(AnimationFree(FreeBoxProb));
+				StartCoroutine(AnimationFree(reward));
 			}
 			else
 			{
@@ -185,8 +185,8 @@ public class RaffleBoxManager : MonoBehaviour
 			panel.SetActive(true);
 			go.transform.GetComponent<Image>().raycastTarget = false;
 			BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.OpenBox);
-			string FreeBoxProb = this.FreeBoxProb();
-			StartCoroutine(AnimationFree(FreeBoxProb));
+			string reward = this.FreeBoxProb();
+			StartCoroutine(AnimationFree(reward));
 			// Saving the open time before CheakTimeRefresh restarts the countdown.
 			string currentTime = DateTime.Now.ToString();
 			PlayerPrefs.SetString("BuykeyTime", currentTime);
@@ -240,10 +240,10 @@ public class RaffleBoxManager : MonoBehaviour
 				panel.SetActive(true);
 				go.transform.GetComponent<Image>().raycastTarget = false;
 				BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData(30002u, -1));
-				string MechaBox = MechaBoxProb();
+				string reward = MechaBoxProb();
 				BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.OpenBox);
 				BaseSingleton<SaveDataManager>.Instance.Save(BaseSingleton<SaveDataManager>.Instance.Get<int>("MechaBoxOpenCount") - 1, "MechaBoxOpenCount");
-				StartCoroutine(AnimationMecha(MechaBox));
+				StartCoroutine(AnimationMecha(reward));
 			}
 			else
 			{
@@ -256,9 +256,9 @@ public class RaffleBoxManager : MonoBehaviour
 			jinBox.SetTrigger("opening");
 			panel.SetActive(true);
 			go.transform.GetComponent<Image>().raycastTarget = false;
-			string MechaBox = MechaBoxProb();
+			string reward = MechaBoxProb();
 			BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.OpenBox);
-			StartCoroutine(AnimationMecha(MechaBox));
+			StartCoroutine(AnimationMecha(reward));
 			string currentTime = DateTime.Now.ToString();
 			PlayerPrefs.SetString("MechaKeyTime", currentTime);
 			CheakTimeRefresh();
