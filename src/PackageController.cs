@@ -735,52 +735,52 @@ public class PackageController : MonoBehaviour
         }
         else
         {
-            List<SaveDataManager.ItemData> temp_Dat = new List<SaveDataManager.ItemData>();
+            List<SaveDataManager.ItemData> idCounts = new List<SaveDataManager.ItemData>();
             foreach (var id in idSprit)
             {
                 var s = id.Split('=');
-                temp_Dat.Add(new SaveDataManager.ItemData(uint.Parse(s[0]), s.Length > 1 ? int.Parse(s[1]) : 1));
+                idCounts.Add(new SaveDataManager.ItemData(uint.Parse(s[0]), s.Length > 1 ? int.Parse(s[1]) : 1));
             }
 
             Type type = typeof(T);
-            List<Data<T>> temp_Value = new List<Data<T>>();
+            List<Data<T>> result = new List<Data<T>>();
             if (type == typeof(PropDefine))
             {
-                foreach (var s in temp_Dat)
+                foreach (var s in idCounts)
                 {
                     var def = PropConfigHelper.Instance.Get(s.itemID);
-                    temp_Value.Add(new Data<T>(s.itemCount, (T)(object)def));
+                    result.Add(new Data<T>(s.itemCount, (T)(object)def));
                 }
             }
 
             if (type == typeof(ItemDefine))
             {
-                foreach (var s in temp_Dat)
+                foreach (var s in idCounts)
                 {
                     var def = ItemConfigHelper.Instance.Get(s.itemID);
-                    temp_Value.Add(new Data<T>(s.itemCount, (T)(object)def));
+                    result.Add(new Data<T>(s.itemCount, (T)(object)def));
                 }
             }
 
             if (type == typeof(MechaDefine))
             {
-                foreach (var s in temp_Dat)
+                foreach (var s in idCounts)
                 {
                     var def = MechaConfigHelper.Instance.Get(s.itemID);
-                    temp_Value.Add(new Data<T>(s.itemCount, (T)(object)def));
+                    result.Add(new Data<T>(s.itemCount, (T)(object)def));
                 }
             }
 
             if (type == typeof(SkillDefine))
             {
-                foreach (var s in temp_Dat)
+                foreach (var s in idCounts)
                 {
                     var def = SkillConfigHelper.Instance.Get(s.itemID);
-                    temp_Value.Add(new Data<T>(s.itemCount, (T)(object)def));
+                    result.Add(new Data<T>(s.itemCount, (T)(object)def));
                 }
             }
 
-            return temp_Value;
+            return result;
         }
     }
 
