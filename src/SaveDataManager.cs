@@ -198,10 +198,10 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         };
         public uint levelID;
         public List<int> data = new List<int>();
-        public LevelData(uint levelID, List<int> level)
+        public LevelData(uint levelID, List<int> data)
         {
             this.levelID = levelID;
-            this.data = level;
+            this.data = data;
         }
     }
 
