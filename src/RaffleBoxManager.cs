@@ -32,10 +32,10 @@ public class RaffleBoxManager : MonoBehaviour
 		BuyKey
 	}
 
-	private int Freest1 = 0;
-	private int Freest2 = 0;
-	private int Mechast1 = 0;
-	private int Mechast2 = 0;
+	private int freePropTotal = 0;
+	private int freeItemTotal = 0;
+	private int mechaPropTotal = 0;
+	private int mechaItemTotal = 0;
 
 	public static event Action RefreshUI;
 
@@ -100,19 +100,19 @@ public class RaffleBoxManager : MonoBehaviour
 		// only once per instance. Every box weight must parse as int.
 		foreach (PropDefine prop in ConfigLoader.Config.Prop.Property)
 		{
-			Freest1 += int.Parse(prop.FreeBoxProb);
+			freePropTotal += int.Parse(prop.FreeBoxProb);
 		}
 		foreach (ItemDefine item in ConfigLoader.Config.Item.Property)
 		{
-			Freest2 += int.Parse(item.FreeBoxProb);
+			freeItemTotal += int.Parse(item.FreeBoxProb);
 		}
 		foreach (PropDefine prop in ConfigLoader.Config.Prop.Property)
 		{
-			Mechast1 += int.Parse(prop.MechaBoxProb);
+			mechaPropTotal += int.Parse(prop.MechaBoxProb);
 		}
 		foreach (ItemDefine item in ConfigLoader.Config.Item.Property)
 		{
-			Mechast2 += int.Parse(item.MechaBoxProb);
+			mechaItemTotal += int.Parse(item.MechaBoxProb);
 		}
 		// Timer callbacks may set a state to GetKey, and CheakState only recomputes states that
 		// are not GetKey. Calling it first would make a finished timer show the buy state.
@@ -168,10 +168,10 @@ public class RaffleBoxManager : MonoBehaviour
 				go.transform.GetComponent<Image>().raycastTarget = false;
 				BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.OpenBox);
 				BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData(30001u, -1));
-				string FreeBoxProb = this.FreeBoxProb();
-				Debug.Log(FreeBoxProb);
+				string reward = this.FreeBoxProb();
+				Debug.Log(reward);
 				BaseSingleton<SaveDataManager>.Instance.Save(BaseSingleton<SaveDataManager>.Instance.Get<int>("FreeBoxOpenCount") - 1, "FreeBoxOpenCount");
-				StartCoroutine(AnimationFree(FreeBoxProb));
+				StartCoroutine(AnimationFree(reward));
 			}
 			else
 			{
@@ -185,8 +185,8 @@ public class RaffleBoxManager : MonoBehaviour
 			panel.SetActive(true);
 			go.transform.GetComponent<Image>().raycastTarget = false;
 			BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.OpenBox);
-			string FreeBoxProb = this.FreeBoxProb();
-			StartCoroutine(AnimationFree(FreeBoxProb));
+			string reward = this.FreeBoxProb();
+			StartCoroutine(AnimationFree(reward));
 			// Saving the open time before CheakTimeRefresh restarts the countdown.
 			string currentTime = DateTime.Now.ToString();
 			PlayerPrefs.SetString("BuykeyTime", currentTime);
@@ -240,10 +240,10 @@ public class RaffleBoxManager : MonoBehaviour
 				panel.SetActive(true);
 				go.transform.GetComponent<Image>().raycastTarget = false;
 				BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData(30002u, -1));
-				string MechaBox = MechaBoxProb();
+				string reward = MechaBoxProb();
 				BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.OpenBox);
 				BaseSingleton<SaveDataManager>.Instance.Save(BaseSingleton<SaveDataManager>.Instance.Get<int>("MechaBoxOpenCount") - 1, "MechaBoxOpenCount");
-				StartCoroutine(AnimationMecha(MechaBox));
+				StartCoroutine(AnimationMecha(reward));
 			}
 			else
 			{
@@ -256,9 +256,9 @@ public class RaffleBoxManager : MonoBehaviour
 			jinBox.SetTrigger("opening");
 			panel.SetActive(true);
 			go.transform.GetComponent<Image>().raycastTarget = false;
-			string MechaBox = MechaBoxProb();
+			string reward = MechaBoxProb();
 			BaseSingleton<AudioManager>.Instance.PlaySound(AudioManager.Type.OpenBox);
-			StartCoroutine(AnimationMecha(MechaBox));
+			StartCoroutine(AnimationMecha(reward));
 			string currentTime = DateTime.Now.ToString();
 			PlayerPrefs.SetString("MechaKeyTime", currentTime);
 			CheakTimeRefresh();
@@ -518,7 +518,7 @@ public class RaffleBoxManager : MonoBehaviour
 			// The roll is drawn over the sum of both tables but walked Item first, then Prop.
 			// Example: Item weights 10 and 20, Prop weights 5 and 5 give a total of 40; a roll of
 			// 33 subtracts 10 and 20, leaving 3, which lands on the first Prop entry.
-			int rnd = (int)(UnityEngine.Random.value * ((Freest1 + Freest2)));
+			int rnd = (int)(UnityEngine.Random.value * ((freePropTotal + freeItemTotal)));
 			bool found = false;
 			foreach (ItemDefine item in ConfigLoader.Config.Item.Property)
 			{
@@ -563,8 +563,8 @@ public class RaffleBoxManager : MonoBehaviour
 		for (int k = 0; k < r; k++)
 		{
 			// The same walk as FreeBoxProb but over the MechaBoxProb weights, which init sums into
-			// Mechast1 and Mechast2.
-			int rnd = (int)(UnityEngine.Random.value * ((Mechast1 + Mechast2)));
+			// mechaPropTotal and mechaItemTotal.
+			int rnd = (int)(UnityEngine.Random.value * ((mechaPropTotal + mechaItemTotal)));
 			bool found = false;
 			foreach (ItemDefine item in ConfigLoader.Config.Item.Property)
 			{
@@ -609,7 +609,7 @@ public class RaffleBoxManager : MonoBehaviour
 	/// </summary>
 	private string MergeItem(string itemData, uint ID, string count)
 	{
-		bool isMax = false;
+		bool merged = false;
 		string mergedItemDataStr = string.Empty;
 		// An empty itemData splits to a single empty entry. Its first part never matches a numeric
 		// ID, so the result comes out empty and the new pair is added with no leading "|".
@@ -622,7 +622,7 @@ public class RaffleBoxManager : MonoBehaviour
 				// The count fields must parse as int, or int.Parse throws.
 				arg2[1] = (int.Parse(arg2[1]) + int.Parse(count)).ToString();
 				args[i] = arg2[0] + "/" + arg2[1];
-				isMax = true;
+				merged = true;
 			}
 			if (i != 0)
 			{
@@ -631,7 +631,7 @@ public class RaffleBoxManager : MonoBehaviour
 			mergedItemDataStr += args[i];
 		}
 
-		if (isMax == false)
+		if (merged == false)
 		{
 			if (mergedItemDataStr != string.Empty)
 			{

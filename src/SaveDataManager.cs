@@ -198,10 +198,10 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         };
         public uint levelID;
         public List<int> data = new List<int>();
-        public LevelData(uint levelID, List<int> level)
+        public LevelData(uint levelID, List<int> data)
         {
             this.levelID = levelID;
-            this.data = level;
+            this.data = data;
         }
     }
 
@@ -648,11 +648,11 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
             else
             {
                 string itemStr = this.Get<string>("BagData");
-                string[] mapSkillArray = itemStr.Split('/');
+                string[] itemArray = itemStr.Split('/');
                 bool itemFlag = false;
-                for (int i = 0; i < mapSkillArray.Length; i++)
+                for (int i = 0; i < itemArray.Length; i++)
                 {
-                    string[] item = mapSkillArray[i].Split('|');
+                    string[] item = itemArray[i].Split('|');
                     // The ID is compared as text, so the stored ID must be written exactly as
                     // uint.ToString() writes it.
                     if (item[0] == itemData.itemID.ToString())
@@ -662,7 +662,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                         // not clamped at zero.
                         count += itemData.itemCount;
                         item[1] = count.ToString();
-                        mapSkillArray[i] = item[0] + "|" + item[1];
+                        itemArray[i] = item[0] + "|" + item[1];
                         itemFlag = true;
                         break;
                     }
@@ -675,10 +675,10 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                 else
                 {
                     string newItemValue = string.Empty;
-                    for (int i = 0; i < mapSkillArray.Length; i++)
+                    for (int i = 0; i < itemArray.Length; i++)
                     {
-                        newItemValue += mapSkillArray[i];
-                        if (i < mapSkillArray.Length - 1)
+                        newItemValue += itemArray[i];
+                        if (i < itemArray.Length - 1)
                             newItemValue += '/';
                     }
                     this.Save<string>(newItemValue, "BagData");
@@ -811,34 +811,34 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         else
         {
             string towerStr = this.Get<string>("TowerData");
-            bool levelFlag = false;
-            string[] mechaArray = towerStr.Split('|');
-            for (int i = 0; i < mechaArray.Length; i++)
+            bool towerFlag = false;
+            string[] towerArray = towerStr.Split('|');
+            for (int i = 0; i < towerArray.Length; i++)
             {
-                string[] towerInfo = mechaArray[i].Split('/');
+                string[] towerInfo = towerArray[i].Split('/');
                 uint towerID = uint.Parse(towerInfo[0]);
                 TowerDefine tower = TowerConfigHelper.Instance.Get(towerID);
                 TowerDefine newTower = TowerConfigHelper.Instance.Get(data.towerID);
                 if (tower.SortIndex == newTower.SortIndex)
                 {
-                    levelFlag = true;
+                    towerFlag = true;
                     if (data.towerID > tower.ID)
                     {
-                        mechaArray[i] = newTower.ID + "/" + data.level;
+                        towerArray[i] = newTower.ID + "/" + data.level;
                     }
 
                     break;
                 }
             }
             string newTowerValue = string.Empty;
-            if (levelFlag)
+            if (towerFlag)
             {
-                for (int i = 0; i < mechaArray.Length; i++)
+                for (int i = 0; i < towerArray.Length; i++)
                 {
-                    if (i < mechaArray.Length - 1)
-                        newTowerValue += mechaArray[i] + '|';
+                    if (i < towerArray.Length - 1)
+                        newTowerValue += towerArray[i] + '|';
                     else
-                        newTowerValue += mechaArray[i];
+                        newTowerValue += towerArray[i];
                 }
             }
             else
@@ -942,30 +942,30 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         {
             return;
         }
-        string towerStr = this.Get<string>("MissionData");
-        bool levelFlag = false;
-        string[] mechaArray = towerStr.Split('|');
-        for (int i = 0; i < mechaArray.Length; i++)
+        string missionStr = this.Get<string>("MissionData");
+        bool missionFlag = false;
+        string[] missionArray = missionStr.Split('|');
+        for (int i = 0; i < missionArray.Length; i++)
         {
-            string[] towerInfo = mechaArray[i].Split('/');
-            uint towerID = uint.Parse(towerInfo[0]);
-            // This needs a config for every stored mission. An unknown ID makes tower.ID throw.
-            MissionDefine tower = MissionConfigHelper.Instance.Get(towerID);
-            levelFlag = true;
-            mechaArray[i] = tower.ID + "/" + 0 + "/" + towerInfo[2];
+            string[] missionInfo = missionArray[i].Split('/');
+            uint missionID = uint.Parse(missionInfo[0]);
+            // This needs a config for every stored mission. An unknown ID makes mission.ID throw.
+            MissionDefine mission = MissionConfigHelper.Instance.Get(missionID);
+            missionFlag = true;
+            missionArray[i] = mission.ID + "/" + 0 + "/" + missionInfo[2];
         }
-        string newTowerValue = string.Empty;
-        if (levelFlag)
+        string newMissionValue = string.Empty;
+        if (missionFlag)
         {
-            for (int i = 0; i < mechaArray.Length; i++)
+            for (int i = 0; i < missionArray.Length; i++)
             {
-                if (i < mechaArray.Length - 1)
-                    newTowerValue += mechaArray[i] + '|';
+                if (i < missionArray.Length - 1)
+                    newMissionValue += missionArray[i] + '|';
                 else
-                    newTowerValue += mechaArray[i];
+                    newMissionValue += missionArray[i];
             }
         }
-        this.Save<string>(newTowerValue, "MissionData");
+        this.Save<string>(newMissionValue, "MissionData");
     }
 
     /// <summary>
@@ -974,7 +974,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
     /// <param name="data"></param>
     public void SaveMissionData(MissionData data)
     {
-        string towerValue = data.missionID + "/" + data.count + "/" + data.totalCount;
+        string missionValue = data.missionID + "/" + data.count + "/" + data.totalCount;
         MissionDefine mData = MissionConfigHelper.Instance.Get(data.missionID);
         if (mData == null)
         {
@@ -985,19 +985,19 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         {
             // A new entry records count as both progress and total. The totalCount passed in is
             // not stored.
-            towerValue = data.missionID + "/" + data.count + "/" + data.count;
-            this.Save<string>(towerValue, key);
+            missionValue = data.missionID + "/" + data.count + "/" + data.count;
+            this.Save<string>(missionValue, key);
         }
         else
         {
-            string towerStr = this.Get<string>(key);
-            bool levelFlag = false;
-            string[] mechaArray = towerStr.Split('|');
-            for (int i = 0; i < mechaArray.Length; i++)
+            string missionStr = this.Get<string>(key);
+            bool missionFlag = false;
+            string[] missionArray = missionStr.Split('|');
+            for (int i = 0; i < missionArray.Length; i++)
             {
-                string[] towerInfo = mechaArray[i].Split('/');
-                uint towerID = uint.Parse(towerInfo[0]);
-                if (towerID == data.missionID)
+                string[] missionInfo = missionArray[i].Split('/');
+                uint missionID = uint.Parse(missionInfo[0]);
+                if (missionID == data.missionID)
                 {
                     int count = 0, totalCount = 0;
                     // Operation must be an exact TaskCompleteFunction name, or Enum.Parse throws.
@@ -1008,22 +1008,22 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                         //做加法
                         case TaskCompleteFunction.Add:
                             // Add: for example, stored "x/3/10" plus 2 gives "x/5/12".
-                            count = int.Parse(towerInfo[1]) + data.count;
-                            totalCount = int.Parse(towerInfo[2]) + data.count;
+                            count = int.Parse(missionInfo[1]) + data.count;
+                            totalCount = int.Parse(missionInfo[2]) + data.count;
                             break;
                         //做比较,替换目前的数据
                         case TaskCompleteFunction.OverTop:
                             // OverTop keeps the larger progress, and a new maximum also resets
                             // total to that value.
-                            if (data.count > int.Parse(towerInfo[1]))
+                            if (data.count > int.Parse(missionInfo[1]))
                             {
                                 count = data.count;
                                 totalCount = data.count;
                             }
                             else
                             {
-                                count = int.Parse(towerInfo[1]);
-                                totalCount = int.Parse(towerInfo[2]);
+                                count = int.Parse(missionInfo[1]);
+                                totalCount = int.Parse(missionInfo[2]);
                             }
                             break;
                         //做替换
@@ -1033,28 +1033,28 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                             break;
 
                     }
-                    levelFlag = true;
-                    mechaArray[i] = data.missionID + "/" + count + "/" + totalCount;
+                    missionFlag = true;
+                    missionArray[i] = data.missionID + "/" + count + "/" + totalCount;
                     break;
                 }
             }
-            string newTowerValue = string.Empty;
-            if (levelFlag)
+            string newMissionValue = string.Empty;
+            if (missionFlag)
             {
-                for (int i = 0; i < mechaArray.Length; i++)
+                for (int i = 0; i < missionArray.Length; i++)
                 {
-                    if (i < mechaArray.Length - 1)
-                        newTowerValue += mechaArray[i] + '|';
+                    if (i < missionArray.Length - 1)
+                        newMissionValue += missionArray[i] + '|';
                     else
-                        newTowerValue += mechaArray[i];
+                        newMissionValue += missionArray[i];
                 }
             }
             else
             {
-                towerValue = data.missionID + "/" + data.count + "/" + data.count;
-                newTowerValue = towerStr.Insert(towerStr.Length, '|' + towerValue);
+                missionValue = data.missionID + "/" + data.count + "/" + data.count;
+                newMissionValue = missionStr.Insert(missionStr.Length, '|' + missionValue);
             }
-            this.Save<string>(newTowerValue, key);
+            this.Save<string>(newMissionValue, key);
         }
     }
 
@@ -1065,17 +1065,17 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
     /// <returns></returns>
     public MissionData GetMissionData(uint missionID)
     {
-        string towerStr = this.Get<string>("MissionData");
-        string[] towerArr = towerStr.Split('|');
-        foreach (var item in towerArr)
+        string missionStr = this.Get<string>("MissionData");
+        string[] missionArr = missionStr.Split('|');
+        foreach (var item in missionArr)
         {
             if (string.IsNullOrEmpty(item))
                 return null;
-            string[] towerInfo = item.Split('/');
-            uint tID = uint.Parse(towerInfo[0]);
+            string[] missionInfo = item.Split('/');
+            uint tID = uint.Parse(missionInfo[0]);
             if (tID == missionID)
             {
-                return new MissionData(tID, int.Parse(towerInfo[1]), int.Parse(towerInfo[2]));
+                return new MissionData(tID, int.Parse(missionInfo[1]), int.Parse(missionInfo[2]));
             }
         }
         return null;
@@ -1099,8 +1099,8 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
             for (int i = 0; i < dailyArray.Length; i++)
             {
 
-                string[] level = dailyArray[i].Split('/');
-                uint dailyID = uint.Parse(level[0]);
+                string[] dailyInfo = dailyArray[i].Split('/');
+                uint dailyID = uint.Parse(dailyInfo[0]);
                 if (dailyID == data.dailyID)
                 {
                     dailyFlag = true;
@@ -1144,8 +1144,8 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         for (int i = 0; i < dailyArray.Length; i++)
         {
 
-            string[] level = dailyArray[i].Split('/');
-            uint dailyID = uint.Parse(level[0]);
+            string[] dailyInfo = dailyArray[i].Split('/');
+            uint dailyID = uint.Parse(dailyInfo[0]);
             if (dailyID == data.dailyID)
             {
                 dailyFlag = true;
@@ -1256,17 +1256,17 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                     int starCount = level.Length > 4 ? int.Parse(level[4]) : 0;
                     for (int j = 1; j < level.Length; j++)
                     {
-                        int newStars = 0;
+                        int fieldValue = 0;
                         if (j == 4)
                         {
                             // Stars are only raised. For example, stored 2 and new 1 keep 2.
                             if (data.data[3] <= starCount)
                             {
-                                newStars = starCount;
+                                fieldValue = starCount;
                             }
                             else
                             {
-                                newStars = data.data[3];
+                                fieldValue = data.data[3];
                             }
                         }
                         else
@@ -1275,15 +1275,15 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                             // a stored 1 cannot go back to 0 here.
                             if (int.Parse(level[j]) >= data.data[j - 1])
                             {
-                                newStars = int.Parse(level[j]);
+                                fieldValue = int.Parse(level[j]);
                             }
                             else
                             {
-                                newStars = data.data[j - 1];
+                                fieldValue = data.data[j - 1];
                             }
                         }
                         newLevelValue += "/";
-                        newLevelValue += newStars;
+                        newLevelValue += fieldValue;
                     }
                     // Fields the stored record lacks are copied from the new data, which lets
                     // older, shorter records grow.
@@ -1506,49 +1506,49 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                 key = "ChapterHardData";
                 break;
         }
-        string levelValue = data.chapterID.ToString();
+        string chapterValue = data.chapterID.ToString();
         for (int i = 0; i < data.data.Count; i++)
         {
-            levelValue += "/";
-            levelValue += data.data[i];
+            chapterValue += "/";
+            chapterValue += data.data[i];
         }
         if (!PlayerPrefs.HasKey(key))
         {
-            this.Save<string>(levelValue, key);
+            this.Save<string>(chapterValue, key);
         }
         else
         {
-            string levelStr = this.Get<string>(key);
-            bool levelFlag = false;
-            string[] levelArray = levelStr.Split('|');
-            for (int i = 0; i < levelArray.Length; i++)
+            string chapterStr = this.Get<string>(key);
+            bool chapterFlag = false;
+            string[] chapterArray = chapterStr.Split('|');
+            for (int i = 0; i < chapterArray.Length; i++)
             {
-                string[] level = levelArray[i].Split('/');
-                int lID = int.Parse(level[0]);
-                if (lID == data.chapterID)
+                string[] chapterInfo = chapterArray[i].Split('/');
+                int chapterID = int.Parse(chapterInfo[0]);
+                if (chapterID == data.chapterID)
                 {
-                    levelFlag = true;
-                    levelArray[i] = levelValue;
+                    chapterFlag = true;
+                    chapterArray[i] = chapterValue;
                     break;
                 }
             }
-            string newLevelStr = string.Empty;
+            string newChapterStr = string.Empty;
 
-            if (levelFlag)
+            if (chapterFlag)
             {
-                for (int i = 0; i < levelArray.Length; i++)
+                for (int i = 0; i < chapterArray.Length; i++)
                 {
-                    if (i < levelArray.Length - 1)
-                        newLevelStr += levelArray[i] + '|';
+                    if (i < chapterArray.Length - 1)
+                        newChapterStr += chapterArray[i] + '|';
                     else
-                        newLevelStr += levelArray[i];
+                        newChapterStr += chapterArray[i];
                 }
             }
             else
             {
-                newLevelStr = levelStr.Insert(levelStr.Length, '|' + levelValue);
+                newChapterStr = chapterStr.Insert(chapterStr.Length, '|' + chapterValue);
             }
-            this.Save<string>(newLevelStr, key);
+            this.Save<string>(newChapterStr, key);
         }
     }
 
@@ -1571,24 +1571,24 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
                 key = "ChapterHardData";
                 break;
         }
-        string levelStr = BaseSingleton<SaveDataManager>.Instance.Get<string>(key);
-        if (levelStr == null)
+        string chapterStr = BaseSingleton<SaveDataManager>.Instance.Get<string>(key);
+        if (chapterStr == null)
         {
             return null;
         }
-        string[] levelArr = levelStr.Split('|');
-        foreach (var item in levelArr)
+        string[] chapterArr = chapterStr.Split('|');
+        foreach (var item in chapterArr)
         {
             if (string.IsNullOrEmpty(item))
                 return null;
-            string[] levelInfo = item.Split('/');
-            int id = int.Parse(levelInfo[0]);
+            string[] chapterInfo = item.Split('/');
+            int id = int.Parse(chapterInfo[0]);
             if (id == chapterID)
             {
                 List<int> data = new List<int>();
-                for (int i = 1; i < levelInfo.Length; i++)
+                for (int i = 1; i < chapterInfo.Length; i++)
                 {
-                    data.Add(int.Parse(levelInfo[i]));
+                    data.Add(int.Parse(chapterInfo[i]));
                 }
                 return new ChapterData(id, data);
             }
@@ -1714,8 +1714,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         string[] itemArr = itemStr.Split('|');
         // This parses the three fields by position, in the same order and culture as they were
         // written.
-        ShopLimitData sData = new ShopLimitData(uint.Parse(itemArr[0]), float.Parse(itemArr[1]), Convert.ToDateTime(itemArr[2]));
-        return sData;
+        return new ShopLimitData(uint.Parse(itemArr[0]), float.Parse(itemArr[1]), Convert.ToDateTime(itemArr[2]));
     }
 
     /// <summary>
@@ -1757,8 +1756,7 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
             itemStr = BaseSingleton<SaveDataManager>.Instance.Get<string>("EnergyRestore");
         }
         string[] itemArr = itemStr.Split('|');
-        EnergyData sData = new EnergyData(float.Parse(itemArr[0]), Convert.ToDateTime(itemArr[1]));
-        return sData;
+        return new EnergyData(float.Parse(itemArr[0]), Convert.ToDateTime(itemArr[1]));
     }
 
     /// <summary>
@@ -1877,8 +1875,8 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
     /// <summary>
     /// 检查图鉴中是否已记录该怪物，未记录时保存
     /// </summary>
-    /// <param name="monsterName"></param>
-    public void CheckMonsterByPicture(uint monsterName)
+    /// <param name="monsterID"></param>
+    public void CheckMonsterByPicture(uint monsterID)
     {
         if (!PlayerPrefs.HasKey("NewMonster"))
         {
@@ -1889,12 +1887,12 @@ public class SaveDataManager : BaseSingleton<SaveDataManager>
         for (int i = 0; i < strList.Length; i++)
         {
             uint id = uint.Parse(strList[i]);
-            if (id == monsterName)
+            if (id == monsterID)
             {
                 return;
             }
         }
-        SaveNewMonsterData(monsterName);
+        SaveNewMonsterData(monsterID);
     }
 
     public List<uint> GetNewMonsterData()
