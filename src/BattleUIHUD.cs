@@ -901,7 +901,7 @@ public class BattleUIHUD : BaseSingleton<BattleUIHUD> {
             getGoldAnim.GetComponent<GetGoldAnimation>().call = () =>
             {
                 showLoseScreen();
-                BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData((uint)ConsumeType.Gold,
+                BaseSingleton<SaveDataManager>.Instance.SaveItemData(new SaveDataManager.ItemData(40001,
                     getGoldAnim.GetComponent<GetGoldAnimation>().totalResult));
             };
             getGoldAnim.SetActive(true);
