@@ -956,8 +956,7 @@ public class MainUIController : BaseSingleton<MainUIController>
                     item.gameObject.SetActive(true);
                     item.FindChild("Icon").GetComponent<Image>().sprite = GetSprite(materails[i].def.Icon);
                     item.FindChild("Count").GetComponent<Text>().text = string.Format("{0}/{1}", materails[i].currentCount, materails[i].consumeCount);
-                    // The name notEnough is true when there is NOT enough of the material; the icon
-                    // then turns black.
+                    // When there is not enough of the material, the icon turns black.
                     bool notEnough = materails[i].currentCount < materails[i].consumeCount;
                     item.FindChild("Icon").GetComponent<Image>().color = notEnough ? Color.black : Color.white;
                 }
